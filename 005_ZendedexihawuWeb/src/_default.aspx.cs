@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+using System.Data.SqlClient;
+
+using Zendedex.ihawu.Business;
+using Zendedex.ihawu.Web.Helpers;
+
+namespace Zendedex.ihawu.Web
+{
+	/// <summary>
+	/// Default document that only forwards to the home page.
+	/// </summary>
+	public class _default : System.Web.UI.Page
+	{
+	
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Redirecting ends the response, so nothing on this page is rendered.
+			Response.Redirect("~/Home.aspx");
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

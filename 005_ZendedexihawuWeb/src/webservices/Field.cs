@@ -1,0 +1,10 @@
+namespace Zendedex.ihawu.Web.webservices
+{
+
+    public class Field
+    {
+        public string Name;
+        public string Value;
+    }
+	
+}
