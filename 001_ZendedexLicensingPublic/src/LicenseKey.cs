@@ -7,6 +7,8 @@ namespace Zendedex.Licensing.Public
 	/// </summary>
 	public sealed class LicenseKey : KeyBase
 	{
+		private string a;
+
 		public LicenseKey(string license, string name, BigInteger n)
 		{
 			this.a = "";

@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds everything, starts MariaDB with a local test database and user, and runs the xunit tests under Mono.
+# Closing line: "N passed, N failed"; the exit code is non-zero on any failure.
+set -eo pipefail
+export SITE=${SITE:-site-test}
+. "$(dirname "$0")/scripts/common.sh"
+install_packages
+build
+start_mariadb
+export TEST_DB_NAME=${TEST_DB_NAME:-zendedex_test} TEST_DB_USER=${TEST_DB_USER:-zendedex_test} TEST_DB_PASSWORD=${TEST_DB_PASSWORD:-zendedex_test}
+mysql -e "DROP DATABASE IF EXISTS \`$TEST_DB_NAME\`"
+create_database "$TEST_DB_NAME" "$TEST_DB_USER" "$TEST_DB_PASSWORD"
+RESULTS="$ROOT/tests/bin/results.xml"
+set +e
+mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
+	"$ROOT/tests/bin/Debug/net48/Zendedex.Tests.dll" -noshadow -parallel none -xml "$RESULTS" "$@"
+set -e
+python3 - "$RESULTS" <<'PY'
+import sys, xml.etree.ElementTree as ET
+tests = ET.parse(sys.argv[1]).getroot().iter("test")
+results = [t.get("result") for t in tests]
+passed, failed = results.count("Pass"), len(results) - results.count("Pass") - results.count("Skip")
+print(f"{passed} passed, {failed} failed")
+sys.exit(1 if failed or not results else 0)
+PY
