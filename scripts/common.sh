@@ -45,7 +45,7 @@ create_database() {
 prepare_site() {
 	mkdir -p "$SITE_DIR"
 	(cd "$ROOT/005_ZendedexihawuWeb/src" && tar --exclude='*.cs' --exclude='./obj' -cf - .) | (cd "$SITE_DIR" && tar -xf -)
-	find "$SITE_DIR" -depth -name '*[A-Z]*' ! -type l | while read -r path; do
+	find "$SITE_DIR" -depth -name '*[A-Z]*' ! -type l ! -path '*/Database/*' | while read -r path; do
 		local lower
 		lower="$(dirname "$path")/$(basename "$path" | tr 'A-Z' 'a-z')"
 		[ -e "$lower" ] || ln -s "$(basename "$path")" "$lower"
@@ -65,6 +65,7 @@ stop_host() {
 start_host() {
 	stop_host
 	mkdir -p "$RUN_DIR"
+	rm -rf "$RUN_DIR/updates" && cp -r "$ROOT/stubs/updates" "$RUN_DIR/updates"
 	sed -e "s|@RUN@|$RUN_DIR|g" -e "s|@SITE@|$SITE_DIR|g" -e "s|@ROOT@|$ROOT|g" \
 		-e "s|@HTTP_PORT@|$HTTP_PORT|g" -e "s|@HTTPS_PORT@|$HTTPS_PORT|g" -e "s|@FASTCGI_PORT@|$FASTCGI_PORT|g" \
 		"$ROOT/scripts/nginx.conf" > "$RUN_DIR/nginx.conf"

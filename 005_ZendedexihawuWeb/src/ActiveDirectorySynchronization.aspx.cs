@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Schema;
+using static Zendedex.ihawu.Business.Schema;
 
 namespace Zendedex.ihawu.Web
 {

@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 using eWorld.UI;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.Export;
-using Zendedex.Foundation.PasswordConstraints;
 using Zendedex.Foundation.WebControls;
 using DataGrid=Zendedex.Foundation.WebControls.DataGrid;
 using TextBox=Zendedex.Foundation.WebControls.TextBox;

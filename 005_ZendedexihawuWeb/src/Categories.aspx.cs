@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Exceptions;
 
 namespace Zendedex.ihawu.Web
 {

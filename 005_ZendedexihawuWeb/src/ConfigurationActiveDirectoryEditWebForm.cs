@@ -155,7 +155,7 @@ namespace Zendedex.ihawu.Web {
                 // Configuration is stored before the monitor reloads, so the monitor reads the new
                 // interval.
                 Configuration.Update();
-                ActiveDirectorySynchronization.ActiveDirectoryMonitor.ReloadConfiguration();
+                Business.ActiveDirectorySynchronization.ActiveDirectoryMonitor.ReloadConfiguration();
 
                 Response.Redirect("ConfigurationActiveDirectory.aspx");
             }

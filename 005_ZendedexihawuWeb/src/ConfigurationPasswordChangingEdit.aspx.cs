@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 
 using Zendedex.ihawu.Business;
 using Zendedex.Foundation.WebControls;
-using Zendedex.ihawu.Web.Helpers;
 
 namespace Zendedex.ihawu.Web
 {
@@ -63,7 +62,7 @@ namespace Zendedex.ihawu.Web
 		private void SaveButton_Click(object sender, EventArgs e)
 		{
 			// The monitor is switched at once, while the setting is saved so it persists.
-			Federator.ExpiredSecretMonitor.Enabled = this.EnablePasswordChangingCheckBox.Checked;
+			Business.Federator.ExpiredSecretMonitor.Enabled = this.EnablePasswordChangingCheckBox.Checked;
 			Configuration.Instance.EnablePasswordChanging = this.EnablePasswordChangingCheckBox.Checked;
 			// Saves the change before leaving the page.
 			Configuration.Update();

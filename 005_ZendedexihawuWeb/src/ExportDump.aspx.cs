@@ -1,9 +1,8 @@
 using System;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.Export;
-using Zendedex.ihawu.Business.Task;
 using Zendedex.ihawu.Business.TaskManagement;
-using Zendedex.ihawu.Business.Data;
+using static Zendedex.ihawu.Business.Data;
 
 namespace Zendedex.ihawu.Web
 {

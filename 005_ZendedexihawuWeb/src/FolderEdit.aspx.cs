@@ -3,7 +3,6 @@ using System.Collections;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Web.customcontrols;
 using Zendedex.ihawu.Web.usercontrols;
-using UnitTests.Zendedex.ihawu.Business;
 
 namespace Zendedex.ihawu.Web
 {

@@ -4,9 +4,7 @@ using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 	
-using UnitTests.Zendedex.ihawu.Business;
 using Zendedex.Foundation.WebControls;
-using Zendedex.Foundation.WebProperties;
 using Zendedex.ihawu.Business;
 
 namespace Zendedex.ihawu.Web

@@ -1,14 +1,12 @@
 using System;
 using Zendedex.Foundation.WebControls;
-using System.ComponentModel;
 using System.Web;
 using System.Web.SessionState;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.Provisioning;
 using Zendedex.ihawu.Business.InstallAndUpgrades;
 using Zendedex.Foundation;
-using Zendedex.ihawu.Business.Task;
-using Zendedex.ihawu.Business.Data;
+using static Zendedex.ihawu.Business.Data;
 using System.IO;
 
 namespace Zendedex.ihawu.Web
@@ -68,7 +66,7 @@ namespace Zendedex.ihawu.Web
         {
             if (IsFrameworkVersionValid() == false)
             {
-                Response.Write(@"Secret Server is not compatible with this version of the .NET Framework. Please change your framework version to 1.1.<br /><br />
+                Response.Write(@"Secret Server is not compatible with this version of the .NET Framework. Please change your framework version to 4.0.<br /><br />
 								Please visit our knowledge base for help on how to do so: <a href=""http://support.vendor.example/Customer/KBArticle.aspx?articleid=14"">http://support.vendor.example/Customer/KBArticle.aspx?articleid=14</a>.");
                 Response.End();
             }
@@ -76,7 +74,7 @@ namespace Zendedex.ihawu.Web
 
         private bool IsFrameworkVersionValid()
         {
-            return Environment.Version.Major == 1 && Environment.Version.Minor == 1;
+            return Environment.Version.Major == 4;
         }
 
         private void ForceSslForOnlineEdition(Uri currentUri, bool provisioningEnabled)

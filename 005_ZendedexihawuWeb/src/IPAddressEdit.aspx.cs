@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Zendedex.Foundation.Input;
-using Zendedex.Foundation.PasswordConstraints;
 using Zendedex.Foundation.WebControls;
 using Zendedex.ihawu.Business;
 

@@ -225,7 +225,7 @@ namespace Zendedex.ihawu.Web
 
         private static void SaveWebContextAndAuthenticationForNewThreadToExecuteCorrectly(Thread thread)
         {
-            ((ThreadContextAuthenticationProvider)ServiceLocator.Authentication).SetThreadAuthentication(thread, User.GetCurrentUser());
+            ((ThreadContextAuthenticationProvider)ServiceLocator.Authentication).SetThreadAuthentication(thread, Business.User.GetCurrentUser());
             ThreadContext.SetWebContext(thread, ThreadContext.GetWebContext());
         }
 

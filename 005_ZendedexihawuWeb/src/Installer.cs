@@ -13,6 +13,7 @@ using Zendedex.ihawu.Web.installerusercontrols;
 
 using Zendedex.Foundation.WebControls;
 using my = Zendedex.Foundation.WebControls;
+using PlaceHolder = System.Web.UI.WebControls.PlaceHolder;
 
 namespace Zendedex.ihawu.Web
 {
@@ -97,7 +98,7 @@ namespace Zendedex.ihawu.Web
 				// apply only once installed.
 				if (Upgrader.IsInstalled())
 				{
-					if(!User.IsAuthenticated())
+					if(!Business.User.IsAuthenticated())
 					{
 						// The return URL brings the user back to the installer after logging in.
 						Response.Redirect("~/login.aspx?ReturnUrl=installer.aspx", true);

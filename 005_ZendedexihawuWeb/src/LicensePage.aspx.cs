@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -26,7 +25,7 @@ namespace Zendedex.ihawu.Web
         private void Page_Load(object sender, System.EventArgs e)
         {
             // This runs on every request, postbacks included, before any button handler.
-            User.ValidateAdministrator();
+            Business.User.ValidateAdministrator();
 
             if (!IsPostBack)
             {

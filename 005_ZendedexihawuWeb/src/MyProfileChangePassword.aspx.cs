@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Zendedex.Foundation.PasswordConstraints;
 using Zendedex.Foundation.WebControls;
 using Zendedex.ihawu.Business;
 

@@ -63,6 +63,8 @@ namespace Zendedex.ihawu.Web
         {
             if (HttpContext.Current != null)
             {
+                // Mono's ResolveUrl needs the page path, which is otherwise set only after this constructor.
+                AppRelativeVirtualPath = HttpContext.Current.Request.AppRelativeCurrentExecutionFilePath;
                 base.Title = "Secret Server";
                 base.StyleSheets["default"] = base.ResolveUrl("style/default.css");
                 base.StyleSheets["webcontrols"] = base.ResolveUrl("style/webcontrols.css");

@@ -83,9 +83,9 @@ namespace Zendedex.ihawu.Web
 		private void BindUsers()
 		{
 			if(this.ShowInactiveUsersCheckBox.Checked)
-				this.UserDropDownList.DataSource = User.GetAll();
+				this.UserDropDownList.DataSource = Business.User.GetAll();
 			else
-				this.UserDropDownList.DataSource = User.GetAllActive();
+				this.UserDropDownList.DataSource = Business.User.GetAllActive();
 
 			this.UserDropDownList.DataTextField = "DisplayName";
 			this.UserDropDownList.DataValueField = "ID";

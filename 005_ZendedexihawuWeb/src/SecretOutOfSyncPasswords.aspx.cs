@@ -9,9 +9,8 @@ using System.Web.UI.HtmlControls;
 using Zendedex.ihawu.Web.secretusercontrols;
 using Zendedex.ihawu.Business;
 using System.Data.SqlClient;
-using Zendedex.ihawu.Business.Data;
+using static Zendedex.ihawu.Business.Data;
 using System.Data.SqlTypes;
-using Zendedex.ihawu.Business.Exceptions;
 
 namespace Zendedex.ihawu.Web
 {

@@ -6,10 +6,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Zendedex.Foundation.WebControls;
-using Zendedex.Foundation.WebLibraries;
-using Zendedex.Foundation.WebProperties;
 using Zendedex.ihawu.Business;
-using Image = Zendedex.Foundation.WebControls.Image;
 
 namespace Zendedex.ihawu.Web
 {

@@ -11,7 +11,8 @@ using Zendedex.Foundation.Configuration;
 using Zendedex.Foundation.WebControls;
 using Zendedex.ihawu.Business;
 using System.Data.SqlClient;
-using Zendedex.Foundation.Web;
+using TextBox = System.Web.UI.WebControls.TextBox;
+using CheckBox = System.Web.UI.WebControls.CheckBox;
 
 namespace Zendedex.ihawu.Web
 {

@@ -8,7 +8,6 @@ using Zendedex.Foundation;
 using Zendedex.Foundation.WebControls;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.Authentication;
-using Zendedex.ihawu.Web.Helpers;
 
 namespace Zendedex.ihawu.Web
 {
@@ -40,7 +39,7 @@ namespace Zendedex.ihawu.Web
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			//Redirect if already logged in or not provisioning
-			if(User.IsAuthenticated() || !ServiceLocator.ProvisioningProvider.IsProvisioningEnabled())
+			if(Business.User.IsAuthenticated() || !ServiceLocator.ProvisioningProvider.IsProvisioningEnabled())
 			{
 				Response.Redirect(
 					"~/home.aspx",
@@ -100,7 +99,7 @@ namespace Zendedex.ihawu.Web
 
 			// The organisation's first user is loaded by that same name inside the new
 			// organisation.
-			User user = User.Load(organizationName, organization.Id);
+			User user = Business.User.Load(organizationName, organization.Id);
 			// A new session ID is set before the auth cookie is issued.
 			user.SetNewSessionId();
 

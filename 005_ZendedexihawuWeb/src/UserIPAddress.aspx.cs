@@ -71,7 +71,7 @@ namespace Zendedex.ihawu.Web
 
         private void BindRestrictions()
         {
-                    IPAddressRestrictionDataGrid.DataSource = IpAddressRange.GetAll(User.Load(GetUserId()).OrganizationId);
+                    IPAddressRestrictionDataGrid.DataSource = IpAddressRange.GetAll(Business.User.Load(GetUserId()).OrganizationId);
                     IPAddressRestrictionDataGrid.DataBind();
         }
 

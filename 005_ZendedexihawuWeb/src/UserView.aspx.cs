@@ -94,7 +94,7 @@ namespace Zendedex.ihawu.Web
 
         private void BindUser()
         {
-            User user = User.Load(GetUserId());
+            User user = Business.User.Load(GetUserId());
             UserNameLabel.Text = user.UserName;
             // User types are stored as codes: "a" is administrator and "u" is user. Any other code
             // is shown as it stands.

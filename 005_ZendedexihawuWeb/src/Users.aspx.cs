@@ -69,11 +69,11 @@ namespace Zendedex.ihawu.Web
         {
             if (showInactive)
             {
-                UserListDataGrid.DataSource = User.GetAll();
+                UserListDataGrid.DataSource = Business.User.GetAll();
             }
             else
             {
-                UserListDataGrid.DataSource = User.GetAllActive();
+                UserListDataGrid.DataSource = Business.User.GetAllActive();
             }
             UserListDataGrid.DataBind();
         }

@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Web.Helpers;
 
 namespace Zendedex.ihawu.Web
 {

@@ -52,10 +52,10 @@ namespace Zendedex.ihawu.Web.installerusercontrols {
 
 			LatestVersionLiteral.Text = latestVersion;
 
-			// Equal or newer local versions count as up to date, and Success is set to false.
+			// Equal or newer local versions count as up to date, and the step passes.
 			if (Upgrader.CompareVersions(currentVersion, latestVersion) >= 0) {
 				StatusLiteral.Text = "You are already using the latest version.";
-				Success = false;
+				Success = true;
 				return;
 			}
 

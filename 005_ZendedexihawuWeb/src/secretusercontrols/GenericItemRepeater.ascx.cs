@@ -15,12 +15,15 @@ namespace Zendedex.ihawu.Web.secretusercontrols
 	using Zendedex.ihawu.Web.usercontrols;
 	using System.Web.UI.WebControls.WebParts;
 	using System.Text;
+	using Label = System.Web.UI.WebControls.Label;
+	using PlaceHolder = System.Web.UI.WebControls.PlaceHolder;
+	using TextBox = System.Web.UI.WebControls.TextBox;
 
 	/// <summary>
 	/// Shows a secret's fields in a repeater, as labels in view mode and as text boxes with length
 	/// validators in edit mode, plus an Active flag shown as a checkbox or a tick image.
 	/// </summary>
-	public class GenericItemRepeater : Zendedex.ihawu.Web.SecretControlBase, ISecretDisplayControl
+	public class GenericItemRepeater : SecretControlBase, ISecretDisplayControl
 	{
 		protected Zendedex.Foundation.WebControls.FieldLabel ActiveLabel;
 		protected System.Web.UI.WebControls.PlaceHolder activeControlItem;

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Schema;
+using static Zendedex.ihawu.Business.Schema;
 using Zendedex.ihawu.Web.secretusercontrols;
 
 namespace Zendedex.ihawu.Web.secretusercontrols

@@ -4,7 +4,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Data;
+using static Zendedex.ihawu.Business.Data;
 using Zendedex.ihawu.Web.Secretusercontrols;
 
 namespace Zendedex.ihawu.Web.usercontrols

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Zendedex.ihawu.Web.TreeViewControl;
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Data;
+using static Zendedex.ihawu.Business.Data;
 
 namespace Zendedex.ihawu.Web.usercontrols
 {

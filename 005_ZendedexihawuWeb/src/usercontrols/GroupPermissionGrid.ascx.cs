@@ -277,7 +277,7 @@ namespace Zendedex.ihawu.Web.usercontrols {
             private string groupsSeparatorText;
             private string currentUserName;
             private ListItemCollection itemList;
-            private DropDownList dropDown;
+            private System.Web.UI.WebControls.DropDownList dropDown;
 
             public GroupDropDownBinder(GroupPermissionGrid grid) {
                 this.userSeparatorItem = null;

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Zendedex.Foundation.WebControls;
 using Zendedex.ihawu.Business;
-using Zendedex.Foundation.Utility;
 
 namespace Zendedex.ihawu.Web.usercontrols
 {

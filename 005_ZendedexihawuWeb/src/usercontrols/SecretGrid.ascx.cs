@@ -403,7 +403,7 @@ namespace Zendedex.ihawu.Web.usercontrols
 			//have to do this so it will get the right user information when processing the secrets
 			((ThreadContextAuthenticationProvider)ServiceLocator.Authentication).SetThreadAuthentication(thread, Zendedex.ihawu.Business.User.GetCurrentUser());
 
-			WebEnvironment.ThreadContext.SetWebContext(thread, WebEnvironment.ThreadContext.GetWebContext());
+			Business.WebEnvironment.ThreadContext.SetWebContext(thread, Business.WebEnvironment.ThreadContext.GetWebContext());
 		}
 
 		/// <summary>

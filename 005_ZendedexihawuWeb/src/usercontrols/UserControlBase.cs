@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 
 
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Schema;
+using static Zendedex.ihawu.Business.Schema;
 using Zendedex.ihawu.Business.Resource;
 
 using Zendedex.ihawu.Web.usercontrols;

@@ -137,7 +137,7 @@ namespace Zendedex.ihawu.Web.webservices
 
             for (int i = 0; i < listLength; i++)
             {
-                Secret secret = (Secret)list[i];
+                Business.Secret secret = (Business.Secret)list[i];
 
                 WebPassword item = new WebPassword();
                 item.Username = Convert.ToString(secret.SecretItems.Rows[1]["ItemValue"]);

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.Hosting;
 using Zendedex.ihawu.Business;
-using Zendedex.ihawu.Business.Exceptions;
 using Zendedex.Foundation;
 using Zendedex.Foundation.Exceptions;
 

@@ -1,0 +1,17 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class Abbreviator
+	{
+		public static string Abbreviate(string text, int maxLength)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

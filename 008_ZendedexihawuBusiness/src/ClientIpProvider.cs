@@ -1,0 +1,21 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class ClientIpProvider
+	{
+		public ClientIpProvider()
+		{
+		}
+
+		public bool IsIpAddressAllowed(IpAddressRange[] allowedRanges)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Data;
+
+namespace Zendedex.ihawu.Business
+{
+	/// <summary>
+	/// Low-level data access returning rows and tables (Data.Provider).
+	/// </summary>
+	public class DataProvider
+	{
+		public DataRow SecretFieldGet(int secretFieldId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public DataRow SecretItemGet(int secretItemId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public DataTable SecretGetAllOutOfSyncPasswords(int userId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public DataTable SecretGetAllExpiredForUser(int userId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public DataTable FolderGetAll(int organizationId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void FolderUpdate(DataRow folderRow)
+		{
+			throw new NotImplementedException();
+		}
+
+		public DataTable UserIPAddressGetAllByUserId(int userId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void UserIPAddressAddRange(int userId, int ipAddressRangeId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void UserIPAddressRemoveRange(int userId, int ipAddressRangeId)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class DatabaseCapability
+	{
+		public bool SupportsBulkOperations { get; set; }
+
+		public DatabaseCapability()
+		{
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class Emailer
+	{
+		public Emailer()
+		{
+		}
+
+		public void SendTestMessage(string emailAddress)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

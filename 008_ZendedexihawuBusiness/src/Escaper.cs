@@ -1,0 +1,17 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class Escaper
+	{
+		public static string EscapeForJavaScriptUse(string text)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class LoginProvider
+	{
+		public LoginProvider()
+		{
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+using System.Web.UI;
+
+namespace Zendedex.ihawu.Business
+{
+	public class PingProvider
+	{
+		public PingProvider()
+		{
+		}
+
+		public bool Ping(string hostName)
+		{
+			throw new NotImplementedException();
+		}
+	}
+}

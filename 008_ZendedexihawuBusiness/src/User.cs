@@ -1,0 +1,219 @@
+using System;
+using System.Data;
+using Zendedex.Data;
+using Zendedex.ihawu.Business.Authentication;
+
+namespace Zendedex.ihawu.Business
+{
+	/// <summary>
+	/// A user of the vault: a local account (DomainId -1) or a directory account. The password is
+	/// kept only as a salted hash.
+	/// </summary>
+	public class User : IUser
+	{
+		private static readonly string[] Columns = {
+			"UserName", "DisplayName", "EmailAddress", "PasswordHash", "PasswordSalt", "Enabled", "TwoFactor",
+			"UserType", "OrganizationId", "DomainId", "UserLcid" };
+
+		private string _password = null;
+
+		public User()
+		{
+			Enabled = true;
+			UserType = "U";
+			DomainId = Nulls.Numeric;
+			UserLcid = Nulls.Numeric;
+			Created = DateTime.Now;
+			LastLogin = Nulls.Date;
+		}
+
+		public int Id { get; private set; }
+		private int UserId { set { Id = value; } }
+		public string UserName { get; set; }
+		public string DisplayName { get; set; }
+		public string EmailAddress { get; set; }
+		public string Password { set { _password = value; } }
+		public bool Enabled { get; set; }
+		public bool TwoFactor { get; set; }
+		public string UserType { get; set; }
+		public int OrganizationId { get; set; }
+		public int DomainId { get; set; }
+		public int UserLcid { get; set; }
+		public DateTime Created { get; private set; }
+		public DateTime LastLogin { get; private set; }
+		public string SessionKey { get; private set; }
+		private string PasswordHash { get; set; }
+		private string PasswordSalt { get; set; }
+
+		public string OrganizationCode
+		{
+			get { return Organization.Load(OrganizationId).OrganizationCode; }
+		}
+
+		public static User Load(int userId)
+		{
+			return Data.LoadOne<User>("SELECT * FROM tbUser WHERE UserId = ?", userId);
+		}
+
+		public static User Load(string userName, int organizationId)
+		{
+			return Data.LoadOne<User>("SELECT * FROM tbUser WHERE UserName = ? AND OrganizationId = ?", userName, organizationId);
+		}
+
+		public static User Load(string userName, int organizationId, int domainId)
+		{
+			return Data.LoadOne<User>("SELECT * FROM tbUser WHERE UserName = ? AND OrganizationId = ? AND DomainId = ?",
+				userName, organizationId, Nulls.ToDb(domainId));
+		}
+
+		public static bool IsAuthenticated()
+		{
+			return ServiceLocator.Authentication.IsAuthenticated();
+		}
+
+		/// <summary>The user named by the current authentication, or null.</summary>
+		public static User GetCurrentUser()
+		{
+			string token = ServiceLocator.Authentication.GetAuthenticatedUserName();
+			if (token == null)
+				return null;
+			string userName;
+			int organizationId, domainId;
+			new AuthenticationTokenParser().Parse(token, out userName, out organizationId, out domainId);
+			return Load(userName, organizationId, domainId);
+		}
+
+		public static User[] GetAllEnabled()
+		{
+			return Data.Load<User>(Data.Query("SELECT * FROM tbUser WHERE Enabled = ? AND OrganizationId = ?",
+				true, CurrentOrganizationId()));
+		}
+
+		/// <summary>The current user's organisation, the first one when nobody is signed in.</summary>
+		internal static int CurrentOrganizationId()
+		{
+			User user = IsAuthenticated() ? GetCurrentUser() : null;
+			return user != null ? user.OrganizationId : Organization.FirstOrganizationId;
+		}
+
+		public bool IsAdministrator()
+		{
+			return UserType == "A";
+		}
+
+		public bool IsAllowedToUpgrade()
+		{
+			return IsAdministrator();
+		}
+
+		public static User Load(string userName, string organizationCode)
+		{
+			throw new NotImplementedException();
+		}
+
+		public static void ValidateAdministrator()
+		{
+			throw new NotImplementedException();
+		}
+
+		public static bool Exists(string userName, int organizationId, int domainId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public static User[] GetAll()
+		{
+			throw new NotImplementedException();
+		}
+
+		public static User[] GetAllActive()
+		{
+			throw new NotImplementedException();
+		}
+
+		public static DataTable ConvertToDataTable(User[] users)
+		{
+			throw new NotImplementedException();
+		}
+
+		public static explicit operator User(DataRow row)
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool HasEmailAddress()
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool HasPreference(int preferenceId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void AddPreference(int preferenceId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void RemovePreference(int preferenceId)
+		{
+			throw new NotImplementedException();
+		}
+
+		public void Save()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SetNewSessionId()
+		{
+			throw new NotImplementedException();
+		}
+
+		public void SetPinCode(string pinCode)
+		{
+			throw new NotImplementedException();
+		}
+
+		public bool VerifyPinCode(string pinCode)
+		{
+			throw new NotImplementedException();
+		}
+
+		/// <summary>Creates the first administrator during installation.</summary>
+		public void SaveInitialUser()
+		{
+			Insert();
+		}
+
+		private void Insert()
+		{
+			SetPasswordHash();
+			Id = Data.InsertRow("tbUser", this, Columns);
+			int groupId = Data.Insert("INSERT INTO tbGroup (GroupName, Enabled, IsPersonal, OrganizationId, Created) VALUES (?, ?, ?, ?, ?)",
+				UserName, true, true, OrganizationId, DateTime.Now);
+			Data.Execute("INSERT INTO tbUserGroup (UserId, GroupId) VALUES (?, ?)", Id, groupId);
+		}
+
+		private void SetPasswordHash()
+		{
+			if (_password == null)
+				return;
+			PasswordSalt = Crypt.ToHexaDecimal(Upgrader.GetRandomBytes(16));
+			PasswordHash = HashPassword(_password, PasswordSalt);
+			_password = null;
+		}
+
+		private static string HashPassword(string password, string salt)
+		{
+			return Crypt.Hash(salt + password);
+		}
+
+		/// <summary>True when password is this user's password.</summary>
+		internal bool CheckPassword(string password)
+		{
+			return PasswordHash != null && password != null && HashPassword(password, PasswordSalt) == PasswordHash;
+		}
+	}
+}
