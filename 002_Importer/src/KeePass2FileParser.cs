@@ -10,7 +10,7 @@ using System.Xml.XPath;
 using System.Text;
 using SecretField = Zendedex.ihawu.Business.SecretTypeDesigner.SecretField;
 
-namespace Importer
+namespace Importer.Parsers
 {
 	/// <summary>
 	/// Parses the second-generation XML export. Values come from String elements holding Key/Value
@@ -112,7 +112,7 @@ namespace Importer
 			secretItems.Add(new ImportSecretItem { FieldName = "Password", Value = (string)_current.XPathSelectElement("String[Key='Password']/Value") });
 			secretItems.Add(new ImportSecretItem { FieldName = "Notes", Value = noteDetails });
 			secretItems.Add(new ImportSecretItem { FieldName = "Date Created", Value = XmlDateTimeToString((string)times.Element("CreationTime")) });
-			secretItems.Add(new ImportSecretItem { FieldName = "Expires", Value = XmlDateTimeToString((string)times.Element("ExpiryTime")) });
+			secretItems.Add(new ImportSecretItem { FieldName = "Expires", Value = (bool?)times.Element("Expires") == true ? XmlDateTimeToString((string)times.Element("ExpiryTime")) : string.Empty });
 
 			// The template must already be in SecretTypes, or First throws. Custom fields are
 			// added to that shared template, so they accumulate across all entries.

@@ -9,8 +9,9 @@ using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.Import;
 using Zendedex.ihawu.Business.SecretTypeDesigner;
 using SecretField = Zendedex.ihawu.Business.SecretTypeDesigner.SecretField;
+using SecretType = Zendedex.ihawu.Business.SecretTypeDesigner.SecretType;
 
-namespace Importer
+namespace Importer.Parsers
 {
 	/// <summary>
 	/// Parses the first-generation XML export. Each pwentry element becomes one secret, processed

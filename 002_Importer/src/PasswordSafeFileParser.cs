@@ -7,7 +7,7 @@ using Zendedex.ihawu.Business.SecretTypeDesigner;
 using Importer.Media;
 using Importer.Parsers;
 
-namespace Importer
+namespace Importer.Parsers
 {
     /// <summary>
     /// Parses a Password Safe XML export into one secret per "entry" element, all under the
@@ -133,7 +133,7 @@ namespace Importer
 
             // Expiry comes from "xtime", else "xtimex"; when both are missing, "" is passed on.
             if (_current.Element("xtime") != null)
-                expiresDateString = XmlDateTimeToString(GetStringValue(_current, "xtime"));
+                expiresDateString = XmlDateTimeToString(GetStringValue(_current.Element("xtime"), "date") + " " + GetStringValue(_current.Element("xtime"), "time"));
             else
                 expiresDateString = XmlDateTimeToString(GetStringValue(_current, "xtimex"));
 

@@ -8,7 +8,7 @@ using Zendedex.ihawu.Business.SecretTypeDesigner;
 using Importer.Media;
 using Importer.Parsers;
 
-namespace Importer
+namespace Importer.Parsers
 {
     /// <summary>
     /// Parses a Passwords Max XML export: one secret per "item" element, plus a second credit card
@@ -398,7 +398,7 @@ namespace Importer
                  new SecretField()
                 {
                     DisplayName = "Billing Address",
-                    Name = "Billing Description",
+                    Name = "Billing Address",
                     Description = "The billing address for the credit card",
                     MustEncrypt = true,
                     GeneratePasswordLength = 10,

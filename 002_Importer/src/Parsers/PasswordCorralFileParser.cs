@@ -99,13 +99,12 @@ namespace Importer.Parsers
                     return result;
                 }
 
-                if (ii >= lines.Length - 1)
+                if (ii >= lines.Length)
                 {
                     result.Add("Did not find end of file marker.");
                     return result;                    
                 }
 
-                ii++; //index of '------------'
                 while (lines[ii] != _seperator)//skip notes
                 {
                     if (ii >= lines.Length - 1)
@@ -230,7 +229,7 @@ namespace Importer.Parsers
                                              new SecretField { DisplayName = "Password", Name = "Password", Description = "The password of the account.", IsPassword = true, MustEncrypt = true, GeneratePasswordLength = 10 },
                                              new SecretField { DisplayName = "URL", Name = "URL", Description = "The URL of the account.", MustEncrypt = true, IsUrl = true, GeneratePasswordLength = 10, IsIndexable = true },
                                              new SecretField { DisplayName = "E-Mail", Name = "E-Mail", Description = "The E-Mail of the account.", MustEncrypt = true, GeneratePasswordLength = 10, IsIndexable = true },
-                                             new SecretField { DisplayName = "Expiration Date", Name = "Expires", Description = "The date the Kee Pass password is set to expire.", MustEncrypt = true, GeneratePasswordLength = 10 },
+                                             new SecretField { DisplayName = "Expiration Date", Name = "Expiration Date", Description = "The date the Kee Pass password is set to expire.", MustEncrypt = true, GeneratePasswordLength = 10 },
                                              new SecretField { DisplayName = "Expiration Frequency", Name = "Expiration Frequency", Description = "How often, in days, the account expires.", MustEncrypt = true, GeneratePasswordLength = 10, IsIndexable = true},
                                              new SecretField { DisplayName = "Notes", Name = "Notes", Description = "Any additional notes.", IsNotes = true, MustEncrypt = true, GeneratePasswordLength = 10 },
 
