@@ -1,14 +1,10 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// Whether a login attempt was accepted.
+	/// </summary>
 	public class AuthenticationResult
 	{
-		public bool Authenticated { get; set; }
+		public bool Authenticated { get; protected set; }
 	}
 }

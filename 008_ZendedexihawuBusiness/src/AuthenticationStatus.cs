@@ -1,14 +1,20 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// The outcome of Authenticator.Authenticate, with the resource key of the message for a refusal.
+	/// </summary>
 	public class AuthenticationStatus : AuthenticationResult
 	{
-		public string ResourceIdForMessage { get; set; }
+		public const string LoginFailed = "LoginFailed";
+		public const string AccountDisabled = "AccountDisabled";
+		public const string AccountLocked = "AccountLocked";
+
+		public AuthenticationStatus(bool authenticated, string resourceIdForMessage)
+		{
+			Authenticated = authenticated;
+			ResourceIdForMessage = resourceIdForMessage;
+		}
+
+		public string ResourceIdForMessage { get; private set; }
 	}
 }

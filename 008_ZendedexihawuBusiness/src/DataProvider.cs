@@ -40,17 +40,17 @@ namespace Zendedex.ihawu.Business
 
 		public DataTable UserIPAddressGetAllByUserId(int userId)
 		{
-			throw new NotImplementedException();
+			return Data.Query("SELECT UserId, IpAddressRangeId AS IPAddressRangeId FROM tbUserIpAddressRange WHERE UserId = ?", userId);
 		}
 
 		public void UserIPAddressAddRange(int userId, int ipAddressRangeId)
 		{
-			throw new NotImplementedException();
+			Data.Execute("INSERT INTO tbUserIpAddressRange (UserId, IpAddressRangeId) VALUES (?, ?)", userId, ipAddressRangeId);
 		}
 
 		public void UserIPAddressRemoveRange(int userId, int ipAddressRangeId)
 		{
-			throw new NotImplementedException();
+			Data.Execute("DELETE FROM tbUserIpAddressRange WHERE UserId = ? AND IpAddressRangeId = ?", userId, ipAddressRangeId);
 		}
 	}
 }

@@ -1,16 +1,17 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// Checks a user's password: a local account against its stored hash.
+	/// </summary>
 	public class LoginProvider
 	{
 		public LoginProvider()
 		{
+		}
+
+		public virtual bool Authenticate(User user, string password)
+		{
+			return user.CheckPassword(password);
 		}
 	}
 }

@@ -1,22 +1,21 @@
 using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// The PIN of a two-factor login: six random digits, mailed to the user.
+	/// </summary>
 	public class PinCodeProvider
 	{
 		public string GeneratePin()
 		{
-			throw new NotImplementedException();
+			byte[] bytes = Upgrader.GetRandomBytes(4);
+			return (BitConverter.ToUInt32(bytes, 0) % 1000000).ToString("000000");
 		}
 
 		public void SendEmail(IUser user, string pinCode)
 		{
-			throw new NotImplementedException();
+			new Emailer().Send(((User)user).EmailAddress, "Your login PIN", "Your PIN to log in is " + pinCode + ".");
 		}
 	}
 }

@@ -1,16 +1,19 @@
 using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// One entry of a background monitor's log.
+	/// </summary>
 	public class ThreadMonitorStatus
 	{
-		public DateTime StatusDateTime { get; set; }
+		public ThreadMonitorStatus(DateTime statusDateTime, string statusMessage)
+		{
+			StatusDateTime = statusDateTime;
+			StatusMessage = statusMessage;
+		}
 
-		public string StatusMessage { get; set; }
+		public DateTime StatusDateTime { get; private set; }
+		public string StatusMessage { get; private set; }
 	}
 }

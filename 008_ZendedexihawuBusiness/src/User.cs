@@ -42,6 +42,8 @@ namespace Zendedex.ihawu.Business
 		public DateTime Created { get; private set; }
 		public DateTime LastLogin { get; private set; }
 		public string SessionKey { get; private set; }
+		internal int LoginFailures { get; private set; }
+		private string PinCode { get; set; }
 		private string PasswordHash { get; set; }
 		private string PasswordSalt { get; set; }
 
@@ -106,9 +108,12 @@ namespace Zendedex.ihawu.Business
 			return IsAdministrator();
 		}
 
+		/// <summary>A local user of the organisation with this code; an empty code means the first organisation.</summary>
 		public static User Load(string userName, string organizationCode)
 		{
-			throw new NotImplementedException();
+			Organization organization = organizationCode == null || organizationCode.Trim().Length == 0 ?
+				Organization.Load(Organization.FirstOrganizationId) : Organization.LoadByCode(organizationCode.Trim());
+			return organization == null ? null : Load(userName, organization.Id, Nulls.Numeric);
 		}
 
 		public static void ValidateAdministrator()
@@ -166,19 +171,35 @@ namespace Zendedex.ihawu.Business
 			throw new NotImplementedException();
 		}
 
+		/// <summary>Starts a new login: a new session key, kept by the user and by this browser's cookie.</summary>
 		public void SetNewSessionId()
 		{
-			throw new NotImplementedException();
+			SessionKey = Crypt.ToHexaDecimal(Upgrader.GetRandomBytes(16));
+			LastLogin = DateTime.Now;
+			Data.Execute("UPDATE tbUser SET SessionKey = ?, LastLogin = ? WHERE UserId = ?", SessionKey, LastLogin, Id);
+			Business.SessionKey.SetCookie(SessionKey);
 		}
 
+		/// <summary>Keeps the hash of the PIN sent for a two-factor login.</summary>
 		public void SetPinCode(string pinCode)
 		{
-			throw new NotImplementedException();
+			PinCode = HashPassword(pinCode, PasswordSalt);
+			Data.Execute("UPDATE tbUser SET PinCode = ? WHERE UserId = ?", PinCode, Id);
 		}
 
+		/// <summary>True when pinCode is the PIN last sent; a PIN serves once.</summary>
 		public bool VerifyPinCode(string pinCode)
 		{
-			throw new NotImplementedException();
+			bool valid = PinCode != null && pinCode != null && HashPassword(pinCode.Trim(), PasswordSalt) == PinCode;
+			if (valid)
+				Data.Execute("UPDATE tbUser SET PinCode = NULL WHERE UserId = ?", Id);
+			return valid;
+		}
+
+		internal void SetLoginFailures(int loginFailures)
+		{
+			LoginFailures = loginFailures;
+			Data.Execute("UPDATE tbUser SET LoginFailures = ? WHERE UserId = ?", loginFailures, Id);
 		}
 
 		/// <summary>Creates the first administrator during installation.</summary>

@@ -71,3 +71,8 @@ function convertToXmlFromEncoded(text) {
 	area.innerHTML = text;
 	return area.value;
 }
+
+function focusTextBox(id) {
+	var textBox = document.getElementById(id);
+	if (textBox && textBox.focus) textBox.focus();
+}

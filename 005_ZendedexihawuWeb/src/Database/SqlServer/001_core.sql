@@ -52,7 +52,9 @@ CREATE TABLE tbUser (
 	UserLcid INT NULL,
 	Created DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
 	LastLogin DATETIME NULL,
-	SessionKey VARCHAR(100) NULL
+	SessionKey VARCHAR(100) NULL,
+	PinCode VARCHAR(100) NULL,
+	LoginFailures INT NOT NULL DEFAULT 0
 );
 
 CREATE TABLE tbGroup (
@@ -70,6 +72,29 @@ CREATE TABLE tbUserGroup (
 	UserId INT NOT NULL,
 	GroupId INT NOT NULL,
 	PRIMARY KEY (UserId, GroupId)
+);
+
+CREATE TABLE tbIpAddressRange (
+	IpAddressRangeId INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+	Name VARCHAR(255) NOT NULL,
+	StartIP VARCHAR(15) NOT NULL,
+	EndIP VARCHAR(15) NOT NULL,
+	OrganizationId INT NOT NULL
+);
+
+CREATE TABLE tbUserIpAddressRange (
+	UserId INT NOT NULL,
+	IpAddressRangeId INT NOT NULL,
+	PRIMARY KEY (UserId, IpAddressRangeId)
+);
+
+CREATE TABLE tbDomain (
+	DomainId INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+	DomainName VARCHAR(255) NOT NULL,
+	UserName VARCHAR(255) NOT NULL,
+	EncryptedPassword VARCHAR(1000) NULL,
+	Active BOOL NOT NULL DEFAULT 1,
+	ConfigurationId INT NOT NULL
 );
 
 CREATE TABLE tbLicense (
