@@ -1,5 +1,7 @@
 #!/usr/bin/env bash
-# Builds everything, starts MariaDB with a local test database and user, and runs the xunit tests under Mono.
+# Builds everything, starts MariaDB, the mail stand-in and a fresh test site (folder site-test, database
+# zendedex_test) as the start command does, and runs the xunit tests under Mono; the installer's test
+# installs the site that the later page tests share.
 # Closing line: "N passed, N failed"; the exit code is non-zero on any failure.
 set -eo pipefail
 export SITE=${SITE:-site-test}
@@ -10,7 +12,13 @@ start_mariadb
 export TEST_DB_NAME=${TEST_DB_NAME:-zendedex_test} TEST_DB_USER=${TEST_DB_USER:-zendedex_test} TEST_DB_PASSWORD=${TEST_DB_PASSWORD:-zendedex_test}
 mysql -e "DROP DATABASE IF EXISTS \`$TEST_DB_NAME\`"
 create_database "$TEST_DB_NAME" "$TEST_DB_USER" "$TEST_DB_PASSWORD"
-RESULTS="$ROOT/tests/bin/results.xml"
+start_mail
+stop_host
+rm -rf "$SITE_DIR" "$RUN_DIR"
+prepare_site
+start_host
+export TEST_SITE_URL="http://127.0.0.1:$HTTP_PORT/" TEST_SITE_DIR="$SITE_DIR" TEST_RUN_DIR="$RUN_DIR" TEST_MAIL_LOG="$MAIL_LOG"
+RESULTS="$RUN_DIR/results.xml"
 set +e
 mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
 	"$ROOT/tests/bin/Debug/net48/Zendedex.Tests.dll" -noshadow -parallel none -xml "$RESULTS" "$@"

@@ -50,13 +50,27 @@ prepare_site() {
 		lower="$(dirname "$path")/$(basename "$path" | tr 'A-Z' 'a-z')"
 		[ -e "$lower" ] || ln -s "$(basename "$path")" "$lower"
 	done
+	# The update server stand-in is served by this host on its own port.
+	[ "$HTTP_PORT" = 80 ] || sed -i "s|http://127.0.0.1/updates/|http://127.0.0.1:$HTTP_PORT/updates/|" "$SITE_DIR/web.config"
+}
+
+# The mail server stand-in: Python's SMTP debugging server on 127.0.0.1:25, printing each mail to $MAIL_LOG.
+MAIL_LOG=/tmp/zendedex-mail.log
+start_mail() {
+	pgrep -f "smtpd -n -c DebuggingServer 127.0.0.1:25" >/dev/null && return 0
+	(exec setsid python3 -u -W ignore -m smtpd -n -c DebuggingServer 127.0.0.1:25 >> "$MAIL_LOG" 2>&1 < /dev/null) &
+	sleep 1
 }
 
 stop_host() {
-	[ -f "$RUN_DIR/nginx.pid" ] && kill "$(cat "$RUN_DIR/nginx.pid")" 2>/dev/null || true
+	# Any instance of this project on the same port gives way (its nginx.conf names the port).
+	pgrep -af "nginx -c .*\.run/nginx.conf" | while read -r pid _ _ _ _ _ conf _; do
+		grep -q "listen 127.0.0.1:$HTTP_PORT;" "$conf" 2>/dev/null && kill "$pid"
+	done || true
 	pkill -f "fastcgi-mono-server4.exe.*127.0.0.1:$FASTCGI_PORT" || true
 	for i in $(seq 1 20); do
-		pgrep -f "fastcgi-mono-server4.exe.*127.0.0.1:$FASTCGI_PORT" >/dev/null || break; sleep 0.5
+		pgrep -f "fastcgi-mono-server4.exe.*127.0.0.1:$FASTCGI_PORT" >/dev/null || (echo > "/dev/tcp/127.0.0.1/$HTTP_PORT") 2>/dev/null || break
+		sleep 0.5
 	done
 	rm -f "$RUN_DIR/nginx.pid"
 	return 0

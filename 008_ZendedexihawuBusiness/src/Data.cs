@@ -105,11 +105,9 @@ namespace Zendedex.ihawu.Business
 		/// <summary>Runs an INSERT and returns the id it generated.</summary>
 		public static int Insert(string sql, params object[] values)
 		{
-			using (DataAccessor accessor = CreateAccessor(sql, values))
+			// One command, so that LAST_INSERT_ID() is read on the connection that inserted.
+			using (DataAccessor accessor = CreateAccessor(sql + "; SELECT LAST_INSERT_ID()", values))
 			{
-				accessor.ExecuteNonQuery();
-				accessor.ClearParameters();
-				accessor.CommandText = "SELECT LAST_INSERT_ID()";
 				return Convert.ToInt32(accessor.ExecuteDataTable().Rows[0][0]);
 			}
 		}

@@ -19,6 +19,7 @@ namespace Zendedex.ihawu.Business
 
 		public User()
 		{
+			EmailAddress = "";
 			Enabled = true;
 			UserType = "U";
 			DomainId = Nulls.Numeric;
