@@ -37,6 +37,11 @@ namespace Zendedex.Tests
 			return browser;
 		}
 
+		public Cookie GetCookie(string name)
+		{
+			return cookies.GetCookies(new Uri(SiteUrl))[name];
+		}
+
 		public Browser Get(string path)
 		{
 			return Send(new Uri(new Uri(SiteUrl), path), null);

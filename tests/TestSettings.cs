@@ -51,6 +51,31 @@ namespace Zendedex.Tests
 		}
 	}
 
+	/// <summary>Users made by the tests, through the business classes on the test site's database.</summary>
+	internal static class TestUsers
+	{
+		public static User Create(string userName, string password, bool administrator)
+		{
+			TestSettings.UseSiteDatabase();
+			User user = new User();
+			user.UserName = userName;
+			user.DisplayName = userName;
+			user.EmailAddress = userName + "@example.test";
+			user.Password = password;
+			user.UserType = administrator ? "A" : "U";
+			user.OrganizationId = Organization.FirstOrganizationId;
+			user.SaveInitialUser();
+			return user;
+		}
+
+		/// <summary>Leaves only this user enabled: without a licence key one user is licensed.</summary>
+		public static void EnableOnly(string userName)
+		{
+			TestSettings.UseSiteDatabase();
+			Data.Execute("UPDATE tbUser SET Enabled = (UserName = ?)", userName);
+		}
+	}
+
 	/// <summary>Runs the test collections in name order: "1 Installer" installs the site the later page tests use.</summary>
 	public class CollectionsByName : ITestCollectionOrderer
 	{

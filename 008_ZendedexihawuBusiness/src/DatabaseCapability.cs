@@ -1,18 +1,17 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// What the configured database can do: bulk operations run on every database but MS Access.
+	/// </summary>
 	public class DatabaseCapability
 	{
-		public bool SupportsBulkOperations { get; set; }
-
 		public DatabaseCapability()
 		{
+		}
+
+		public bool SupportsBulkOperations
+		{
+			get { return !DatabaseConfiguration.IsMsAccess(); }
 		}
 	}
 }
