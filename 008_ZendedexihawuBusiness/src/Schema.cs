@@ -9,7 +9,18 @@ namespace Zendedex.ihawu.Business
 {
 	public class Schema
 	{
-		public static DataTable UserTable { get; set; }
+		/// <summary>An empty users table: UserId, DisplayName, Enabled.</summary>
+		public static DataTable UserTable
+		{
+			get
+			{
+				DataTable table = new DataTable("User");
+				table.Columns.Add("UserId", typeof(int));
+				table.Columns.Add("DisplayName", typeof(string));
+				table.Columns.Add("Enabled", typeof(bool));
+				return table;
+			}
+		}
 
 		public static DataTable SecretPermissionTable { get; set; }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Data;
+using System.Web;
 using Zendedex.Data;
 using Zendedex.ihawu.Business.Authentication;
 
@@ -13,12 +15,14 @@ namespace Zendedex.ihawu.Business
 	{
 		private static readonly string[] Columns = {
 			"UserName", "DisplayName", "EmailAddress", "PasswordHash", "PasswordSalt", "Enabled", "TwoFactor",
-			"UserType", "OrganizationId", "DomainId", "UserLcid" };
+			"UserType", "OrganizationId", "DomainId", "UserLcid", "LoginFailures" };
 
 		private string _password = null;
+		private ArrayList _preferences = null;
 
 		public User()
 		{
+			Id = Nulls.Numeric;
 			EmailAddress = "";
 			Enabled = true;
 			UserType = "U";
@@ -117,59 +121,99 @@ namespace Zendedex.ihawu.Business
 			return organization == null ? null : Load(userName, organization.Id, Nulls.Numeric);
 		}
 
+		/// <summary>Sends anyone but an administrator to the no-access page.</summary>
 		public static void ValidateAdministrator()
 		{
-			throw new NotImplementedException();
+			User user = GetCurrentUser();
+			if (user == null || !user.IsAdministrator())
+				HttpContext.Current.Response.Redirect("~/noaccess.aspx", true);
 		}
 
 		public static bool Exists(string userName, int organizationId, int domainId)
 		{
-			throw new NotImplementedException();
+			return Load(userName, organizationId, domainId) != null;
 		}
 
+		/// <summary>The users of the current organisation, disabled ones included.</summary>
 		public static User[] GetAll()
 		{
-			throw new NotImplementedException();
+			return Data.Load<User>(Data.Query("SELECT * FROM tbUser WHERE OrganizationId = ? ORDER BY DisplayName", CurrentOrganizationId()));
 		}
 
 		public static User[] GetAllActive()
 		{
-			throw new NotImplementedException();
+			return GetAllEnabled();
 		}
 
 		public static DataTable ConvertToDataTable(User[] users)
 		{
-			throw new NotImplementedException();
+			DataTable table = Schema.UserTable;
+			foreach (User user in users)
+				table.Rows.Add(user.Id, user.DisplayName, user.Enabled);
+			return table;
 		}
 
 		public static explicit operator User(DataRow row)
 		{
-			throw new NotImplementedException();
+			return Load(Convert.ToInt32(row["UserId"]));
 		}
 
 		public bool HasEmailAddress()
 		{
-			throw new NotImplementedException();
+			return EmailAddress != null && EmailAddress.Trim().Length > 0;
+		}
+
+		private ArrayList Preferences
+		{
+			get
+			{
+				if (_preferences == null)
+				{
+					_preferences = new ArrayList();
+					foreach (DataRow row in Data.Query("SELECT PreferenceId FROM tbUserPreference WHERE UserId = ?", Id).Rows)
+						_preferences.Add(Convert.ToInt32(row["PreferenceId"]));
+				}
+				return _preferences;
+			}
 		}
 
 		public bool HasPreference(int preferenceId)
 		{
-			throw new NotImplementedException();
+			return Preferences.Contains(preferenceId);
 		}
 
+		/// <summary>Switches a yes/no preference on; Save() keeps it.</summary>
 		public void AddPreference(int preferenceId)
 		{
-			throw new NotImplementedException();
+			if (!HasPreference(preferenceId))
+				Preferences.Add(preferenceId);
 		}
 
 		public void RemovePreference(int preferenceId)
 		{
-			throw new NotImplementedException();
+			Preferences.Remove(preferenceId);
 		}
 
+		/// <summary>Creates a new user (with its personal group) or saves the changes; a new password is hashed,
+		/// the preferences are stored, and failed logins are forgotten.</summary>
 		public void Save()
 		{
-			throw new NotImplementedException();
+			if (Id == Nulls.Numeric)
+				Insert();
+			else
+			{
+				SetPasswordHash();
+				LoginFailures = 0;
+				Data.UpdateRow("tbUser", "UserId", Id, this, Columns);
+				Data.Execute("UPDATE tbGroup g JOIN tbUserGroup ug ON ug.GroupId = g.GroupId SET g.GroupName = ?, g.Enabled = ? " +
+					"WHERE ug.UserId = ? AND g.IsPersonal = ?", UserName, Enabled, Id, true);
+			}
+			if (_preferences != null)
+			{
+				Data.Execute("DELETE FROM tbUserPreference WHERE UserId = ?", Id);
+				foreach (int preferenceId in _preferences)
+					Data.Execute("INSERT INTO tbUserPreference (UserId, PreferenceId) VALUES (?, ?)", Id, preferenceId);
+			}
 		}
 
 		/// <summary>Starts a new login: a new session key, kept by the user and by this browser's cookie.</summary>
@@ -214,7 +258,7 @@ namespace Zendedex.ihawu.Business
 			SetPasswordHash();
 			Id = Data.InsertRow("tbUser", this, Columns);
 			int groupId = Data.Insert("INSERT INTO tbGroup (GroupName, Enabled, IsPersonal, OrganizationId, Created) VALUES (?, ?, ?, ?, ?)",
-				UserName, true, true, OrganizationId, DateTime.Now);
+				UserName, Enabled, true, OrganizationId, DateTime.Now);
 			Data.Execute("INSERT INTO tbUserGroup (UserId, GroupId) VALUES (?, ?)", Id, groupId);
 		}
 

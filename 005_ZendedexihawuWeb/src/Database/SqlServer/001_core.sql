@@ -57,6 +57,12 @@ CREATE TABLE tbUser (
 	LoginFailures INT NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tbUserPreference (
+	UserId INT NOT NULL,
+	PreferenceId INT NOT NULL,
+	PRIMARY KEY (UserId, PreferenceId)
+);
+
 CREATE TABLE tbGroup (
 	GroupId INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
 	GroupName VARCHAR(255) NOT NULL,
