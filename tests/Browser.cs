@@ -113,10 +113,10 @@ namespace Zendedex.Tests
 			return match.Success ? HttpUtility.HtmlDecode(match.Groups[1].Value) : null;
 		}
 
-		/// <summary>The full name of the field whose control ID is id.</summary>
+		/// <summary>The full name of the field (or __doPostBack target) whose control ID is id.</summary>
 		public string FieldName(string id)
 		{
-			foreach (Match name in Regex.Matches(Html, "name=\"([^\"]+)\""))
+			foreach (Match name in Regex.Matches(Html, "(?:name=\"|__doPostBack\\(&#39;)([^\"&]+)"))
 			{
 				string value = HttpUtility.HtmlDecode(name.Groups[1].Value);
 				if (value == id || value.EndsWith("$" + id))
@@ -139,7 +139,12 @@ namespace Zendedex.Tests
 					fields[name] = idsAndValues[i + 1];
 			}
 			if (button != null)
-				fields[FieldName(button)] = "x";
+			{
+				string name = FieldName(button);
+				fields[name] = "x";
+				if (Html.Contains("type=\"image\" name=\"" + name + "\""))
+					fields[name + ".x"] = fields[name + ".y"] = "1";
+			}
 			return PostFields(fields);
 		}
 

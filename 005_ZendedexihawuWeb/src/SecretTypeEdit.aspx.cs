@@ -218,13 +218,8 @@ namespace Zendedex.ihawu.Web
 				// characters, HTML-encoded.
 				lblDescription.Text = HttpUtility.HtmlEncode(Abbreviator.Abbreviate(drv["SecretFieldDescription"].ToString(), 30));
 
-				TableCell tableCell1 = (TableCell) e.Item.Controls[0];
 				System.Web.UI.WebControls.Label lblHistoryLength = (System.Web.UI.WebControls.Label)e.Item.FindControl("HistoryLengthLabel");
 		
-				// The first cell holds the edit button; it gets a fixed ID so it can be found by
-				// the same name on each row.
-				Control editbtn = (Control) tableCell1.Controls[0];
-				editbtn.ID = "editButton";
 
 				ImageButton deleteButon = (ImageButton) e.Item.FindControl("DeleteButton1");
 				
@@ -276,11 +271,8 @@ namespace Zendedex.ihawu.Web
 				isPasswordCheck.Checked = Convert.ToBoolean(drv["IsPassword"]);
 				isNotesCheckBox.Checked = Convert.ToBoolean(drv["IsNotes"]);
 
-				TableCell tableCell0 = (TableCell) e.Item.Controls[0];
 				TableCell tableCell1 = (TableCell) e.Item.Controls[1];
 	
-				Control editbtn = (Control) tableCell0.Controls[0];
-				editbtn.ID = "AddButton";
 
 				int historyLength = Convert.ToInt32(drv["HistoryLength"]);
 				historyLengthTextBox.Text = (historyLength.ToString() == "") ? "0" : historyLength.ToString();
@@ -367,6 +359,7 @@ namespace Zendedex.ihawu.Web
 				if (controlName.Trim().Length == 0)
 				{
                     BusinessValidator bcValidator = new BusinessValidator();
+					Page.Validators.Add(bcValidator);
 					bcValidator.Fail("Secret Field Display Name Could not be Empty!");
 					return;
 				}

@@ -9,9 +9,10 @@ namespace Zendedex.ihawu.Business
 {
 	public class Abbreviator
 	{
+		/// <summary>The text cut to at most maxLength characters, ending in "..." when cut.</summary>
 		public static string Abbreviate(string text, int maxLength)
 		{
-			throw new NotImplementedException();
+			return text.Length <= maxLength ? text : text.Substring(0, maxLength - 3) + "...";
 		}
 	}
 }

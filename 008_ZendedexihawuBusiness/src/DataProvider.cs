@@ -8,9 +8,10 @@ namespace Zendedex.ihawu.Business
 	/// </summary>
 	public class DataProvider
 	{
+		/// <summary>A template's field, or null.</summary>
 		public DataRow SecretFieldGet(int secretFieldId)
 		{
-			throw new NotImplementedException();
+			return Data.QueryRow("SELECT * FROM tbSecretField WHERE SecretFieldId = ?", secretFieldId);
 		}
 
 		public DataRow SecretItemGet(int secretItemId)

@@ -24,9 +24,10 @@ namespace Zendedex.ihawu.Business
 
 		public static DataTable SecretPermissionTable { get; set; }
 
+		/// <summary>A new, empty row of tbSecretField (a template's field).</summary>
 		public static DataRow SecretItemRowGet()
 		{
-			throw new NotImplementedException();
+			return Data.Query("SELECT * FROM tbSecretField WHERE 1 = 0").NewRow();
 		}
 
 		public static DataRow FolderRowGet()

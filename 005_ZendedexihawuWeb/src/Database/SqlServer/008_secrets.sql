@@ -1,0 +1,10 @@
+CREATE TABLE tbSecret (
+	SecretId INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+	SecretName VARCHAR(255) NOT NULL,
+	SecretTypeId INT NOT NULL,
+	FolderId INT NULL,
+	Active BOOL NOT NULL DEFAULT 1,
+	AutoChangeOnExpiration BOOL NOT NULL DEFAULT 0,
+	Created DATETIME NOT NULL,
+	ExpiredFieldChangedDate DATETIME NULL
+);
