@@ -1,11 +1,12 @@
 #!/usr/bin/env bash
-# Starts the web app: MariaDB, Mono FastCGI and nginx on http://127.0.0.1/ and https://127.0.0.1/.
+# Starts the web app: MariaDB, the directory stand-in (slapd), Mono FastCGI and nginx on http://127.0.0.1/ and https://127.0.0.1/.
 # Installs what is missing and builds first. Safe to run again: it restarts the host and keeps the site.
 set -eo pipefail
 . "$(dirname "$0")/scripts/common.sh"
 install_packages
 build
 start_mariadb
+start_ldap
 create_database "${DB_NAME:-zendedex}" "${DB_USER:-zendedex}" "${DB_PASSWORD:-zendedex}"
 prepare_site
 start_host

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Builds everything, starts MariaDB, the mail stand-in and a fresh test site (folder site-test, database
+# Builds everything, starts MariaDB, the directory and mail stand-ins and a fresh test site (folder site-test, database
 # zendedex_test) as the start command does, and runs the xunit tests under Mono; the installer's test
 # installs the site that the later page tests share.
 # Closing line: "N passed, N failed"; the exit code is non-zero on any failure.
@@ -9,6 +9,7 @@ export SITE=${SITE:-site-test}
 install_packages
 build
 start_mariadb
+start_ldap
 export TEST_DB_NAME=${TEST_DB_NAME:-zendedex_test} TEST_DB_USER=${TEST_DB_USER:-zendedex_test} TEST_DB_PASSWORD=${TEST_DB_PASSWORD:-zendedex_test}
 mysql -e "DROP DATABASE IF EXISTS \`$TEST_DB_NAME\`"
 create_database "$TEST_DB_NAME" "$TEST_DB_USER" "$TEST_DB_PASSWORD"

@@ -8,7 +8,7 @@ HTTP_PORT=${HTTP_PORT:-80}
 HTTPS_PORT=${HTTPS_PORT:-443}
 FASTCGI_PORT=${FASTCGI_PORT:-9000}
 export MONO_IOMAP=all
-PACKAGES="mono-devel mono-fastcgi-server4 nginx-light libnginx-mod-http-perl ssl-cert mariadb-server"
+PACKAGES="mono-devel mono-fastcgi-server4 nginx-light libnginx-mod-http-perl ssl-cert mariadb-server slapd"
 
 install_packages() {
 	local missing=""
@@ -60,6 +60,18 @@ start_mail() {
 	pgrep -f "smtpd -n -c DebuggingServer 127.0.0.1:25" >/dev/null && return 0
 	(exec setsid python3 -u -W ignore -m smtpd -n -c DebuggingServer 127.0.0.1:25 >> "$MAIL_LOG" 2>&1 < /dev/null) &
 	sleep 1
+}
+
+# The Active Directory stand-in: slapd on 127.0.0.1:389 with the schema and entries of stubs/ldap,
+# loaded afresh whenever it starts; data and configuration in $LDAP_DIR.
+LDAP_DIR=/tmp/zendedex-ldap
+start_ldap() {
+	pgrep -f "slapd -f $LDAP_DIR/slapd.conf" >/dev/null && return 0
+	rm -rf "$LDAP_DIR" && mkdir -p "$LDAP_DIR"
+	cp "$ROOT/stubs/ldap/directory.schema" "$LDAP_DIR/"
+	sed "s|@DATA@|$LDAP_DIR|g" "$ROOT/stubs/ldap/slapd.conf" > "$LDAP_DIR/slapd.conf"
+	slapadd -q -f "$LDAP_DIR/slapd.conf" -l "$ROOT/stubs/ldap/directory.ldif"
+	slapd -f "$LDAP_DIR/slapd.conf" -h "ldap://127.0.0.1:389/"
 }
 
 stop_host() {

@@ -1,10 +1,13 @@
 using System;
+using System.Collections;
+using System.Text;
+using Novell.Directory.Ldap;
 
 namespace Zendedex.ihawu.Business
 {
 	/// <summary>
 	/// An Active Directory domain of a configuration: its name (the server), the account that reads
-	/// it (its password kept encrypted) and whether it is active.
+	/// it (its password kept encrypted) and whether it is active. Reads its directory over LDAP.
 	/// </summary>
 	[Serializable]
 	public class Domain
@@ -50,6 +53,122 @@ namespace Zendedex.ihawu.Business
 				DomainId = Data.InsertRow("tbDomain", this, Columns);
 			else
 				Data.UpdateRow("tbDomain", "DomainId", DomainId, this, Columns);
+		}
+
+		/// <summary>The names of the directory's groups; throws an LdapException when the domain cannot be read.</summary>
+		internal string[] GetGroupNames()
+		{
+			LdapConnection connection = Connect(UserName, Password);
+			try
+			{
+				ArrayList names = new ArrayList();
+				foreach (LdapEntry entry in Search(connection, null, "(objectClass=group)"))
+					names.Add(entry.getAttribute("sAMAccountName").StringValue);
+				names.Sort(StringComparer.OrdinalIgnoreCase);
+				return (string[])names.ToArray(typeof(string));
+			}
+			finally
+			{
+				connection.Disconnect();
+			}
+		}
+
+		/// <summary>The user accounts in a directory group, as unsaved users of this domain (Enabled as in the directory).</summary>
+		internal User[] GetGroupMembers(string groupName)
+		{
+			LdapConnection connection = Connect(UserName, Password);
+			try
+			{
+				ArrayList users = new ArrayList();
+				foreach (LdapEntry group in Search(connection, null, "(&(objectClass=group)(sAMAccountName=" + Escape(groupName) + "))"))
+				{
+					LdapAttribute members = group.getAttribute("member");
+					foreach (string dn in members == null ? new string[0] : members.StringValueArray)
+						foreach (LdapEntry entry in Search(connection, dn, "(objectClass=user)"))
+							users.Add(ToUser(entry));
+				}
+				return (User[])users.ToArray(typeof(User));
+			}
+			finally
+			{
+				connection.Disconnect();
+			}
+		}
+
+		/// <summary>True when the directory account with this account name signs in with this password.</summary>
+		internal bool Authenticate(string userName, string password)
+		{
+			// An empty password would make an anonymous bind, which succeeds.
+			if (password == null || password.Length == 0)
+				return false;
+			LdapConnection connection = null;
+			try
+			{
+				connection = Connect(UserName, Password);
+				LdapEntry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
+				if (users.Length != 1)
+					return false;
+				Connect(users[0].DN, password).Disconnect();
+				return true;
+			}
+			catch (LdapException)
+			{
+				return false;
+			}
+			finally
+			{
+				if (connection != null)
+					connection.Disconnect();
+			}
+		}
+
+		private const int AccountDisabled = 2;
+
+		private User ToUser(LdapEntry entry)
+		{
+			User user = new User();
+			user.UserName = entry.getAttribute("sAMAccountName").StringValue;
+			user.DisplayName = (entry.getAttribute("displayName") ?? entry.getAttribute("cn")).StringValue;
+			LdapAttribute mail = entry.getAttribute("mail");
+			user.EmailAddress = mail == null ? "" : mail.StringValue;
+			LdapAttribute control = entry.getAttribute("userAccountControl");
+			user.Enabled = control == null || (int.Parse(control.StringValue) & AccountDisabled) == 0;
+			user.DomainId = DomainId;
+			return user;
+		}
+
+		private LdapConnection Connect(string dn, string password)
+		{
+			LdapConnection connection = new LdapConnection();
+			connection.Connect(DomainName, LdapConnection.DEFAULT_PORT);
+			connection.Bind(LdapConnection.Ldap_V3, dn, password);
+			return connection;
+		}
+
+		/// <summary>The entry at baseDn if it matches the filter, or the matching entries of the whole domain when baseDn is null.</summary>
+		private static LdapEntry[] Search(LdapConnection connection, string baseDn, string filter)
+		{
+			int scope = LdapConnection.SCOPE_BASE;
+			if (baseDn == null)
+			{
+				LdapEntry root = connection.Read("", new string[] { "defaultNamingContext", "namingContexts" });
+				baseDn = (root.getAttribute("defaultNamingContext") ?? root.getAttribute("namingContexts")).StringValue;
+				scope = LdapConnection.SCOPE_SUB;
+			}
+			ArrayList entries = new ArrayList();
+			LdapSearchResults results = connection.Search(baseDn, scope, filter, null, false);
+			while (results.hasMore())
+				entries.Add(results.next());
+			return (LdapEntry[])entries.ToArray(typeof(LdapEntry));
+		}
+
+		/// <summary>A value for an LDAP search filter.</summary>
+		private static string Escape(string value)
+		{
+			StringBuilder escaped = new StringBuilder();
+			foreach (char c in value)
+				escaped.Append("*()\\\0".IndexOf(c) >= 0 ? "\\" + ((int)c).ToString("x2") : c.ToString());
+			return escaped.ToString();
 		}
 	}
 }

@@ -1,26 +1,37 @@
 using System;
 using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// The domains visited on the synchronisation page, each read once, and the one shown now.
+	/// </summary>
 	[Serializable]
 	public class DomainsManager
 	{
-		public DomainViewState CurrentDomain { get; set; }
-
-		public DomainViewState[] VisitedDomains { get; set; }
+		private ArrayList _visited = new ArrayList();
 
 		public DomainsManager()
 		{
 		}
 
+		public DomainViewState CurrentDomain { get; private set; }
+
+		public DomainViewState[] VisitedDomains
+		{
+			get { return (DomainViewState[])_visited.ToArray(typeof(DomainViewState)); }
+		}
+
 		public void VisitDomain(int domainId)
 		{
-			throw new NotImplementedException();
+			foreach (DomainViewState domain in _visited)
+				if (domain.Domain.DomainId == domainId)
+				{
+					CurrentDomain = domain;
+					return;
+				}
+			CurrentDomain = new DomainViewState(Domain.Load(domainId));
+			_visited.Add(CurrentDomain);
 		}
 	}
 }

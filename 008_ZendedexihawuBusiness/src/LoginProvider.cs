@@ -1,7 +1,8 @@
 namespace Zendedex.ihawu.Business
 {
 	/// <summary>
-	/// Checks a user's password: a local account against its stored hash.
+	/// Checks a user's password: a local account against its stored hash, a directory account by
+	/// signing in to its domain's directory.
 	/// </summary>
 	public class LoginProvider
 	{
@@ -11,6 +12,8 @@ namespace Zendedex.ihawu.Business
 
 		public virtual bool Authenticate(User user, string password)
 		{
+			if (user.DomainId != Nulls.Numeric)
+				return Domain.Load(user.DomainId).Authenticate(user.UserName, password);
 			return user.CheckPassword(password);
 		}
 	}

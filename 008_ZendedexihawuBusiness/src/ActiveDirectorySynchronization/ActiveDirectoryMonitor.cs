@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Data;
 
 namespace Zendedex.ihawu.Business.ActiveDirectorySynchronization
 {
@@ -38,10 +40,48 @@ namespace Zendedex.ihawu.Business.ActiveDirectorySynchronization
 				License.IsValidForActiveDirectoryAddOn();
 		}
 
-		/// <summary>One synchronisation round.</summary>
+		/// <summary>One synchronisation round over the synchronised groups of the active domains.</summary>
 		public static void Synchronize()
 		{
-			throw new NotImplementedException();
+			int groups = 0;
+			foreach (Domain domain in Domain.GetAllActive(Configuration.Get(Organization.FirstOrganizationId).Id))
+				foreach (DataRow row in Data.Query("SELECT GroupId FROM tbGroup WHERE DomainId = ? AND Synchronized = ?", domain.DomainId, true).Rows)
+				{
+					Synchronize(domain, Group.Load(Convert.ToInt32(row["GroupId"])));
+					groups++;
+				}
+			_monitor.AddStatus(string.Format("Synchronized {0} group(s).", groups));
+		}
+
+		/// <summary>Creates the directory group's users, updates their names, e-mail and enabled state,
+		/// and gives the group the directory group's members.</summary>
+		private static void Synchronize(Domain domain, Group group)
+		{
+			User[] members = group.GetMembers();
+			ArrayList kept = new ArrayList();
+			foreach (User member in domain.GetGroupMembers(group.Name))
+			{
+				User user = User.Load(member.UserName, group.OrganizationId, domain.DomainId);
+				if (user == null)
+				{
+					user = member;
+					user.OrganizationId = group.OrganizationId;
+					user.Save();
+				}
+				else if (user.DisplayName != member.DisplayName || user.EmailAddress != member.EmailAddress || user.Enabled != member.Enabled)
+				{
+					user.DisplayName = member.DisplayName;
+					user.EmailAddress = member.EmailAddress;
+					user.Enabled = member.Enabled;
+					user.Save();
+				}
+				kept.Add(user.Id);
+				if (!Array.Exists(members, delegate(User m) { return m.Id == user.Id; }))
+					group.AddMember(user);
+			}
+			foreach (User user in members)
+				if (!kept.Contains(user.Id))
+					group.RemoveMember(user);
 		}
 	}
 }
