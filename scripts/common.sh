@@ -17,6 +17,8 @@ install_packages() {
 		echo "Installing:$missing"
 		apt-get update -qq
 		DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing >/dev/null
+		# Debian's own slapd service, if the install started it, would hold the stand-in's port.
+		case "$missing" in *slapd*) service slapd stop >/dev/null 2>&1 || true;; esac
 	fi
 }
 
