@@ -85,9 +85,7 @@ namespace Zendedex.ihawu.Web
             {
                 AllowRememberMeCheckBox.Checked = Business.Configuration.Instance.AllowRememberMe;
                 AllowAutoCompleteCheckBox.Checked = Business.Configuration.Instance.AllowAutoComplete;
-                // This box is always checked on load, so a save writes true unless the admin
-                // clears it.
-                AllowSoftwareUpdateCheckbox.Checked = true;
+                AllowSoftwareUpdateCheckbox.Checked = Business.Configuration.Instance.AllowSoftwareUpdateChecks;
 
                 MaxLoginFailuresTextBox.Text = Business.Configuration.Instance.MaxLoginFailures.ToString();
                 SmtpServerTextBox.Text = Business.Configuration.Instance.SmtpServer;
@@ -224,6 +222,8 @@ namespace Zendedex.ihawu.Web
                     // Run explicitly so that the length format is only enforced when a minimum
                     // length is required.
                     MinLengthValidator.Validate();
+                    // The expression passes an empty box, which gives no length either.
+                    MinLengthValidator.IsValid &= MinLengthTextBox.Text != "";
                     if (!MinLengthValidator.IsValid) return;
 
                     Business.Configuration.Instance.MinLength = Convert.ToInt32(MinLengthTextBox.Text);

@@ -187,6 +187,16 @@ namespace Zendedex.ihawu.Web
             return HttpContext.Current.Request.ServerVariables["HTTP_USER_AGENT"];
         }
 
+        /// <summary>The user's chosen language; -1 keeps the browser's (web.config globalization "auto").</summary>
+        protected override void InitializeCulture()
+        {
+            User user = ihawu.Business.User.IsAuthenticated() ? Global.GetCurrentUser() : null;
+            if (user != null && user.UserLcid != Nulls.Numeric)
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(user.UserLcid);
+            }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);

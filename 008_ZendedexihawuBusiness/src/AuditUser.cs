@@ -37,9 +37,10 @@ namespace Zendedex.ihawu.Business
 			throw new NotImplementedException();
 		}
 
+		/// <summary>Records the entry.</summary>
 		public void Save()
 		{
-			throw new NotImplementedException();
+			Data.InsertRow("tbAuditUser", this, "UserId", "UserIdAffected", "Action", "DateRecorded", "IpAddress", "Notes");
 		}
 	}
 }

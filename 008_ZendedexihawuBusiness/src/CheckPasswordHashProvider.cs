@@ -1,12 +1,8 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// Checks a password against a user's stored hash (change of password, export).
+	/// </summary>
 	public class CheckPasswordHashProvider
 	{
 		public CheckPasswordHashProvider()
@@ -15,7 +11,7 @@ namespace Zendedex.ihawu.Business
 
 		public bool CheckPassword(User user, string password)
 		{
-			throw new NotImplementedException();
+			return user.CheckPassword(password);
 		}
 	}
 }

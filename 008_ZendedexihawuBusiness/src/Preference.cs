@@ -1,21 +1,17 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// A yes/no preference a user can set (tbPreference); PreferenceCode is the key of its text.
+	/// </summary>
 	public class Preference
 	{
-		public int Id { get; set; }
-
-		public string PreferenceCode { get; set; }
+		public int Id { get; private set; }
+		private int PreferenceId { set { Id = value; } }
+		public string PreferenceCode { get; private set; }
 
 		public static Preference[] GetAll()
 		{
-			throw new NotImplementedException();
+			return Data.Load<Preference>(Data.Query("SELECT * FROM tbPreference ORDER BY PreferenceId"));
 		}
 	}
 }

@@ -177,9 +177,11 @@ namespace Zendedex.ihawu.Business
 			}
 		}
 
+		/// <summary>True when the user set it; password masking also while the administrator forces it.</summary>
 		public bool HasPreference(int preferenceId)
 		{
-			return Preferences.Contains(preferenceId);
+			return Preferences.Contains(preferenceId) ||
+				preferenceId == UserManagement.UserPreferences.MaskFieldsMarkedAsPasswords && Configuration.Instance.ForcePasswordMasking;
 		}
 
 		/// <summary>Switches a yes/no preference on; Save() keeps it.</summary>
