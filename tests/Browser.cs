@@ -21,6 +21,7 @@ namespace Zendedex.Tests
 		public Uri Url { get; private set; }
 		public HttpStatusCode Status { get; private set; }
 		public string UserAgent { get; set; }
+		public string Language { get; set; }
 
 		static Browser()
 		{
@@ -52,6 +53,8 @@ namespace Zendedex.Tests
 			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.CookieContainer = cookies;
 			request.UserAgent = UserAgent ?? "Mozilla/5.0 (X11; Linux x86_64) Zendedex.Tests";
+			if (Language != null)
+				request.Headers[HttpRequestHeader.AcceptLanguage] = Language;
 			if (form != null)
 			{
 				request.Method = "POST";
