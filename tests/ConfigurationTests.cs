@@ -26,7 +26,9 @@ namespace Zendedex.Tests
 				Assert.Contains("disabled", Regex.Match(browser.Html, "<input[^>]*ForceHttpsCheckBox[^>]*>").Value);
 				browser.PostBackEvent("AllowLogoutTimeoutCheckBox", "", "AllowLogoutTimeoutCheckBox", "on")
 					.PostBackEvent("RequireMinLengthCheckBox", "", "RequireMinLengthCheckBox", "on")
-					.Post("SaveButton", "MinLengthTextBox", "12", "FromHoursTextBox", "24");
+					.Post("SaveButton");
+				Assert.Contains("Enter the minimum length as a number.", browser.Text);
+				browser.Post("SaveButton", "MinLengthTextBox", "12", "FromHoursTextBox", "24");
 				Assert.Contains("Enter a valid number of hours (0-23).", browser.Text);
 				browser.Post("SaveButton", "FromHoursTextBox", "2", "MaxLoginFailuresTextBox", "7", "TimeoutMinutesTextBox", "9",
 					"AllowSoftwareUpdateCheckbox", null, "SmtpServerTextBox", "127.0.0.1",
