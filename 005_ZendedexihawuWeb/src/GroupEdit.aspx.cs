@@ -183,6 +183,7 @@ namespace Zendedex.ihawu.Web
 		private void AddMembersToGroup(Group group)
 		{
 			DataTable removeUsersTable = Zendedex.ihawu.Business.User.ConvertToDataTable(group.GetMembers());
+			this.RemoveDisabledUsers(removeUsersTable);
 			
 			foreach(DataRow userRow in Members.Rows)
 			{

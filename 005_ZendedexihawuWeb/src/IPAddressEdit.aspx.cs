@@ -142,7 +142,7 @@ namespace Zendedex.ihawu.Web
 
 			if (ipAddressRange != null)
             {
-                bool isEdit = ((ipAddressRangeId > 0) && (ipAddressRange.Name == IPAddressNameTextBox.Text));
+                bool isEdit = ((ipAddressRangeId > 0) && (ipAddressRange.Id == ipAddressRangeId));
             
                 if (!isEdit)
                 {

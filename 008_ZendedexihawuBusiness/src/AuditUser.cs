@@ -1,14 +1,15 @@
 using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>
+	/// An entry of the audit trail about users: who (UserId) did what (Action) to whom (UserIdAffected),
+	/// when and from which address.
+	/// </summary>
 	public class AuditUser
 	{
+		private const string Select = "SELECT a.*, u.DisplayName FROM tbAuditUser a LEFT JOIN tbUser u ON u.UserId = a.UserId ";
+
 		public int UserId { get; set; }
 
 		public int UserIdAffected { get; set; }
@@ -21,25 +22,27 @@ namespace Zendedex.ihawu.Business
 
 		public string Notes { get; set; }
 
-		public string DisplayName { get; set; }
+		public string DisplayName { get; private set; }
 
 		public AuditUser()
 		{
 		}
 
+		/// <summary>The entries with this action about users of the current organisation, newest first.</summary>
 		public static AuditUser[] GetAllByAction(string action)
 		{
-			throw new NotImplementedException();
+			return Data.Load<AuditUser>(Data.Query(Select + "WHERE a.Action = ? AND u.OrganizationId = ? ORDER BY a.DateRecorded DESC, a.AuditUserId DESC",
+				action, User.CurrentOrganizationId()));
 		}
 
 		public static AuditUser[] GetAllByUserIdAffected(int userId)
 		{
-			throw new NotImplementedException();
+			return Data.Load<AuditUser>(Data.Query(Select + "WHERE a.UserIdAffected = ? ORDER BY a.DateRecorded DESC, a.AuditUserId DESC", userId));
 		}
 
 		public void Save()
 		{
-			throw new NotImplementedException();
+			Data.InsertRow("tbAuditUser", this, "UserId", "UserIdAffected", "Action", "DateRecorded", "IpAddress", "Notes");
 		}
 	}
 }

@@ -1,26 +1,20 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>A kind of user: Code "A" (administrator) or "U" (user), as stored in User.UserType.</summary>
 	public class UserType
 	{
-		public string Description { get; set; }
+		public string Description { get; private set; }
 
-		public string Code { get; set; }
+		public string Code { get; private set; }
 
 		public static UserType Load(string userTypeCode)
 		{
-			throw new NotImplementedException();
+			return Data.LoadOne<UserType>("SELECT * FROM tbUserType WHERE Code = ?", userTypeCode);
 		}
 
 		public static UserType[] GetAll()
 		{
-			throw new NotImplementedException();
+			return Data.Load<UserType>(Data.Query("SELECT * FROM tbUserType ORDER BY Code"));
 		}
 	}
 }
