@@ -250,9 +250,6 @@ namespace Zendedex.ihawu.Web
 				{
 					// Stored trimmed, while the confirm match above compares the untrimmed text.
 					user.Password = PasswordTextBox.Text.Trim();
-					// Recorded before Save, so this entry is written even if the later admin check
-					// blocks the save.
-					this.CreateAuditUser(this.GetUserId(), "CHANGEPASSWORD");
 				}
 
 				user.OrganizationId = Global.GetCurrentUser().OrganizationId;
@@ -269,6 +266,8 @@ namespace Zendedex.ihawu.Web
 				}
 
 				user.Save();
+				if (PasswordTextBox.Text.Trim() != "")
+					this.CreateAuditUser(this.GetUserId(), "CHANGEPASSWORD");
 				this.CreateAuditUser(this.GetUserId(), "EDIT");
 			}
 			else
