@@ -450,7 +450,7 @@ namespace Zendedex.Foundation.WebControls
 			ViewState[SORTEXPRESSION] = e.SortExpression;
 			ViewState[SORTORDER] = sortDirection;
 
-			System.Web.UI.WebControls.DataGridItem header = (System.Web.UI.WebControls.DataGridItem) e.CommandSource;
+			System.Web.UI.WebControls.DataGridItem header = e.CommandSource as System.Web.UI.WebControls.DataGridItem ?? (System.Web.UI.WebControls.DataGridItem) ((Control) e.CommandSource).NamingContainer;
 
 			System.Web.UI.WebControls.LinkButton linkButton =
 				(System.Web.UI.WebControls.LinkButton) header.Cells[0].FindControl("LinkButton0");
