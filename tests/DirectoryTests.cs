@@ -80,6 +80,7 @@ namespace Zendedex.Tests
 			Domain wrong = NewDomain("wrong");
 			try
 			{
+				TestUsers.EnableOnly(TestSettings.AdministratorName);
 				Browser browser = Browser.LoggedIn(TestSettings.AdministratorName, TestSettings.AdministratorPassword);
 				string html = browser.Get("ActiveDirectoryDomains.aspx").Html;
 				Assert.Matches("domainid=" + domain.DomainId + "\">localhost</a>.*?Yes.*?Yes", html.Replace("\n", " "));
