@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Zendedex.ihawu.Web.PageTemplates.TemplateExample" %>
 <table width="100%" cellpadding="0" cellspacing="0">
 	<tr>
-		<td><b>Secret Server</b> <uc:CurrentUser id="CurrentUser" runat="server" /> <uc:UpdateAvailable id="UpdateAvailable" runat="server" /></td>
+		<td><b>Password Vault</b> <uc:CurrentUser id="CurrentUser" runat="server" /> <uc:UpdateAvailable id="UpdateAvailable" runat="server" /></td>
 	</tr>
 </table>
 <uc:Navigation id="Navigation" runat="server" />
