@@ -122,6 +122,23 @@ namespace Zendedex.ihawu.Business
 			}
 		}
 
+		/// <summary>Sets the password of the directory account with this account name, as the domain's account.</summary>
+		internal void SetPassword(string userName, string password)
+		{
+			LdapConnection connection = Connect(UserName, Password);
+			try
+			{
+				LdapEntry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
+				if (users.Length != 1)
+					throw new InvalidOperationException(string.Format("The account {0} was not found in the domain {1}.", userName, DomainName));
+				connection.Modify(users[0].DN, new LdapModification(LdapModification.REPLACE, new LdapAttribute("userPassword", password)));
+			}
+			finally
+			{
+				connection.Disconnect();
+			}
+		}
+
 		private const int AccountDisabled = 2;
 
 		private User ToUser(LdapEntry entry)
