@@ -1,8 +1,14 @@
-<%@ Page Language="C#" AutoEventWireup="false" Inherits="Zendedex.ihawu.Web.PageBase" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Zendedex.ihawu.Web.Home" %>
+<%@ Register TagPrefix="uc" TagName="SecretGrid" Src="~/usercontrols/SecretGrid.ascx" %>
 <form id="MainForm" runat="server">
 <zx:MasterPage id="masterPage" runat="server">
 <zx:ContentRegion id="content" runat="server">
-	<h3>Home</h3>
+	<cc:OutOfSyncControl id="OutOfSyncControl1" runat="server" />
+	<cc:NewDialog id="HomeDialog" runat="server" Caption="Secrets">
+		<p><a href="SecretRecent.aspx">Recently viewed</a> | <a href="SecretExpired.aspx">Expired</a> | <a href="ReportsUserAudit.aspx">User audit report</a></p>
+		<p>New secret: <fc:DropDownList id="SecretTypeDropDownList" runat="server" /> <fc:Button id="CreateSecretButton" runat="server" Text="Create" /></p>
+		<uc:SecretGrid id="SecretGrid1" runat="server" />
+	</cc:NewDialog>
 </zx:ContentRegion>
 </zx:MasterPage>
 </form>

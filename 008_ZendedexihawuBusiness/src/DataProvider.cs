@@ -16,17 +16,24 @@ namespace Zendedex.ihawu.Business
 
 		public DataRow SecretItemGet(int secretItemId)
 		{
-			throw new NotImplementedException();
+			return Data.QueryRow("SELECT SecretItemId, SecretId, SecretFieldId FROM tbSecretItem WHERE SecretItemId = ?", secretItemId);
 		}
 
+		/// <summary>The secrets the user may view whose password could not be changed remotely (ExpirationDate = since when).</summary>
 		public DataTable SecretGetAllOutOfSyncPasswords(int userId)
 		{
-			throw new NotImplementedException();
+			return Data.Query("SELECT s.SecretId, s.SecretName, t.Name AS SecretTypeName, s.OutOfSyncDate AS ExpirationDate " +
+				"FROM tbSecret s JOIN tbSecretType t ON t.SecretTypeId = s.SecretTypeId WHERE s.OutOfSyncDate IS NOT NULL AND s.SecretId IN (" +
+				SecretPermission.ViewableSecrets + ")", userId, true);
 		}
 
+		/// <summary>The active secrets the user may view whose template's expiration days have passed since their expiration field changed.</summary>
 		public DataTable SecretGetAllExpiredForUser(int userId)
 		{
-			throw new NotImplementedException();
+			return Data.Query("SELECT s.SecretId, s.SecretName, t.Name AS SecretTypeName, DATE_ADD(s.ExpiredFieldChangedDate, INTERVAL t.ExpirationDays DAY) AS ExpirationDate " +
+				"FROM tbSecret s JOIN tbSecretType t ON t.SecretTypeId = s.SecretTypeId WHERE t.ExpirationFieldId IS NOT NULL AND s.Active = ? " +
+				"AND DATE_ADD(s.ExpiredFieldChangedDate, INTERVAL t.ExpirationDays DAY) < ? AND s.SecretId IN (" + SecretPermission.ViewableSecrets + ")",
+				true, DateTime.Now, userId, true);
 		}
 
 		public DataTable FolderGetAll(int organizationId)

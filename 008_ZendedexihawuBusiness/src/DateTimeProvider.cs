@@ -9,6 +9,9 @@ namespace Zendedex.ihawu.Business
 {
 	public class DateTimeProvider
 	{
-		public DateTime Today { get; set; }
+		public DateTime Today
+		{
+			get { return DateTime.Today; }
+		}
 	}
 }

@@ -9,9 +9,10 @@ namespace Zendedex.ihawu.Business
 {
 	public class Escaper
 	{
+		/// <summary>The text for a quoted JavaScript string: backslashes and quotes escaped (line breaks are left).</summary>
 		public static string EscapeForJavaScriptUse(string text)
 		{
-			throw new NotImplementedException();
+			return text.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\"", "\\\"");
 		}
 	}
 }

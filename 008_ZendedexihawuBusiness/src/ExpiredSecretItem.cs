@@ -19,12 +19,13 @@ namespace Zendedex.ihawu.Business
 
 		public ExpiredSecretItem(DataRow row)
 		{
-			throw new NotImplementedException();
+			Data.Fill(this, row);
 		}
 
+		/// <summary>Earliest expiration first.</summary>
 		public int CompareTo(object other)
 		{
-			throw new NotImplementedException();
+			return ExpirationDate.CompareTo(((ExpiredSecretItem)other).ExpirationDate);
 		}
 	}
 }

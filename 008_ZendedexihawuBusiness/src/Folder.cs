@@ -36,9 +36,10 @@ namespace Zendedex.ihawu.Business
 			throw new NotImplementedException();
 		}
 
+		/// <summary>The folders of the current organisation by name.</summary>
 		public static Folder[] GetAll()
 		{
-			throw new NotImplementedException();
+			return Data.Load<Folder>(Data.Query("SELECT * FROM tbFolder WHERE OrganizationId = ? ORDER BY FolderName", User.CurrentOrganizationId()));
 		}
 
 		public static void Delete(int folderId)

@@ -22,7 +22,19 @@ namespace Zendedex.ihawu.Business
 			}
 		}
 
-		public static DataTable SecretPermissionTable { get; set; }
+		/// <summary>An empty permission set: GroupID, Read, Write, ModifyShare, Personal, Name.</summary>
+		public static DataTable SecretPermissionTable
+		{
+			get
+			{
+				DataTable table = new DataTable("SecretPermission");
+				table.Columns.Add("GroupID", typeof(int));
+				foreach (string column in new string[] { "Read", "Write", "ModifyShare", "Personal" })
+					table.Columns.Add(column, typeof(bool));
+				table.Columns.Add("Name", typeof(string));
+				return table;
+			}
+		}
 
 		/// <summary>A new, empty row of tbSecretField (a template's field).</summary>
 		public static DataRow SecretItemRowGet()

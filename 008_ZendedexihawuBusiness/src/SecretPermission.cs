@@ -9,6 +9,9 @@ namespace Zendedex.ihawu.Business
 {
 	public class SecretPermission
 	{
+		/// <summary>The ids of the secrets a user (the next parameter, then true) may view.</summary>
+		internal const string ViewableSecrets = "SELECT p.SecretId FROM tbSecretPermission p JOIN tbUserGroup ug ON ug.GroupId = p.GroupId WHERE ug.UserId = ? AND p.CanView = ?";
+
 		public enum PermissionType
 		{
 			List,
@@ -25,9 +28,13 @@ namespace Zendedex.ihawu.Business
 		{
 		}
 
+		/// <summary>A group of the user holds the permission on the secret: View (List, Read), Edit (Write, WriteSecret, Remove) or Share.</summary>
 		public static bool UserHasPermission(int secretId, User user, SecretPermission.PermissionType permission)
 		{
-			throw new NotImplementedException();
+			string column = permission == PermissionType.Share ? "CanShare" :
+				permission == PermissionType.List || permission == PermissionType.View || permission == PermissionType.Read ? "CanView" : "CanEdit";
+			return user != null && Data.QueryRow("SELECT p.SecretId FROM tbSecretPermission p JOIN tbUserGroup ug ON ug.GroupId = p.GroupId " +
+				"WHERE p.SecretId = ? AND ug.UserId = ? AND p." + column + " = ?", secretId, user.Id, true) != null;
 		}
 
 		public static Group[] GetGroupsWithNoPermission(int secretId)

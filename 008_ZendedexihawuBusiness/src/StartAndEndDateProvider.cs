@@ -11,7 +11,7 @@ namespace Zendedex.ihawu.Business
 	{
 		public static DateTime GetStartOfYear(DateTime date)
 		{
-			throw new NotImplementedException();
+			return new DateTime(date.Year, 1, 1);
 		}
 	}
 }

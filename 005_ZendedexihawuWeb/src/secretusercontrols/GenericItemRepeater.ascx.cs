@@ -279,14 +279,14 @@ namespace Zendedex.ihawu.Web.secretusercontrols
                         itemValueLabel.Text = itemValueLabel.Text.Replace( Environment.NewLine, "<br />" );
                     }
 
-                    // Links only values whose scheme is not javascript, vbscript or data; a masked
-                    // password is never a URL field here, so this reads the encoded value.
+                    // Links only values whose scheme is not javascript, vbscript or data; the link takes
+                    // the plain value, which HyperLink encodes itself.
                     if (isUrl && !HasScriptScheme(itemValueLabel.Text))
                     {
                         Zendedex.Foundation.WebControls.HyperLink hyperLink = (Zendedex.Foundation.WebControls.HyperLink)itemValuePlaceHolder.Controls[1];
-                        hyperLink.Text = itemValueLabel.Text;
+                        hyperLink.Text = itemValue;
                         hyperLink.Visible = true;
-                        hyperLink.NavigateUrl = itemValueLabel.Text;
+                        hyperLink.NavigateUrl = itemValue;
                         hyperLink.Target = "_blank";
                         itemValueLabel.Visible = false;
                     }
