@@ -15,7 +15,7 @@ namespace Zendedex.Tests
 	[Collection("2 Site")]
 	public class SecretTypeTests
 	{
-		private static Browser Administrator()
+		internal static Browser Administrator()
 		{
 			TestUsers.EnableOnly(TestSettings.AdministratorName);
 			return Browser.LoggedIn(TestSettings.AdministratorName, TestSettings.AdministratorPassword);
