@@ -153,5 +153,22 @@ namespace Zendedex.ihawu.Business
 			if (isFavorite)
 				Data.Execute("INSERT INTO tbSecretFavorite (UserId, SecretId) VALUES (?, ?)", userId, Id);
 		}
+
+		/// <summary>The user who last created or edited the secret, while he may still edit it; else null.</summary>
+		internal User GetLastEditor()
+		{
+			DataRow row = Data.QueryRow("SELECT UserId FROM tbSecretAudit WHERE SecretId = ? AND Action IN (?, ?) ORDER BY SecretAuditId DESC", Id, "Create", "Edit");
+			User user = row == null ? null : User.Load((int)row["UserId"]);
+			return user != null && SecretPermission.UserHasPermission(Id, user, SecretPermission.PermissionType.Edit) ? user : null;
+		}
+
+		/// <summary>Marks the secret out of sync (keeping the date it first went out of sync) or in sync again.</summary>
+		internal void SetOutOfSync(bool outOfSync)
+		{
+			if (outOfSync)
+				Data.Execute("UPDATE tbSecret SET OutOfSyncDate = COALESCE(OutOfSyncDate, ?) WHERE SecretId = ?", DateTime.Now, Id);
+			else
+				Data.Execute("UPDATE tbSecret SET OutOfSyncDate = NULL WHERE SecretId = ?", Id);
+		}
 	}
 }
