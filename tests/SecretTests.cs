@@ -30,7 +30,7 @@ namespace Zendedex.Tests
 			return user;
 		}
 
-		private static Secret NewSecret(int secretTypeId, string name, params string[] values)
+		internal static Secret NewSecret(int secretTypeId, string name, params string[] values)
 		{
 			ActAs(TestSettings.AdministratorName);
 			Secret secret = new Secret();

@@ -21,9 +21,30 @@ namespace Zendedex.ihawu.Business
 				"%" + searchTerm + "%", folderId, folderId, secretTypeId, secretTypeId, user.Id, true)));
 		}
 
+		/// <summary>The current user's web passwords whose URL (their first field) is on the host of the url.</summary>
 		public static ArrayList SearchWebPasswordForUrl(string url)
 		{
-			throw new NotImplementedException();
+			ArrayList found = new ArrayList();
+			Uri uri, secretUri;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+				return found;
+			foreach (Secret secret in GetMyWebPasswords())
+			{
+				if (Uri.TryCreate(Convert.ToString(secret.SecretItems.Rows[0]["ItemValue"]), UriKind.Absolute, out secretUri)
+					&& string.Compare(secretUri.Host, uri.Host, true) == 0)
+					found.Add(secret);
+			}
+			return found;
+		}
+
+		/// <summary>The secrets of the "Web Password" template (URL, Username, Password, ...) the current user may view.</summary>
+		internal static Secret[] GetMyWebPasswords()
+		{
+			User user = User.GetCurrentUser();
+			if (user == null)
+				return new Secret[0];
+			return Data.Load<Secret>(Data.Query(Secret.Select + "WHERE t.Name = ? AND s.SecretId IN (" + SecretPermission.ViewableSecrets + ") ORDER BY s.SecretName",
+				"Web Password", user.Id, true));
 		}
 	}
 }

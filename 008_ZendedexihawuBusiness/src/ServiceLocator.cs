@@ -1,3 +1,4 @@
+using Zendedex.Foundation;
 using Zendedex.ihawu.Business.Provisioning;
 using Zendedex.ihawu.Business.TaskManagement;
 
@@ -13,6 +14,7 @@ namespace Zendedex.ihawu.Business
 		private static TaskManager _taskManager = new TaskManager();
 		private static PinCodeProvider _pinCode = new PinCodeProvider();
 		private static DateTimeProvider _dateTime = new DateTimeProvider();
+		private const string RequestAuthenticationKey = "ServiceLocator.RequestAuthentication";
 
 		private ServiceLocator()
 		{
@@ -23,9 +25,16 @@ namespace Zendedex.ihawu.Business
 			get { return _provisioningProvider; }
 		}
 
+		/// <summary>The provider set for the current web request, else the default one.</summary>
 		public static IAuthenticationProvider Authentication
 		{
-			get { return _authentication; }
+			get { return (IAuthenticationProvider)WebRequestCache.Get(RequestAuthenticationKey) ?? _authentication; }
+		}
+
+		/// <summary>Authenticates the rest of the current web request with this provider (the web services').</summary>
+		public static void SetRequestAuthentication(IAuthenticationProvider provider)
+		{
+			WebRequestCache.Set(RequestAuthenticationKey, provider);
 		}
 
 		public static TaskManager TaskManager

@@ -12,6 +12,12 @@ namespace Zendedex.ihawu.Web.webservices
     {
         private const string delimiter = "!@###";
 
+        public WebServiceBase()
+        {
+            // A call runs as the user its token (or Authenticate) names, for this request only.
+            ServiceLocator.SetRequestAuthentication(new WebServiceAuthenticationProvider());
+        }
+
         protected string IsValidToken(string encryptedToken)
         {
             try

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="Zendedex.ihawu.Web.webservices.Toolbar, Zendedex.ihawu.Web" %>
