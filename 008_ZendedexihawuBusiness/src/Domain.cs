@@ -69,7 +69,7 @@ namespace Zendedex.ihawu.Business
 			}
 			finally
 			{
-				connection.Disconnect();
+				Close(connection);
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace Zendedex.ihawu.Business
 			}
 			finally
 			{
-				connection.Disconnect();
+				Close(connection);
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace Zendedex.ihawu.Business
 				LdapEntry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
 				if (users.Length != 1)
 					return false;
-				Connect(users[0].DN, password).Disconnect();
+				Close(Connect(users[0].DN, password));
 				return true;
 			}
 			catch (LdapException)
@@ -118,7 +118,7 @@ namespace Zendedex.ihawu.Business
 			finally
 			{
 				if (connection != null)
-					connection.Disconnect();
+					Close(connection);
 			}
 		}
 
@@ -140,9 +140,29 @@ namespace Zendedex.ihawu.Business
 		private LdapConnection Connect(string dn, string password)
 		{
 			LdapConnection connection = new LdapConnection();
-			connection.Connect(DomainName, LdapConnection.DEFAULT_PORT);
-			connection.Bind(LdapConnection.Ldap_V3, dn, password);
-			return connection;
+			try
+			{
+				connection.Connect(DomainName, LdapConnection.DEFAULT_PORT);
+				connection.Bind(LdapConnection.Ldap_V3, dn, password);
+				return connection;
+			}
+			catch
+			{
+				Close(connection);
+				throw;
+			}
+		}
+
+		/// <summary>Disconnects; the library now and then fails inside Disconnect, which changes nothing for the caller.</summary>
+		private static void Close(LdapConnection connection)
+		{
+			try
+			{
+				connection.Disconnect();
+			}
+			catch (NullReferenceException)
+			{
+			}
 		}
 
 		/// <summary>The entry at baseDn if it matches the filter, or the matching entries of the whole domain when baseDn is null.</summary>
