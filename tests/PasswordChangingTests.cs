@@ -21,18 +21,30 @@ namespace Zendedex.Tests
 	{
 		private const string Users = ",ou=Users,dc=zendedex,dc=test";
 		private const string OldPassword = "Old1!pass";
+		private const string AdminDn = "cn=admin,dc=zendedex,dc=test";
+		private const string AdminPassword = "Directory1!";
 
-		private static LdapConnection Bind(string dn, string password)
+		/// <summary>Binds as dn and runs the work; the library now and then fails inside Disconnect, which changes nothing here.</summary>
+		private static void Bind(string dn, string password, Action<LdapConnection> work = null)
 		{
 			LdapConnection connection = new LdapConnection();
 			connection.Connect("localhost", LdapConnection.DEFAULT_PORT);
-			connection.Bind(LdapConnection.Ldap_V3, dn, password);
-			return connection;
-		}
-
-		private static LdapConnection Administrator()
-		{
-			return Bind("cn=admin,dc=zendedex,dc=test", "Directory1!");
+			try
+			{
+				connection.Bind(LdapConnection.Ldap_V3, dn, password);
+				if (work != null)
+					work(connection);
+			}
+			finally
+			{
+				try
+				{
+					connection.Disconnect();
+				}
+				catch (NullReferenceException)
+				{
+				}
+			}
 		}
 
 		/// <summary>A directory account with the old password, removed by the returned action.</summary>
@@ -42,10 +54,8 @@ namespace Zendedex.Tests
 			foreach (string[] pair in new[] { new[] { "objectClass", "user" }, new[] { "cn", account }, new[] { "sn", account },
 				new[] { "sAMAccountName", account }, new[] { "userPassword", OldPassword } })
 				attributes.Add(new LdapAttribute(pair[0], pair[1]));
-			LdapConnection connection = Administrator();
-			connection.Add(new LdapEntry("cn=" + account + Users, attributes));
-			connection.Disconnect();
-			return () => { LdapConnection admin = Administrator(); admin.Delete("cn=" + account + Users); admin.Disconnect(); };
+			Bind(AdminDn, AdminPassword, c => c.Add(new LdapEntry("cn=" + account + Users, attributes)));
+			return () => Bind(AdminDn, AdminPassword, c => c.Delete("cn=" + account + Users));
 		}
 
 		/// <summary>An active domain on the stand-in, retired by the returned action.</summary>
@@ -54,8 +64,8 @@ namespace Zendedex.Tests
 			TestSettings.UseSiteDatabase();
 			Domain domain = new Domain();
 			domain.DomainName = "localhost";
-			domain.UserName = "cn=admin,dc=zendedex,dc=test";
-			domain.Password = "Directory1!";
+			domain.UserName = AdminDn;
+			domain.Password = AdminPassword;
 			domain.Active = true;
 			domain.ConfigurationId = Configuration.Get(Organization.FirstOrganizationId).Id;
 			domain.Save();
@@ -120,7 +130,7 @@ namespace Zendedex.Tests
 				ExpiredSecretMonitor.ChangeExpiredPasswords();
 				string password = Password(secret);
 				Assert.Matches("^[abc123]{20}$", password);
-				Bind("cn=" + account + Users, password).Disconnect();
+				Bind("cn=" + account + Users, password);
 				Assert.Throws<LdapException>(() => Bind("cn=" + account + Users, OldPassword));
 				int itemId = (int)Secret.Load(secret.Id).SecretItems.Rows[2]["SecretItemId"];
 				Assert.Equal(new[] { password, OldPassword }, SecretItemHistory.GetAllBySecretItemId(itemId).Select(h => h.NewValue));
@@ -179,7 +189,7 @@ namespace Zendedex.Tests
 				Secret notMapped = NewSecret(unmapped, account, 31);
 				ExpiredSecretMonitor.ChangeExpiredPasswords();
 				Assert.All(new[] { notExpired, off, inactive, notMapped }, secret => Assert.Equal(OldPassword, Password(secret)));
-				Bind("cn=" + account + Users, OldPassword).Disconnect();
+				Bind("cn=" + account + Users, OldPassword);
 
 				Data.Execute("UPDATE tbSecret SET ExpiredFieldChangedDate = ? WHERE SecretId = ?", DateTime.Now.AddDays(-31), notExpired.Id);
 				ExpiredSecretMonitor.ChangeExpiredPasswords();

@@ -135,7 +135,7 @@ namespace Zendedex.ihawu.Business
 			}
 			finally
 			{
-				connection.Disconnect();
+				Close(connection);
 			}
 		}
 
