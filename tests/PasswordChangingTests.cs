@@ -125,7 +125,13 @@ namespace Zendedex.Tests
 				SecretType type = MappedTemplate();
 				Assert.True(type.PasswordTypeReady);
 				Assert.Equal(PasswordType.GetByName("Active Directory Account").PasswordTypeId, type.PasswordTypeId);
-				Secret secret = NewSecret(type, account, 31);
+				string name = "Directory secret " + account;
+				Browser browser = SecretTypeTests.Administrator().Get("SecretView.aspx?secrettypeid=" + type.TypeID).Post("SaveEditButton", "SecretNameTextBox", name,
+					"ctl00$ItemValueTextBox", "LOCALHOST", "ctl01$ItemValueTextBox", account, "ctl02$ItemValueTextBox", OldPassword, "AutoChangeCheckBox", "on");
+				Secret secret = Secret.Load((int)Data.QueryRow("SELECT MAX(SecretId) FROM tbSecret WHERE SecretName = ?", name)[0]);
+				Assert.True(secret.AutoChangeOnExpiration);
+				Assert.Equal(OldPassword, Password(secret));
+				Data.Execute("UPDATE tbSecret SET ExpiredFieldChangedDate = ? WHERE SecretId = ?", DateTime.Now.AddDays(-31), secret.Id);
 
 				ExpiredSecretMonitor.ChangeExpiredPasswords();
 				string password = Password(secret);
@@ -136,7 +142,7 @@ namespace Zendedex.Tests
 				Assert.Equal(new[] { password, OldPassword }, SecretItemHistory.GetAllBySecretItemId(itemId).Select(h => h.NewValue));
 				Assert.Contains(ExpiredSecretMonitor.GetPasswordChangeStatuses(), s => s.StatusMessage == "Changed the password of the secret " + secret.SecretName + ".");
 
-				Browser browser = SecretTypeTests.Administrator().Get("ConfigurationPasswordChanging.aspx");
+				browser.Get("ConfigurationPasswordChanging.aspx");
 				Assert.Contains("needs a remote password changing add-on license", browser.Text);
 				Assert.DoesNotContain("Password Changing Log", browser.Text);
 				Assert.EndsWith("/noaccess.aspx", browser.Get("ConfigurationPasswordChangingEdit.aspx").Url.AbsolutePath.ToLower());
