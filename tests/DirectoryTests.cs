@@ -65,7 +65,14 @@ namespace Zendedex.Tests
 			connection.Connect(Server, LdapConnection.DEFAULT_PORT);
 			connection.Bind(LdapConnection.Ldap_V3, AdminDn, AdminPassword);
 			connection.Modify("cn=" + cn + Users, new LdapModification(operation, new LdapAttribute(attribute, values)));
-			connection.Disconnect();
+			try
+			{
+				connection.Disconnect();
+			}
+			catch (NullReferenceException)
+			{
+				// the library now and then fails inside Disconnect, after the change is made
+			}
 		}
 
 		private static string Members(string groupName, Domain domain)
