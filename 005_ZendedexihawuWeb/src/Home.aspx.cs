@@ -7,7 +7,8 @@ namespace Zendedex.ihawu.Web
 
 	/// <summary>
 	/// The start page: the secrets the user may see whose name holds the search term (?term= from
-	/// the navigation's search box, ?search= back from a secret), and a new secret from a template.
+	/// the navigation's search box, ?search= back from a secret) in the folder chosen in the tree
+	/// (any without one), and a new secret from a template.
 	/// </summary>
 	public class Home : PageBase
 	{
@@ -16,10 +17,13 @@ namespace Zendedex.ihawu.Web
 		protected OutOfSyncControl OutOfSyncControl1;
 		protected Zendedex.Foundation.WebControls.DropDownList SecretTypeDropDownList;
 		protected Zendedex.Foundation.WebControls.Button CreateSecretButton;
+		protected NewDialog HomeFolderDialog;
+		protected FolderTreeView FoldersTreeView;
 
 		private void Page_Load(object sender, EventArgs e)
 		{
 			OutOfSyncControl1.Visible = Data.Provider.SecretGetAllOutOfSyncPasswords(Global.GetCurrentUser().Id).Rows.Count > 0;
+			HomeFolderDialog.Collapsed = UserSettings.GetHomeFolderDialogCollapsedValue();
 			if (!IsPostBack)
 			{
 				SecretTypeDropDownList.DataSource = SecretType.GetAllActive();
@@ -33,7 +37,7 @@ namespace Zendedex.ihawu.Web
 		private void BindSecrets()
 		{
 			string term = Request.QueryString["term"] ?? Request.QueryString["search"] ?? "";
-			SecretGrid1.DataSource = Searcher.Search(term, SearcherActive.NotUsed, Nulls.Numeric, Nulls.Numeric).ToArray(typeof(Secret));
+			SecretGrid1.DataSource = Searcher.Search(term, SearcherActive.NotUsed, FoldersTreeView.SelectedFolderId, Nulls.Numeric).ToArray(typeof(Secret));
 			SecretGrid1.DataBind();
 		}
 
@@ -48,6 +52,7 @@ namespace Zendedex.ihawu.Web
 		{
 			this.Load += new System.EventHandler(this.Page_Load);
 			this.SecretGrid1.BindSecrets += new System.EventHandler(this.SecretGrid1_BindSecrets);
+			this.FoldersTreeView.SelectedFolderChanged += new System.EventHandler(this.SecretGrid1_BindSecrets);
 			this.CreateSecretButton.Click += new System.EventHandler(this.CreateSecretButton_Click);
 		}
 		#endregion

@@ -36,14 +36,17 @@ namespace Zendedex.ihawu.Business
 				true, DateTime.Now, userId, true);
 		}
 
+		/// <summary>The organisation's folders (FolderId, FolderName, ParentFolderId: DBNull at the top) by name.</summary>
 		public DataTable FolderGetAll(int organizationId)
 		{
-			throw new NotImplementedException();
+			return Data.Query("SELECT FolderId, FolderName, ParentFolderId FROM tbFolder WHERE OrganizationId = ? ORDER BY FolderName", organizationId);
 		}
 
+		/// <summary>Stores the name and parent of the row's folder (Schema.FolderRowGet).</summary>
 		public void FolderUpdate(DataRow folderRow)
 		{
-			throw new NotImplementedException();
+			Data.Execute("UPDATE tbFolder SET FolderName = ?, ParentFolderId = ? WHERE FolderId = ?",
+				folderRow["FolderName"], folderRow["ParentFolderId"], folderRow["FolderId"]);
 		}
 
 		public DataTable UserIPAddressGetAllByUserId(int userId)

@@ -12,12 +12,12 @@ namespace Zendedex.ihawu.Business
 	{
 		public static FolderGroupPermissionSet[] GetAll(int folderId)
 		{
-			throw new NotImplementedException();
+			return GetAll<FolderGroupPermissionSet>("tbFolderPermission", "FolderId", folderId);
 		}
 
 		public static FolderGroupPermissionSet Load(int folderId, int groupId)
 		{
-			throw new NotImplementedException();
+			return Load<FolderGroupPermissionSet>("tbFolderPermission", "FolderId", folderId, groupId);
 		}
 	}
 }

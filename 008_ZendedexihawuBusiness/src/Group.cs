@@ -10,6 +10,9 @@ namespace Zendedex.ihawu.Business
 	public class Group
 	{
 		private static readonly string[] Columns = { "GroupName", "Enabled", "IsPersonal", "Synchronized", "OrganizationId", "DomainId", "Created" };
+		/// <summary>KnownAs of the group g in SQL.</summary>
+		internal const string KnownAsColumn = "COALESCE((SELECT MIN(ku.DisplayName) FROM tbUser ku JOIN tbUserGroup kg ON kg.UserId = ku.UserId " +
+			"WHERE g.IsPersonal AND kg.GroupId = g.GroupId), g.GroupName)";
 
 		public Group()
 		{

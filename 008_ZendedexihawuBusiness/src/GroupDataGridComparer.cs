@@ -7,6 +7,7 @@ using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>Orders permission sets and GroupInfoProviders by group id.</summary>
 	public class GroupDataGridComparer : System.Collections.IComparer
 	{
 		public GroupDataGridComparer()
@@ -15,7 +16,13 @@ namespace Zendedex.ihawu.Business
 
 		public int Compare(object x, object y)
 		{
-			throw new NotImplementedException();
+			return GroupId(x).CompareTo(GroupId(y));
+		}
+
+		private static int GroupId(object item)
+		{
+			GroupInfoProvider provider = item as GroupInfoProvider;
+			return provider != null ? provider.GroupId : ((PermissionSetBase)item).GroupId;
 		}
 	}
 }

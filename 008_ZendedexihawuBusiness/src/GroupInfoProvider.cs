@@ -7,11 +7,14 @@ using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {
+	/// <summary>A group as GroupDataGridComparer finds it among permission sets.</summary>
 	public class GroupInfoProvider
 	{
+		internal readonly int GroupId;
+
 		public GroupInfoProvider(Group group)
 		{
-			throw new NotImplementedException();
+			GroupId = group.Id;
 		}
 	}
 }

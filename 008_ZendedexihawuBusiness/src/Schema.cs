@@ -42,9 +42,10 @@ namespace Zendedex.ihawu.Business
 			return Data.Query("SELECT * FROM tbSecretField WHERE 1 = 0").NewRow();
 		}
 
+		/// <summary>A new, empty row of tbFolder: FolderId, FolderName, ParentFolderId (DBNull: top level).</summary>
 		public static DataRow FolderRowGet()
 		{
-			throw new NotImplementedException();
+			return Data.Query("SELECT FolderId, FolderName, ParentFolderId FROM tbFolder WHERE 1 = 0").NewRow();
 		}
 	}
 }

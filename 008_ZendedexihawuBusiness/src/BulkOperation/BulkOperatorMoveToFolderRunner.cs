@@ -22,9 +22,15 @@ namespace Zendedex.ihawu.Business.BulkOperation
 		{
 		}
 
+		/// <summary>Moves each secret the current user may edit into the folder.</summary>
 		public void Run()
 		{
-			throw new NotImplementedException();
+			Task.Run(SecretIds, delegate(int secretId)
+			{
+				Secret secret = SecretPermission.Demand(secretId, SecretPermission.PermissionType.Edit);
+				secret.FolderId = FolderId;
+				secret.Save();
+			});
 		}
 	}
 }

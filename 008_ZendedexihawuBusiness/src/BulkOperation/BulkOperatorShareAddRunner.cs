@@ -22,9 +22,15 @@ namespace Zendedex.ihawu.Business.BulkOperation
 		{
 		}
 
+		/// <summary>Adds the permissions of the table (GroupID, Read, Write, ModifyShare) to each secret the current user may share.</summary>
 		public void RunShareAdd()
 		{
-			throw new NotImplementedException();
+			Task.Run(SecretIds, delegate(int secretId)
+			{
+				SecretPermission.Demand(secretId, SecretPermission.PermissionType.Share);
+				foreach (DataRow row in BulkOperationTable.Rows)
+					SecretPermissionSet.Grant(secretId, row);
+			});
 		}
 	}
 }

@@ -22,9 +22,14 @@ namespace Zendedex.ihawu.Business.BulkOperation
 		{
 		}
 
+		/// <summary>Gives each secret the current user may share exactly the permissions of the table.</summary>
 		public void RunShareEdit()
 		{
-			throw new NotImplementedException();
+			Task.Run(SecretIds, delegate(int secretId)
+			{
+				SecretPermission.Demand(secretId, SecretPermission.PermissionType.Share);
+				new SecretPermission().ReplacePermissionSet(secretId, BulkOperationTable);
+			});
 		}
 	}
 }

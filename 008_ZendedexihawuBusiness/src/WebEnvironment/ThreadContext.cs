@@ -7,16 +7,21 @@ using System.Web.UI;
 
 namespace Zendedex.ihawu.Business.WebEnvironment
 {
+	/// <summary>
+	/// The part of a web request's context that work started from it keeps on its own thread: the
+	/// culture the request runs in (the user's language).
+	/// </summary>
 	public class ThreadContext
 	{
 		public static object GetWebContext()
 		{
-			throw new NotImplementedException();
+			return Thread.CurrentThread.CurrentCulture;
 		}
 
+		/// <summary>Gives a thread not started yet the context of GetWebContext.</summary>
 		public static void SetWebContext(Thread thread, object webContext)
 		{
-			throw new NotImplementedException();
+			thread.CurrentCulture = thread.CurrentUICulture = (CultureInfo)webContext;
 		}
 	}
 }
