@@ -22,7 +22,7 @@ namespace Zendedex.Tests
 		}
 
 		/// <summary>The business classes work for this user on this thread.</summary>
-		private static User ActAs(string userName)
+		internal static User ActAs(string userName)
 		{
 			TestSettings.UseSiteDatabase();
 			User user = User.Load(userName, Organization.FirstOrganizationId);
@@ -30,7 +30,7 @@ namespace Zendedex.Tests
 			return user;
 		}
 
-		private static Secret NewSecret(int secretTypeId, string name, params string[] values)
+		internal static Secret NewSecret(int secretTypeId, string name, params string[] values)
 		{
 			ActAs(TestSettings.AdministratorName);
 			Secret secret = new Secret();
