@@ -61,7 +61,10 @@ namespace Zendedex.Tests
 			Assert.Contains("Please ensure at least one user or group has Share permission.", browser.Text);
 			browser.Post("SaveButton", "ctl01$ShareCheckBox", "on", "ctl02$ViewCheckBox", null);
 			Assert.Contains("Please enable read permission for users with permissions with Share or Write permission.", browser.Text);
-			Assert.Contains(group.Id + ":110", Permissions(secret.Id));
+			Assert.EndsWith(" " + group.Id + ":110", Permissions(secret.Id));
+			browser.Post("SaveButton", "ctl02$EditCheckBox", null);
+			Assert.Contains("/SecretShareView.aspx", browser.Url.AbsolutePath);
+			Assert.DoesNotContain(" " + group.Id + ":", Permissions(secret.Id));
 		}
 
 		[Fact]
