@@ -1,4 +1,5 @@
 using System;
+using Zendedex.Data;
 
 namespace Zendedex.ihawu.Business
 {
@@ -24,9 +25,22 @@ namespace Zendedex.ihawu.Business
 			return Data.LoadOne<Organization>("SELECT * FROM tbOrganization WHERE OrganizationId = ?", organizationId);
 		}
 
+		/// <summary>Signs up an organisation: a new code, its configuration (the defaults) and its first
+		/// administrator, who has the organisation's name.</summary>
 		public static Organization New(string organizationName, string emailAddress, string password)
 		{
-			throw new NotImplementedException();
+			int organizationId = Data.Insert("INSERT INTO tbOrganization (OrganizationName, OrganizationCode, Created) VALUES (?, ?, ?)",
+				organizationName, Crypt.ToHexaDecimal(Upgrader.GetRandomBytes(4)).ToUpper(), DateTime.Now);
+			Data.Execute("INSERT INTO tbConfiguration (OrganizationId) VALUES (?)", organizationId);
+			User administrator = new User();
+			administrator.UserName = organizationName;
+			administrator.DisplayName = organizationName;
+			administrator.EmailAddress = emailAddress;
+			administrator.Password = password;
+			administrator.UserType = "A";
+			administrator.OrganizationId = organizationId;
+			administrator.SaveInitialUser();
+			return Load(organizationId);
 		}
 
 		public static Organization LoadByCode(string organizationCode)
