@@ -35,7 +35,7 @@ namespace Zendedex.Tests
 		}
 
 		/// <summary>Opens the progress pop-up the page asked for and follows it until the task finishes.</summary>
-		private static string Progress(Browser browser)
+		internal static string Progress(Browser browser)
 		{
 			string url = Regex.Match(browser.Html, "progress\\.aspx\\?identifier=[^']*").Value;
 			Assert.NotEqual("", url);

@@ -279,7 +279,8 @@ namespace Zendedex.ihawu.Web
         {
             foreach (TableCell cell in cells)
             {
-                cell.Text = HttpUtility.HtmlEncode(cell.Text);
+                if (cell.Text != "&nbsp;")
+                    cell.Text = HttpUtility.HtmlEncode(cell.Text);
             }
         }
 	}

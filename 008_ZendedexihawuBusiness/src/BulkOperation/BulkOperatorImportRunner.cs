@@ -22,9 +22,22 @@ namespace Zendedex.ihawu.Business.BulkOperation
 		{
 		}
 
+		/// <summary>Creates a secret of the template, outside any folder, from each row of the table (name, then the field values).</summary>
 		public void RunImport()
 		{
-			throw new NotImplementedException();
+			int[] rows = new int[BulkOperationTable.Rows.Count];
+			for (int i = 0; i < rows.Length; i++)
+				rows[i] = i;
+			Task.Run(rows, delegate(int i)
+			{
+				DataRow row = BulkOperationTable.Rows[i];
+				Secret secret = new Secret();
+				secret.SecretTypeID = SecretType;
+				secret.SecretName = (string)row[0];
+				foreach (DataRow item in secret.SecretItems.Rows)
+					item["ItemValue"] = row[secret.SecretItems.Rows.IndexOf(item) + 1];
+				secret.Save();
+			});
 		}
 	}
 }
