@@ -8,7 +8,7 @@ HTTP_PORT=${HTTP_PORT:-80}
 HTTPS_PORT=${HTTPS_PORT:-443}
 FASTCGI_PORT=${FASTCGI_PORT:-9000}
 export MONO_IOMAP=all
-PACKAGES="mono-devel mono-fastcgi-server4 nginx-light libnginx-mod-http-perl ssl-cert mariadb-server slapd"
+PACKAGES="mono-devel mono-fastcgi-server4 nginx-light libnginx-mod-http-perl ssl-cert mariadb-server slapd ldap-utils"
 
 install_packages() {
 	local missing=""

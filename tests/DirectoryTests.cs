@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Novell.Directory.Ldap;
+using System.Diagnostics;
 using Xunit;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.ActiveDirectorySynchronization;
@@ -14,9 +14,9 @@ namespace Zendedex.Tests
 	public class DirectoryTests
 	{
 		private const string Server = "localhost";
-		private const string Users = ",ou=Users,dc=zendedex,dc=test";
-		private const string AdminDn = "cn=admin,dc=zendedex,dc=test";
-		private const string AdminPassword = "Directory1!";
+		private const string Users = TestDirectory.Users;
+		private const string AdminDn = TestDirectory.AdminDn;
+		private const string AdminPassword = TestDirectory.AdminPassword;
 
 		private static Domain NewDomain(string password)
 		{
@@ -57,22 +57,6 @@ namespace Zendedex.Tests
 			domain.Active = false;
 			domain.Save();
 			TestUsers.EnableOnly(TestSettings.AdministratorName);
-		}
-
-		private static void ChangeDirectory(string cn, int operation, string attribute, params string[] values)
-		{
-			LdapConnection connection = new LdapConnection();
-			connection.Connect(Server, LdapConnection.DEFAULT_PORT);
-			connection.Bind(LdapConnection.Ldap_V3, AdminDn, AdminPassword);
-			connection.Modify("cn=" + cn + Users, new LdapModification(operation, new LdapAttribute(attribute, values)));
-			try
-			{
-				connection.Disconnect();
-			}
-			catch (NullReferenceException)
-			{
-				// the library now and then fails inside Disconnect, after the change is made
-			}
 		}
 
 		private static string Members(string groupName, Domain domain)
@@ -141,21 +125,21 @@ namespace Zendedex.Tests
 				Assert.Equal("Alice Archer", alice.DisplayName);
 				Assert.Equal("alice@zendedex.test", alice.EmailAddress);
 
-				ChangeDirectory("Finance", LdapModification.DELETE, "member", "cn=Bob Baker" + Users);
-				ChangeDirectory("Carol Cook", LdapModification.REPLACE, "userAccountControl", "514");
+				TestDirectory.Modify("Finance", "delete", "member", "cn=Bob Baker" + Users);
+				TestDirectory.Modify("Carol Cook", "replace", "userAccountControl", "514");
 				ActiveDirectoryMonitor.Synchronize();
 				Assert.Equal("alice", Members("Finance", domain));
 				Assert.Equal("bob,carol", Members("Engineering", domain));
 				Assert.False(User.Load("carol", Organization.FirstOrganizationId, domain.DomainId).Enabled);
 
-				ChangeDirectory("Carol Cook", LdapModification.REPLACE, "userAccountControl", "512");
+				TestDirectory.Modify("Carol Cook", "replace", "userAccountControl", "512");
 				ActiveDirectoryMonitor.Synchronize();
 				Assert.True(User.Load("carol", Organization.FirstOrganizationId, domain.DomainId).Enabled);
 			}
 			finally
 			{
-				ChangeDirectory("Finance", LdapModification.REPLACE, "member", "cn=Alice Archer" + Users, "cn=Bob Baker" + Users);
-				ChangeDirectory("Carol Cook", LdapModification.REPLACE, "userAccountControl", "512");
+				TestDirectory.Modify("Finance", "replace", "member", "cn=Alice Archer" + Users, "cn=Bob Baker" + Users);
+				TestDirectory.Modify("Carol Cook", "replace", "userAccountControl", "512");
 				Retire(domain);
 			}
 		}
@@ -177,6 +161,42 @@ namespace Zendedex.Tests
 			{
 				Retire(domain);
 			}
+		}
+	}
+
+	/// <summary>The directory stand-in through Debian's LDAP tools (ldap-utils).</summary>
+	internal static class TestDirectory
+	{
+		public const string Users = ",ou=Users,dc=zendedex,dc=test";
+		public const string AdminDn = "cn=admin,dc=zendedex,dc=test";
+		public const string AdminPassword = "Directory1!";
+
+		/// <summary>Runs an LDAP tool (ldapmodify, ldapadd, ldapdelete, ldapwhoami) bound as dn with its input; true when it succeeds.</summary>
+		public static bool Run(string tool, string dn, string password, string input = "")
+		{
+			ProcessStartInfo start = new ProcessStartInfo(tool, "-x -H ldap://localhost -D \"" + dn + "\" -w \"" + password + "\"");
+			start.UseShellExecute = false;
+			start.RedirectStandardInput = true;
+			start.RedirectStandardOutput = true;
+			start.RedirectStandardError = true;
+			using (Process process = Process.Start(start))
+			{
+				process.StandardInput.Write(input);
+				process.StandardInput.Close();
+				process.StandardOutput.ReadToEnd();
+				process.StandardError.ReadToEnd();
+				process.WaitForExit();
+				return process.ExitCode == 0;
+			}
+		}
+
+		/// <summary>Adds, deletes or replaces (change) the attribute's values of the entry cn, as the administrator.</summary>
+		public static void Modify(string cn, string change, string attribute, params string[] values)
+		{
+			string ldif = "dn: cn=" + cn + Users + "\nchangetype: modify\n" + change + ": " + attribute + "\n";
+			foreach (string value in values)
+				ldif += attribute + ": " + value + "\n";
+			Assert.True(Run("ldapmodify", AdminDn, AdminPassword, ldif));
 		}
 	}
 }

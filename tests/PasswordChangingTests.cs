@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Novell.Directory.Ldap;
 using Xunit;
 using Zendedex.ihawu.Business;
 using Zendedex.ihawu.Business.Federator;
@@ -19,43 +18,17 @@ namespace Zendedex.Tests
 	[Collection("2 Site")]
 	public class PasswordChangingTests
 	{
-		private const string Users = ",ou=Users,dc=zendedex,dc=test";
+		private const string Users = TestDirectory.Users;
 		private const string OldPassword = "Old1!pass";
-		private const string AdminDn = "cn=admin,dc=zendedex,dc=test";
-		private const string AdminPassword = "Directory1!";
-
-		/// <summary>Binds as dn and runs the work; the library now and then fails inside Disconnect, which changes nothing here.</summary>
-		private static void Bind(string dn, string password, Action<LdapConnection> work = null)
-		{
-			LdapConnection connection = new LdapConnection();
-			connection.Connect("localhost", LdapConnection.DEFAULT_PORT);
-			try
-			{
-				connection.Bind(LdapConnection.Ldap_V3, dn, password);
-				if (work != null)
-					work(connection);
-			}
-			finally
-			{
-				try
-				{
-					connection.Disconnect();
-				}
-				catch (NullReferenceException)
-				{
-				}
-			}
-		}
+		private const string AdminDn = TestDirectory.AdminDn;
+		private const string AdminPassword = TestDirectory.AdminPassword;
 
 		/// <summary>A directory account with the old password, removed by the returned action.</summary>
 		private static Action NewAccount(string account)
 		{
-			LdapAttributeSet attributes = new LdapAttributeSet();
-			foreach (string[] pair in new[] { new[] { "objectClass", "user" }, new[] { "cn", account }, new[] { "sn", account },
-				new[] { "sAMAccountName", account }, new[] { "userPassword", OldPassword } })
-				attributes.Add(new LdapAttribute(pair[0], pair[1]));
-			Bind(AdminDn, AdminPassword, c => c.Add(new LdapEntry("cn=" + account + Users, attributes)));
-			return () => Bind(AdminDn, AdminPassword, c => c.Delete("cn=" + account + Users));
+			Assert.True(TestDirectory.Run("ldapadd", AdminDn, AdminPassword, "dn: cn=" + account + Users + "\nobjectClass: user\ncn: " + account +
+				"\nsn: " + account + "\nsAMAccountName: " + account + "\nuserPassword: " + OldPassword + "\n"));
+			return () => TestDirectory.Run("ldapdelete", AdminDn, AdminPassword, "cn=" + account + Users + "\n");
 		}
 
 		/// <summary>An active domain on the stand-in, retired by the returned action.</summary>
@@ -136,8 +109,8 @@ namespace Zendedex.Tests
 				ExpiredSecretMonitor.ChangeExpiredPasswords();
 				string password = Password(secret);
 				Assert.Matches("^[abc123]{20}$", password);
-				Bind("cn=" + account + Users, password);
-				Assert.Throws<LdapException>(() => Bind("cn=" + account + Users, OldPassword));
+				Assert.True(TestDirectory.Run("ldapwhoami", "cn=" + account + Users, password));
+				Assert.False(TestDirectory.Run("ldapwhoami", "cn=" + account + Users, OldPassword));
 				int itemId = (int)Secret.Load(secret.Id).SecretItems.Rows[2]["SecretItemId"];
 				Assert.Equal(new[] { password, OldPassword }, SecretItemHistory.GetAllBySecretItemId(itemId).Select(h => h.NewValue));
 				Assert.Contains(ExpiredSecretMonitor.GetPasswordChangeStatuses(), s => s.StatusMessage == "Changed the password of the secret " + secret.SecretName + ".");
@@ -195,7 +168,7 @@ namespace Zendedex.Tests
 				Secret notMapped = NewSecret(unmapped, account, 31);
 				ExpiredSecretMonitor.ChangeExpiredPasswords();
 				Assert.All(new[] { notExpired, off, inactive, notMapped }, secret => Assert.Equal(OldPassword, Password(secret)));
-				Bind("cn=" + account + Users, OldPassword);
+				Assert.True(TestDirectory.Run("ldapwhoami", "cn=" + account + Users, OldPassword));
 
 				Data.Execute("UPDATE tbSecret SET ExpiredFieldChangedDate = ? WHERE SecretId = ?", DateTime.Now.AddDays(-31), notExpired.Id);
 				ExpiredSecretMonitor.ChangeExpiredPasswords();

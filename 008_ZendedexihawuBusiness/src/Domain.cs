@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text;
-using Novell.Directory.Ldap;
 
 namespace Zendedex.ihawu.Business
 {
@@ -55,43 +54,32 @@ namespace Zendedex.ihawu.Business
 				Data.UpdateRow("tbDomain", "DomainId", DomainId, this, Columns);
 		}
 
-		/// <summary>The names of the directory's groups; throws an LdapException when the domain cannot be read.</summary>
+		/// <summary>The names of the directory's groups; throws a DirectoryException when the domain cannot be read.</summary>
 		internal string[] GetGroupNames()
 		{
-			LdapConnection connection = Connect(UserName, Password);
-			try
+			using (DirectoryConnection connection = Connect(UserName, Password))
 			{
 				ArrayList names = new ArrayList();
-				foreach (LdapEntry entry in Search(connection, null, "(objectClass=group)"))
-					names.Add(entry.getAttribute("sAMAccountName").StringValue);
+				foreach (DirectoryConnection.Entry entry in Search(connection, null, "(objectClass=group)"))
+					names.Add(entry.Get("sAMAccountName"));
 				names.Sort(StringComparer.OrdinalIgnoreCase);
 				return (string[])names.ToArray(typeof(string));
-			}
-			finally
-			{
-				Close(connection);
 			}
 		}
 
 		/// <summary>The user accounts in a directory group, as unsaved users of this domain (Enabled as in the directory).</summary>
 		internal User[] GetGroupMembers(string groupName)
 		{
-			LdapConnection connection = Connect(UserName, Password);
-			try
+			using (DirectoryConnection connection = Connect(UserName, Password))
 			{
 				ArrayList users = new ArrayList();
-				foreach (LdapEntry group in Search(connection, null, "(&(objectClass=group)(sAMAccountName=" + Escape(groupName) + "))"))
+				foreach (DirectoryConnection.Entry group in Search(connection, null, "(&(objectClass=group)(sAMAccountName=" + Escape(groupName) + "))"))
 				{
-					LdapAttribute members = group.getAttribute("member");
-					foreach (string dn in members == null ? new string[0] : members.StringValueArray)
-						foreach (LdapEntry entry in Search(connection, dn, "(objectClass=user)"))
+					foreach (string dn in group.GetAll("member"))
+						foreach (DirectoryConnection.Entry entry in Search(connection, dn, "(objectClass=user)"))
 							users.Add(ToUser(entry));
 				}
 				return (User[])users.ToArray(typeof(User));
-			}
-			finally
-			{
-				Close(connection);
 			}
 		}
 
@@ -101,102 +89,65 @@ namespace Zendedex.ihawu.Business
 			// An empty password would make an anonymous bind, which succeeds.
 			if (password == null || password.Length == 0)
 				return false;
-			LdapConnection connection = null;
 			try
 			{
-				connection = Connect(UserName, Password);
-				LdapEntry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
-				if (users.Length != 1)
-					return false;
-				Close(Connect(users[0].DN, password));
-				return true;
+				using (DirectoryConnection connection = Connect(UserName, Password))
+				{
+					DirectoryConnection.Entry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
+					if (users.Length != 1)
+						return false;
+					Connect(users[0].DN, password).Dispose();
+					return true;
+				}
 			}
-			catch (LdapException)
+			catch (DirectoryException)
 			{
 				return false;
-			}
-			finally
-			{
-				if (connection != null)
-					Close(connection);
 			}
 		}
 
 		/// <summary>Sets the password of the directory account with this account name, as the domain's account.</summary>
 		internal void SetPassword(string userName, string password)
 		{
-			LdapConnection connection = Connect(UserName, Password);
-			try
+			using (DirectoryConnection connection = Connect(UserName, Password))
 			{
-				LdapEntry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
+				DirectoryConnection.Entry[] users = Search(connection, null, "(&(objectClass=user)(sAMAccountName=" + Escape(userName) + "))");
 				if (users.Length != 1)
 					throw new InvalidOperationException(string.Format("The account {0} was not found in the domain {1}.", userName, DomainName));
-				connection.Modify(users[0].DN, new LdapModification(LdapModification.REPLACE, new LdapAttribute("userPassword", password)));
-			}
-			finally
-			{
-				Close(connection);
+				connection.Modify(users[0].DN, DirectoryConnection.ModifyReplace, "userPassword", password);
 			}
 		}
 
 		private const int AccountDisabled = 2;
 
-		private User ToUser(LdapEntry entry)
+		private User ToUser(DirectoryConnection.Entry entry)
 		{
 			User user = new User();
-			user.UserName = entry.getAttribute("sAMAccountName").StringValue;
-			user.DisplayName = (entry.getAttribute("displayName") ?? entry.getAttribute("cn")).StringValue;
-			LdapAttribute mail = entry.getAttribute("mail");
-			user.EmailAddress = mail == null ? "" : mail.StringValue;
-			LdapAttribute control = entry.getAttribute("userAccountControl");
-			user.Enabled = control == null || (int.Parse(control.StringValue) & AccountDisabled) == 0;
+			user.UserName = entry.Get("sAMAccountName");
+			user.DisplayName = entry.Get("displayName") ?? entry.Get("cn");
+			user.EmailAddress = entry.Get("mail") ?? "";
+			string control = entry.Get("userAccountControl");
+			user.Enabled = control == null || (int.Parse(control) & AccountDisabled) == 0;
 			user.DomainId = DomainId;
 			return user;
 		}
 
-		private LdapConnection Connect(string dn, string password)
+		private DirectoryConnection Connect(string dn, string password)
 		{
-			LdapConnection connection = new LdapConnection();
-			try
-			{
-				connection.Connect(DomainName, LdapConnection.DEFAULT_PORT);
-				connection.Bind(LdapConnection.Ldap_V3, dn, password);
-				return connection;
-			}
-			catch
-			{
-				Close(connection);
-				throw;
-			}
-		}
-
-		/// <summary>Disconnects; the library now and then fails inside Disconnect, which changes nothing for the caller.</summary>
-		private static void Close(LdapConnection connection)
-		{
-			try
-			{
-				connection.Disconnect();
-			}
-			catch (NullReferenceException)
-			{
-			}
+			return new DirectoryConnection(DomainName, dn, password);
 		}
 
 		/// <summary>The entry at baseDn if it matches the filter, or the matching entries of the whole domain when baseDn is null.</summary>
-		private static LdapEntry[] Search(LdapConnection connection, string baseDn, string filter)
+		private static DirectoryConnection.Entry[] Search(DirectoryConnection connection, string baseDn, string filter)
 		{
-			int scope = LdapConnection.SCOPE_BASE;
+			int scope = DirectoryConnection.ScopeBase;
 			if (baseDn == null)
 			{
-				LdapEntry root = connection.Read("", new string[] { "defaultNamingContext", "namingContexts" });
-				baseDn = (root.getAttribute("defaultNamingContext") ?? root.getAttribute("namingContexts")).StringValue;
-				scope = LdapConnection.SCOPE_SUB;
+				DirectoryConnection.Entry root = connection.Search("", DirectoryConnection.ScopeBase, "(objectClass=*)", "defaultNamingContext", "namingContexts")[0];
+				baseDn = root.Get("defaultNamingContext") ?? root.Get("namingContexts");
+				scope = DirectoryConnection.ScopeSubtree;
 			}
-			ArrayList entries = new ArrayList();
-			LdapSearchResults results = connection.Search(baseDn, scope, filter, null, false);
-			while (results.hasMore())
-				entries.Add(results.next());
-			return (LdapEntry[])entries.ToArray(typeof(LdapEntry));
+			return connection.Search(baseDn, scope, filter);
 		}
 
 		/// <summary>A value for an LDAP search filter.</summary>

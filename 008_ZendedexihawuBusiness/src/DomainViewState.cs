@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Data;
-using Novell.Directory.Ldap;
 
 namespace Zendedex.ihawu.Business
 {
@@ -31,7 +30,7 @@ namespace Zendedex.ihawu.Business
 						_available.Add(name);
 				ConnectedToDomain = true;
 			}
-			catch (LdapException)
+			catch (DirectoryException)
 			{
 				ConnectedToDomain = false;
 			}
