@@ -1,9 +1,5 @@
 using System;
 using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
 
 namespace Zendedex.ihawu.Business
 {

@@ -1,10 +1,4 @@
 using System;
-using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
-using System.IO;
 using Zendedex.ihawu.Business.TaskManagement;
 using Task = Zendedex.ihawu.Business.TaskManagement.Task;
 

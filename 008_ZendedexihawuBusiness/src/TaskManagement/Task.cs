@@ -1,9 +1,5 @@
 using System;
 using System.Collections;
-using System.Data;
-using System.Globalization;
-using System.Threading;
-using System.Web.UI;
 using Zendedex.Foundation.Exceptions;
 
 namespace Zendedex.ihawu.Business.TaskManagement
