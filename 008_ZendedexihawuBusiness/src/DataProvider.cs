@@ -31,8 +31,8 @@ namespace Zendedex.ihawu.Business
 		public DataTable SecretGetAllExpiredForUser(int userId)
 		{
 			return Data.Query("SELECT s.SecretId, s.SecretName, t.Name AS SecretTypeName, DATE_ADD(s.ExpiredFieldChangedDate, INTERVAL t.ExpirationDays DAY) AS ExpirationDate " +
-				"FROM tbSecret s JOIN tbSecretType t ON t.SecretTypeId = s.SecretTypeId WHERE t.ExpirationFieldId IS NOT NULL AND s.Active = ? " +
-				"AND DATE_ADD(s.ExpiredFieldChangedDate, INTERVAL t.ExpirationDays DAY) < ? AND s.SecretId IN (" + SecretPermission.ViewableSecrets + ")",
+				"FROM tbSecret s JOIN tbSecretType t ON t.SecretTypeId = s.SecretTypeId WHERE " + Secret.ExpiredCondition +
+				" AND s.SecretId IN (" + SecretPermission.ViewableSecrets + ")",
 				true, DateTime.Now, userId, true);
 		}
 

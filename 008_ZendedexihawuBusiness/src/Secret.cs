@@ -15,6 +15,11 @@ namespace Zendedex.ihawu.Business
 			"s.FolderId, f.FolderName, s.Active, s.AutoChangeOnExpiration, s.Created, s.ExpiredFieldChangedDate " +
 			"FROM tbSecret s JOIN tbSecretType t ON t.SecretTypeId = s.SecretTypeId LEFT JOIN tbFolder f ON f.FolderId = s.FolderId ";
 
+		/// <summary>The condition on tbSecret s and its tbSecretType t that the secret is active and its template's
+		/// expiration days have passed since its expiration field changed; its values are true and now.</summary>
+		internal const string ExpiredCondition = "t.ExpirationFieldId IS NOT NULL AND s.Active = ? " +
+			"AND DATE_ADD(s.ExpiredFieldChangedDate, INTERVAL t.ExpirationDays DAY) < ?";
+
 		private DataTable _secretItems;
 
 		public int Id { get; set; }

@@ -40,8 +40,7 @@ namespace Zendedex.ihawu.Business.Federator
 		public static void ChangeExpiredPasswords()
 		{
 			foreach (DataRow row in Data.Query("SELECT s.SecretId FROM tbSecret s JOIN tbSecretType t ON t.SecretTypeId = s.SecretTypeId " +
-				"WHERE s.Active = ? AND s.AutoChangeOnExpiration = ? AND t.PasswordTypeReady = ? AND t.ExpirationFieldId IS NOT NULL " +
-				"AND DATE_ADD(s.ExpiredFieldChangedDate, INTERVAL t.ExpirationDays DAY) < ?", true, true, true, DateTime.Now).Rows)
+				"WHERE " + Secret.ExpiredCondition + " AND s.AutoChangeOnExpiration = ? AND t.PasswordTypeReady = ?", true, DateTime.Now, true, true).Rows)
 			{
 				Secret secret = Secret.Load((int)row["SecretId"]);
 				try
