@@ -43,6 +43,14 @@ namespace Zendedex.Tests
 			return cookies.GetCookies(new Uri(SiteUrl))[name];
 		}
 
+		/// <summary>Drops the browser-session cookies, as closing the browser does.</summary>
+		public Browser Restart()
+		{
+			foreach (Cookie cookie in cookies.GetCookies(new Uri(SiteUrl)))
+				cookie.Expired = cookie.Expires == DateTime.MinValue;
+			return this;
+		}
+
 		public Browser Get(string path)
 		{
 			return Send(new Uri(new Uri(SiteUrl), path), null);

@@ -85,7 +85,9 @@ namespace Zendedex.Tests
 				browser.Get("SecretView.aspx?secretid=" + id);
 				Assert.Contains("Password ********** Copy", browser.Text);
 				Assert.DoesNotContain(password, browser.Text);
-				Assert.Contains("onmousedown=\"UnmaskPassword(", browser.Html);
+				string lockLink = Regex.Match(browser.Html, "<a[^>]*UnMaskPasswordLink[^>]*>").Value;
+				Assert.Contains("onmousedown=\"UnmaskPassword(", lockLink);
+				Assert.DoesNotContain("href", lockLink);
 			}
 			finally
 			{

@@ -37,6 +37,7 @@ namespace Zendedex.Tests
 			Assert.EndsWith("/Home.aspx", remembered.Url.AbsolutePath);
 			Assert.Contains("Administration", remembered.Text);
 			Assert.True(remembered.GetCookie(".ZENDEDEX").Expires > DateTime.Now.AddDays(1));
+			Assert.EndsWith("/Home.aspx", remembered.Restart().Get("Home.aspx").Url.AbsolutePath);
 			Assert.EndsWith("/Help.aspx", remembered.Get("login.aspx?ReturnUrl=Help.aspx").Url.AbsolutePath);
 			Assert.EndsWith("/Home.aspx", remembered.Get("login.aspx?ReturnUrl=http://elsewhere.example/").Url.AbsolutePath);
 			Assert.Equal(DateTime.MinValue, AdministratorBrowser().GetCookie(".ZENDEDEX").Expires);

@@ -15,7 +15,7 @@ namespace Zendedex.Tests
 	public class WebServiceTests
 	{
 		private const string Service = "SSWebService", Toolbar = "Toolbar", Admin = TestSettings.AdministratorName, AdminPassword = TestSettings.AdministratorPassword;
-		private const string Disabled = "<string>Toolbar webservice disabled. Please contact your Secret Server administrator.</string>";
+		private const string Disabled = "<string>Toolbar webservice disabled.";
 
 		/// <summary>The SOAP response of the method called with the parameters (pairs of name and value).</summary>
 		private static string Call(string service, string method, params string[] namesAndValues)

@@ -267,7 +267,9 @@ namespace Zendedex.ihawu.Web
 
 				user.Save();
 				if (PasswordTextBox.Text.Trim() != "")
+				{
 					this.CreateAuditUser(this.GetUserId(), "CHANGEPASSWORD");
+				}
 				this.CreateAuditUser(this.GetUserId(), "EDIT");
 			}
 			else

@@ -37,7 +37,7 @@ namespace Zendedex.ihawu.Business
 
 		internal static void SetCookie(string sessionKey)
 		{
-			Set(SessionKeyCookie, sessionKey, DateTime.MinValue);
+			Set(SessionKeyCookie, sessionKey, DateTime.Now.AddYears(1));
 		}
 
 		public static string GetDomainNameCookie()

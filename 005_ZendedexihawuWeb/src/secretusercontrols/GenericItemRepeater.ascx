@@ -8,7 +8,7 @@
 				<td><asp:Label id="item_title" runat="server" CssClass="FieldLabel" /></td>
 				<td>
 					<asp:PlaceHolder id="item_value" runat="server" /><asp:PlaceHolder id="item_validation" runat="server" />
-					<fc:HyperLink id="UnMaskPasswordLink" runat="server" Visible="false" NavigateUrl="#" ImageUrl="~/images/lock_small.gif" ToolTip="Press to show" />
+					<fc:HyperLink id="UnMaskPasswordLink" runat="server" Visible="false" ImageUrl="~/images/lock_small.gif" ToolTip="Press to show" />
 					<a id="copyToClipBoardLink" runat="server" href="#" visible="false">Copy</a>
 					<fc:HyperLink id="ViewSecretItemHistoryLink" runat="server" Visible="false" Text="History" />
 					<uc:PasswordStrength id="PasswordStrength1" runat="server" />
