@@ -47,7 +47,8 @@ namespace Zendedex.Tests
 		public Browser Restart()
 		{
 			foreach (Cookie cookie in cookies.GetCookies(new Uri(SiteUrl)))
-				cookie.Expired = cookie.Expires == DateTime.MinValue;
+				if (cookie.Expires == DateTime.MinValue)
+					cookie.Expired = true;
 			return this;
 		}
 
