@@ -83,7 +83,7 @@ stop_host() {
 	done || true
 	pkill -f "fastcgi-mono-server4.exe.*127.0.0.1:$FASTCGI_PORT" || true
 	for i in $(seq 1 20); do
-		pgrep -f "fastcgi-mono-server4.exe.*127.0.0.1:$FASTCGI_PORT" >/dev/null || (echo > "/dev/tcp/127.0.0.1/$HTTP_PORT") 2>/dev/null || break
+		pgrep -f "fastcgi-mono-server4.exe.*127.0.0.1:$FASTCGI_PORT" >/dev/null || (echo > "/dev/tcp/127.0.0.1/$HTTP_PORT") 2>/dev/null || (echo > "/dev/tcp/127.0.0.1/$FASTCGI_PORT") 2>/dev/null || break
 		sleep 0.5
 	done
 	rm -f "$RUN_DIR/nginx.pid"
