@@ -71,6 +71,13 @@ namespace Zendedex.Tests
 				accessor.CommandText = "SELECT COUNT(*) AS C FROM AccessorTest WHERE Note = ?";
 				accessor.AddParameter("Note", DbType.String, null);
 				Assert.Equal(2, Convert.ToInt32(accessor.ExecuteDataTable().Rows[0]["C"]));
+				// A parameter named with its prefix keeps one prefix in the command text.
+				accessor.CommandText = "UPDATE AccessorTest SET Name = ? WHERE Id = ?";
+				accessor.ClearParameters();
+				accessor.AddParameter("@Name", DbType.String, "one");
+				accessor.AddParameter("Id", DbType.Int32, 1);
+				accessor.ExecuteNonQuery();
+				Assert.Equal("UPDATE AccessorTest SET Name = @Name WHERE Id = @Id", accessor.CommandTextPrepared);
 			}
 
 			using (DataAccessor accessor = Open())
@@ -84,6 +91,12 @@ namespace Zendedex.Tests
 				});
 			}
 			Execute("DROP TABLE AccessorTest");
+		}
+
+		[Fact]
+		public void OneArgumentEncryptionHasNoBuiltInKey()
+		{
+			Assert.ThrowsAny<Exception>(() => Crypt.Encrypt("secret"));
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Configuration;
 using System.Security.Cryptography;
 
 namespace Zendedex.Data 
@@ -22,7 +23,7 @@ namespace Zendedex.Data
 
 		public static string Encrypt(string dataToEncrypt)
 		{
-			return Encrypt(dataToEncrypt, _key, _initializationVector);
+			return Encrypt(dataToEncrypt, Key, InitializationVector);
 		}
 
 		public static string Encrypt(string dataToEncrypt, byte[] key, byte[] initializationVector)
@@ -32,7 +33,7 @@ namespace Zendedex.Data
 
 		public static string Decrypt(string dataToDecrypt)
 		{
-			return Decrypt(dataToDecrypt, _key, _initializationVector);
+			return Decrypt(dataToDecrypt, Key, InitializationVector);
 		}
 
 		public static string Decrypt(string dataToDecrypt, byte[] key, byte[] initializationVector)
@@ -89,7 +90,7 @@ namespace Zendedex.Data
 				mStream  = new MemoryStream(dataToEncrypt.Length);
 				cryptoStream = new CryptoStream(mStream, provider.CreateEncryptor(key, initializationVector), CryptoStreamMode.Write);
 				
-				ASCIIEncoding encoding = new ASCIIEncoding();
+				UTF8Encoding encoding = new UTF8Encoding();
 				
 				byte[] encryptThis = encoding.GetBytes(dataToEncrypt);
 				cryptoStream.Write(encryptThis, 0, encryptThis.Length);
@@ -134,8 +135,8 @@ namespace Zendedex.Data
 			}
 		}
 
-		// placeholder key material; supply your own values
-		private static readonly byte[] _initializationVector = new byte[] { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0A, 0x0B, 0x0C, 0x0D, 0x0E, 0x0F, 0x10 };
-		private static readonly byte[] _key = new byte[] { 0x11, 0x12, 0x13, 0x14, 0x15, 0x16, 0x17, 0x18, 0x19, 0x1A, 0x1B, 0x1C, 0x1D, 0x1E, 0x1F, 0x20 };
+		// key material of the one-argument overloads: hexadecimal application settings, none built in
+		private static byte[] InitializationVector { get { return FromHexaDecimal(ConfigurationSettings.AppSettings["Crypt.InitializationVector"]); } }
+		private static byte[] Key { get { return FromHexaDecimal(ConfigurationSettings.AppSettings["Crypt.Key"]); } }
 	}
 }

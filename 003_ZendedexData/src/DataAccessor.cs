@@ -36,7 +36,7 @@ namespace Zendedex.Data
 
 		private int _commandTimeOut 			                                = _DEFAULT_COMMANDTIMEOUT;
 
-		private static Hashtable _connectionInformations                        = new Hashtable();	// to increase performance of db_connections and commands
+		private static Hashtable _connectionInformations                        = Hashtable.Synchronized(new Hashtable());	// to increase performance of db_connections and commands
 
 		/// <summary>
 		/// CTOR
@@ -112,8 +112,8 @@ namespace Zendedex.Data
 		{
 			try
 			{
-				IDataReader reader = ExecuteReader();
-				return ConvertDataReaderToDataTable(reader);
+				using(IDataReader reader = ExecuteReader())
+					return ConvertDataReaderToDataTable(reader);
 			}
 			catch(Exception ex)
 			{
@@ -455,7 +455,7 @@ namespace Zendedex.Data
 							}
 							}
 
-							temp = temp.Insert(j, charWanted + dataParam.Name);
+							temp = temp.Insert(j, (dataParam.Name.StartsWith(charWanted) ? "" : charWanted) + dataParam.Name);
 
 							break;
 						}
@@ -502,7 +502,7 @@ namespace Zendedex.Data
 					conInfo.CommandTimeOut	= (timeOut != null ? int.Parse(timeOut) : _DEFAULT_COMMANDTIMEOUT);
 
 					// add to our hashtable for retrieving later...
-					_connectionInformations.Add(_connectionName, conInfo);
+					_connectionInformations[_connectionName] = conInfo;
 				}
 
 				_connectionString = conInfo.ConnectionString;
