@@ -40,11 +40,13 @@ namespace Zendedex.Tests
 				Assert.Contains("carol Carol carol@example.test User Yes Local", browser.Get("Users.aspx").Text);
 
 				browser.Get(Regex.Match(browser.Html, "UserView.aspx\\?Userid=\\d+(?=\"><span[^>]*>carol<)").Value).Post("EditButton");
-				browser.Post("SaveButton", "DisplayNameTextBox", "Carol Edited", "EnabledCheckBox", null);
-				Assert.Contains("Display Name Carol Edited", browser.Text);
+				browser.Post("SaveButton", "DisplayNameTextBox", "Carol \"Edited\" & Co", "EnabledCheckBox", null);
+				Assert.Contains("Display Name Carol \"Edited\" & Co", browser.Text);
 				Assert.Contains("Enabled No", browser.Text);
-				Assert.DoesNotContain("Carol Edited", browser.Get("Users.aspx").Text);
-				Assert.Contains("carol Carol Edited carol@example.test User No", browser.PostBackEvent("ShowInactiveUsersCheckBox", "", "ShowInactiveUsersCheckBox", "on").Text);
+				Assert.DoesNotContain("Carol \"Edited\"", browser.Get("Users.aspx").Text);
+				Assert.Contains("carol Carol \"Edited\" & Co carol@example.test User No", browser.PostBackEvent("ShowInactiveUsersCheckBox", "", "ShowInactiveUsersCheckBox", "on").Text);
+				// Saved to a file, the list is CSV with the names as they read.
+				Assert.Contains("\"carol\",\"Carol \"\"Edited\"\" & Co\",\"carol@example.test\"", browser.PostBackEvent("SaveToFile", "").Html);
 
 				Assert.Contains("The user name is already in use.", NewUser(browser, "carol", "Carol2!x", "Carol2!x").Text);
 				Assert.Contains("The password and the confirmation do not match.", NewUser(browser, "carl", "Carl1!xx", "Carl1!yy").Text);

@@ -18,7 +18,7 @@ namespace Zendedex.Foundation.WebControls
 		private StringHash _clientScriptBlocks = new StringHash();
 		private bool _printerFriendly = false;
 
-		private static string _viewStateHiddenFieldName;
+		private static string _viewStateHiddenFieldName = "__VIEWSTATE_ID";
 		private static TimeSpan _viewStateExpiry;
 		private static int _viewStateExpiryInterval;
 		private static string _viewStateFilePath;
@@ -131,6 +131,7 @@ function window_onerror(message,url,lineNumber) {
 			{
 				Thread thread = new Thread(new ThreadStart(ClearFiles));
 				thread.Name = "ViewStateMonitor";
+				thread.IsBackground = true;
 				thread.Start();
 			}
 
@@ -153,6 +154,8 @@ function window_onerror(message,url,lineNumber) {
 
 			public static void StartMonitoring()
 			{
+				// Reading the monitor runs its constructor once, which starts the cleanup thread.
+				GC.KeepAlive(_monitor);
 			}
 			
 		}

@@ -96,12 +96,11 @@ namespace Zendedex.Foundation.WebControls
 		}
 
 		/// <summary>
-		/// True when the short date string equals "1/1/0001", which is DateTime.MinValue under a
-		/// month/day/year culture.
+		/// True when the selected day is that of DateTime.MinValue, in any culture.
 		/// </summary>
 		public virtual bool IsNull
 		{
-			get { return SelectedDate.ToShortDateString() == "1/1/0001"; }
+			get { return SelectedDate.Date == DateTime.MinValue; }
 		}
 
 		/// <summary>

@@ -582,9 +582,9 @@ namespace Zendedex.Foundation.WebControls
 
 						if (useQuotes)
 							sb.Append("\"");
-						// Values are wrapped in quotes but quotes inside them are left as they
-						// are.
-						sb.Append(RemoveNewLines(cells[cellIndex].Trim()));
+						// Values are wrapped in quotes, with the cell's html decoded and quotes
+						// inside them doubled.
+						sb.Append(RemoveNewLines(System.Web.HttpUtility.HtmlDecode(cells[cellIndex]).Trim()).Replace("\"", "\"\""));
 						if (useQuotes)
 							sb.Append("\"");
 					}
@@ -629,9 +629,9 @@ namespace Zendedex.Foundation.WebControls
 				{
 					string controlText = GetControlAsText(control);
 					System.Web.UI.LiteralControl literalControl = new LiteralControl(controlText);
-					// The literal is added at the end of the parent, then the original control is
+					// The literal takes the original control's place, then the original control is
 					// removed.
-					control.Parent.Controls.Add(literalControl);
+					control.Parent.Controls.AddAt(control.Parent.Controls.IndexOf(control), literalControl);
 					AppendChildLiteralControls(control, literalControl);
 					control.Parent.Controls.Remove(control);
 				}
@@ -688,6 +688,7 @@ namespace Zendedex.Foundation.WebControls
 
 		protected override void OnPreRender(System.EventArgs e)
 		{
+			base.OnPreRender(e);
 			// Items then skip ViewState, so the grid must be rebound on every request.
 			if (!_enableCellViewState)
 			{

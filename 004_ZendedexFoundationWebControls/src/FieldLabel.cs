@@ -24,7 +24,7 @@ namespace Zendedex.Foundation.WebControls
 		private static string _helpNotAvailableText = "";
 
 		// make this static so that cache persists across all instances
-		private static Hashtable _helpCache = new Hashtable();
+		private static Hashtable _helpCache = Hashtable.Synchronized(new Hashtable());
 
 		#region Constructors
 
@@ -152,7 +152,7 @@ namespace Zendedex.Foundation.WebControls
 
 		private string GetLabelName()
 		{
-			string key = this.ID;
+			string key = this.ID == null ? "" : this.ID;
 			key = key.Replace("DisplayLabel", "");
 			key = key.Replace("Label", "");
 			return key;

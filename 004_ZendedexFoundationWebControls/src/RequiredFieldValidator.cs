@@ -26,12 +26,12 @@ namespace Zendedex.Foundation.WebControls
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			// A valid field still shows a "*" marker with the validator's ID, so the required hint
+			// A valid field still shows a "*" marker with the validator's client ID, so the required hint
 			// stays visible before and after validation.
 			if (IsValid)
 			{
 				writer.Write("<span"); 
-				writer.WriteAttribute("id", ID); 
+				writer.WriteAttribute("id", ClientID); 
 				writer.WriteAttribute("class", "RequiredFieldValidatorMarker"); 
 				writer.Write(">*</span>");
 				return;

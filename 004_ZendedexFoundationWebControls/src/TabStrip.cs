@@ -185,8 +185,6 @@ namespace Zendedex.Foundation.WebControls
 					Tab ts = (Tab) _tabs[i];
 					
 					writer.Write("<span");
-					// Case-insensitive here, while GetSelectedIndex compares exactly, so "A" and
-					// "a" render as selected but NextTab returns null.
 					if (_selectedValue != null && _selectedValue.ToLower().Equals(ts.Value.ToLower()))
 					{
 						writer.WriteAttribute("class", "TabSelected");
@@ -232,7 +230,7 @@ namespace Zendedex.Foundation.WebControls
 				Tab ts = (Tab) _tabs[i];
 
 				// A tab with a null Value throws here once it is reached before a match.
-				if(ts.Value.Equals(_selectedValue))
+				if(_selectedValue != null && ts.Value.ToLower().Equals(_selectedValue.ToLower()))
 				{
 					return i;
 				}

@@ -10,7 +10,7 @@ namespace Zendedex.Foundation.WebControls
 	public class TextBox : System.Web.UI.WebControls.TextBox
 	{
 		private bool _readOnly = false;
-		private bool _HtmlEncodeWhenReadOnly = false;
+		private bool _HtmlEncodeWhenReadOnly = true;
 		public TextBox()
 		{
 			this.CssClass = "TextBox";
@@ -26,7 +26,7 @@ namespace Zendedex.Foundation.WebControls
 			get{return _readOnly;}
 		}
 
-		[Browsable(true),DefaultValue(false)]
+		[Browsable(true),DefaultValue(true)]
 		public bool HtmlEncodeWhenReadOnly
 		{
 			set 

@@ -139,7 +139,7 @@ namespace Zendedex.Foundation.WebControls
 					writer.Write("<tr><td>");
 					
 					writer.Write("<span");
-					// Case-insensitive match, unlike the exact match in GetSelectedIndex.
+					// Case-insensitive match, as in GetSelectedIndex.
 					if (_selectedValue != null && _selectedValue.ToLower().Equals(ts.Value.ToLower()))
 					{
 						writer.WriteAttribute("class", "TabSelected");
@@ -187,8 +187,8 @@ namespace Zendedex.Foundation.WebControls
 			for (int i = 0; i < n; i++) {
 				Tab ts = (Tab) _tabs[i];
 
-				// Exact comparison; a tab with a null Value throws once it is reached.
-				if(ts.Value.Equals(_selectedValue))
+				// Case-insensitive comparison; a tab with a null Value throws once it is reached.
+				if(_selectedValue != null && ts.Value.ToLower().Equals(_selectedValue.ToLower()))
 				{
 					return i;
 				}
