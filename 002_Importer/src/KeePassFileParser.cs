@@ -112,9 +112,9 @@ namespace Importer.Parsers
 			List<ImportSecretItem> secretItems = new List<ImportSecretItem>();
 
 			// Handle the data
-			string notes = ((string)_current.Element("notes")).Replace("&#xD;", "<13>").Replace("&#xA;", "<10>");
+			string notes = ((string)_current.Element("notes") ?? "").Replace("&#xD;", "<13>").Replace("&#xA;", "<10>");
 			// Expires stays empty unless the expiretime element's expires attribute reads true.
-			string expires = (((bool)_current.Element("expiretime").Attribute("expires")) ? XmlDateTimeToString((string)_current.Element("expiretime")) : string.Empty);
+			string expires = (((bool?)_current.Element("expiretime")?.Attribute("expires") == true) ? XmlDateTimeToString((string)_current.Element("expiretime")) : string.Empty);
 
 			// Create secret items
 			secretItems.Add(new ImportSecretItem { FieldName = "Username", Value = (string)_current.Element("username") });

@@ -73,6 +73,7 @@ namespace Importer.Pages
         {
             // Stop returns the video to the start so it can be played again.
             ExportVideo.Stop();
+            _isPlaying = false;
         }
 
         private void BackButton_Click(object sender, RoutedEventArgs e)
