@@ -10,8 +10,8 @@ install_packages
 build
 start_mariadb
 start_ldap
-export TEST_DB_NAME=${TEST_DB_NAME:-zendedex_test} TEST_DB_USER=${TEST_DB_USER:-zendedex_test} TEST_DB_PASSWORD=${TEST_DB_PASSWORD:-zendedex_test}
-mysql -e "DROP DATABASE IF EXISTS \`$TEST_DB_NAME\`"
+export TEST_DB_NAME=${TEST_DB_NAME:-zendedex_test} TEST_DB_USER=${TEST_DB_USER:-zendedex_test} TEST_DB_PASSWORD=${TEST_DB_PASSWORD:-zendedex_test_password}
+mysql -e "DROP DATABASE IF EXISTS \`$TEST_DB_NAME\`; DROP USER IF EXISTS '$TEST_DB_USER'@'localhost', '$TEST_DB_USER'@'127.0.0.1'"
 create_database "$TEST_DB_NAME" "$TEST_DB_USER" "$TEST_DB_PASSWORD"
 start_mail
 stop_host

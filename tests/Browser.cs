@@ -160,6 +160,13 @@ namespace Zendedex.Tests
 			return PostFields(fields);
 		}
 
+		/// <summary>Points the page's form at another address, as an edited form would.</summary>
+		public Browser WithAction(string path)
+		{
+			Html = Regex.Replace(Html, "(<form[^>]*action=\")[^\"]*", "${1}" + path);
+			return this;
+		}
+
 		/// <summary>A postback raised by a control's script (__doPostBack), e.g. a link button or an auto-postback box.</summary>
 		public Browser PostBackEvent(string targetId, string argument, params string[] idsAndValues)
 		{

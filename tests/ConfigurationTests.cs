@@ -30,6 +30,8 @@ namespace Zendedex.Tests
 				Assert.Contains("Enter the minimum length as a number.", browser.Text);
 				browser.Post("SaveButton", "MinLengthTextBox", "12", "FromHoursTextBox", "24");
 				Assert.Contains("Enter a valid number of hours (0-23).", browser.Text);
+				browser.Post("SaveButton", "FromHoursTextBox", "2", "TimeoutMinutesTextBox", "99999999999");
+				Assert.Contains("Enter the timeout in minutes.", browser.Text);
 				browser.Post("SaveButton", "FromHoursTextBox", "2", "MaxLoginFailuresTextBox", "7", "TimeoutMinutesTextBox", "9",
 					"AllowSoftwareUpdateCheckbox", null, "SmtpServerTextBox", "127.0.0.1",
 					"FromEmailAddressTextBox", "vault@example.test");

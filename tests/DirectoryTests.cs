@@ -7,6 +7,8 @@ using Zendedex.ihawu.Business.ActiveDirectorySynchronization;
 
 namespace Zendedex.Tests
 {
+	using Data = Zendedex.ihawu.Business.Data;
+
 	/// <summary>
 	/// Active Directory against the slapd stand-in (stubs/ldap). Without an add-on licence key the
 	/// guarded pages send to NoAccess, so those jobs run through the business classes.
@@ -156,9 +158,21 @@ namespace Zendedex.Tests
 				Assert.False(authenticator.Authenticate("dave", "Wrong1!", domain.DomainId).Authenticated);
 				Assert.False(authenticator.Authenticate("dave", "", domain.DomainId).Authenticated);
 				Assert.False(authenticator.Authenticate("dave", "Dave1!", "").Authenticated);
+
+				// On the login page, as a two-factor user with the PIN mailed to him.
+				int dave = User.Load("dave", Organization.FirstOrganizationId, domain.DomainId).Id;
+				Data.Execute("UPDATE tbUser SET Enabled = (UserId = ?), TwoFactor = (UserId = ?)", dave, dave);
+				Data.Execute("UPDATE tbConfiguration SET AuthenticateAgainstActiveDirectory = ?, SmtpServer = ?, FromEmailAddress = ?", true, "127.0.0.1", "vault@example.test");
+				Browser browser = new Browser().Get("login.aspx").Post("LoginButton", "UserNameTextBox", "dave", "PasswordTextBox", "Dave1!",
+					"DomainDropDownList", domain.DomainId.ToString());
+				Assert.Contains("A PIN code has been sent", browser.Text);
+				browser.Post("PinLoginButton", "PinCodeTextBox", SignInTests.LastPin("dave@zendedex.test"));
+				Assert.EndsWith("/Home.aspx", browser.Url.AbsolutePath);
 			}
 			finally
 			{
+				Data.Execute("UPDATE tbConfiguration SET AuthenticateAgainstActiveDirectory = ?", false);
+				TestUsers.EnableOnly(TestSettings.AdministratorName);
 				Retire(domain);
 			}
 		}

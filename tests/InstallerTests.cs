@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Net;
+using System.Text;
 using Xunit;
 using Zendedex.ihawu.Business;
 
@@ -36,21 +38,37 @@ namespace Zendedex.Tests
 				"SqlUserNameTextBox", TestSettings.DatabaseUser, "SqlPasswordTextBox", databasePassword);
 		}
 
+		/// <summary>The page's view state as the browser holds it.</summary>
+		private static string ViewState(Browser browser)
+		{
+			return Encoding.UTF8.GetString(Convert.FromBase64String(browser.Fields()["__VIEWSTATE"]));
+		}
+
 		[Fact]
 		public void A_FreshSiteInstallsThroughTheWizard()
 		{
 			// Update server unreachable: a fresh install may still go on.
 			File.Delete(Path.Combine(Updates, "latestversion.txt"));
-			Assert.Contains("You *can* still install this version", ToStep4(TestSettings.DatabasePassword).Text);
+			Browser stale = ToStep4(TestSettings.DatabasePassword);
+			Assert.Contains("You *can* still install this version", stale.Text);
+			// Already on the latest version: the step passes.
+			AnnounceVersion(Upgrader.GetLocalVersion());
+			Browser upToDate = ToStep4(TestSettings.DatabasePassword);
+			Assert.Contains("You are already using the latest version.", upToDate.Text);
+			Assert.Contains("5. Installation", upToDate.Post("NextButton").Text);
 
+			// First with a package that does not unpack.
+			File.WriteAllText(Path.Combine(Updates, "upgrade.zip"), "not a zip");
 			AnnounceVersion("9.9.9");
 			Browser browser = new Browser().Get("Installer.aspx");
 			Assert.Contains("1. Write Access", browser.Text);
 			browser.Post(null, "Account", "CustomAccountRadioButton");
 			browser.Post("NextButton", "NTUserNameTextBox", "someone", "NTPasswordTextBox", "wrong");
 			Assert.Contains("Write access: Access Denied.", browser.Text);
-			browser.Post(null, "Account", "ASPNETAccountRadioButton").Post("NextButton");
+			// The logon stand-in's account, whose password stays off the page.
+			browser.Post("NextButton", "NTUserNameTextBox", "INSTALLER", "NTPasswordTextBox", "installer");
 			Assert.Contains("2. Encryption Key", browser.Text);
+			Assert.DoesNotContain("installer", ViewState(browser));
 			browser.Post("NextButton");
 			Assert.True(File.Exists(Path.Combine(TestSettings.SiteDirectory, "encryption.config")));
 
@@ -59,6 +77,15 @@ namespace Zendedex.Tests
 			Assert.Contains("Database access: Access Denied.", browser.Text);
 			browser.Post("NextButton", "SqlPasswordTextBox", TestSettings.DatabasePassword);
 			Assert.Contains("4. Download Updates", browser.Text);
+			Assert.DoesNotContain(TestSettings.DatabasePassword, ViewState(browser));
+			browser.Post("NextButton");
+			Assert.Equal(HttpStatusCode.InternalServerError, browser.Status);
+
+			// The failed download did not pass its step: on the next visit it offers the update again.
+			File.Delete(Path.Combine(Updates, "upgrade.zip"));
+			AnnounceVersion("9.9.9");
+			browser.Get("Installer.aspx").Post("NextButton").Post("NextButton").Post("NextButton", "SqlServerLocationTextBox", "127.0.0.1",
+				"SqlDatabaseTextBox", TestSettings.DatabaseName, "SqlUserNameTextBox", TestSettings.DatabaseUser, "SqlPasswordTextBox", TestSettings.DatabasePassword);
 			Assert.Contains("Installed version: NOT YET INSTALLED Latest version: 9.9.9 Update is available for download!", browser.Text);
 
 			browser.Post("NextButton");
@@ -76,6 +103,10 @@ namespace Zendedex.Tests
 			browser.Post("NextButton", "NewPasswordTextBox", TestSettings.AdministratorPassword, "NewConfirmPasswordTextBox", TestSettings.AdministratorPassword);
 			Assert.EndsWith("/login.aspx", browser.Url.AbsolutePath);
 			Assert.Contains("Home.aspx", Uri.UnescapeDataString(browser.Url.Query));
+
+			// A wizard page from before the installation, posted back now, asks for a login first.
+			stale.Post("NextButton");
+			Assert.EndsWith("/login.aspx", stale.Url.AbsolutePath);
 		}
 
 		[Fact]

@@ -45,11 +45,11 @@ namespace Zendedex.Tests
 			return () => { domain.Active = false; domain.Save(); };
 		}
 
-		/// <summary>A template (Domain, Username, Password of 20 of "abc123" expiring after 30 days) mapped to the
+		/// <summary>A template (Domain, Username, Password of 20 of "abc123" expiring after 30 days, Notes) mapped to the
 		/// directory account type on its mapping page.</summary>
 		private static SecretType MappedTemplate()
 		{
-			SecretType type = SecretTypeTests.NewTemplate("Directory account " + DateTime.Now.Ticks, "Domain", "Username", "*Password");
+			SecretType type = SecretTypeTests.NewTemplate("Directory account " + DateTime.Now.Ticks, "Domain", "Username", "*Password", "Notes");
 			DataRow[] fields = type.GetAllSecretFields(type.TypeID).Rows.Cast<DataRow>().ToArray();
 			fields[2]["GeneratePasswordLength"] = 20;
 			fields[2]["GeneratePasswordCharacterSet"] = "abc123";
@@ -60,9 +60,12 @@ namespace Zendedex.Tests
 			Browser browser = SecretTypeTests.Administrator().Get("SecretTypeEditPasswordChanging.aspx?secrettypeid=" + type.TypeID);
 			browser.Post("SaveButton", "ctl01$SecretTypeFieldDropDown", fields[0]["SecretFieldId"].ToString());
 			Assert.Contains("Map each password field to a different template field.", browser.Text);
-			browser.Post("SaveButton", "ctl00$SecretTypeFieldDropDown", fields[0]["SecretFieldId"].ToString(),
+			// Mapped first to Notes, then to Domain: Notes is mapped no more.
+			browser.Post("SaveButton", "ctl00$SecretTypeFieldDropDown", fields[3]["SecretFieldId"].ToString(),
 				"ctl01$SecretTypeFieldDropDown", fields[1]["SecretFieldId"].ToString(), "ctl02$SecretTypeFieldDropDown", fields[2]["SecretFieldId"].ToString());
+			browser.Get("SecretTypeEditPasswordChanging.aspx?secrettypeid=" + type.TypeID).Post("SaveButton", "ctl00$SecretTypeFieldDropDown", fields[0]["SecretFieldId"].ToString());
 			Assert.EndsWith("/secrettypeedit.aspx", browser.Url.AbsolutePath.ToLower());
+			Assert.Equal(DBNull.Value, type.GetAllSecretFields(type.TypeID).Rows[3]["PasswordTypeFieldId"]);
 			return SecretType.Get(type.TypeID);
 		}
 

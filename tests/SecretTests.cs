@@ -145,11 +145,17 @@ namespace Zendedex.Tests
 		public void UserAuditReportListsTheSecretsAccessedBetweenTwoDates()
 		{
 			Secret.AddAuditView(NewSecret(1, "Audited").Id);
+			Secret marked = NewSecret(1, "<b>Marked</b>");
 			string today = DateTime.Today.ToString("yyyy-MM-dd"), yesterday = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
 			Browser browser = SecretTypeTests.Administrator().Get("ReportsUserAudit.aspx");
 			browser.Post("SearchHistoryButton", "StartingCalendar", yesterday, "EndingCalendar", today);
 			Assert.Contains("Audited Web Password View", browser.Text);
 			Assert.Contains("Audited Web Password Create", browser.Text);
+			// A name with markup shows as text, here and on the secret's page.
+			Assert.Contains("&lt;b&gt;Marked&lt;/b&gt;", browser.Html);
+			Assert.DoesNotContain("<b>Marked", browser.Html);
+			Assert.Contains("id=\"SecretNameTextBox\">&lt;b&gt;Marked&lt;/b&gt;<", browser.Get("SecretView.aspx?secretid=" + marked.Id).Html);
+			browser.Get("ReportsUserAudit.aspx");
 			browser.Post("SearchHistoryButton", "StartingCalendar", yesterday, "EndingCalendar", yesterday);
 			Assert.DoesNotContain("Audited", browser.Text);
 			browser.Post("SearchHistoryButton", "StartingCalendar", today, "EndingCalendar", yesterday);

@@ -64,8 +64,9 @@ namespace Zendedex.Tests
 			int typeId = int.Parse(Regex.Match(browser.Url.Query, "secrettypeid=(\\d+)").Groups[1].Value);
 			browser.Post("InsertButton", "SecretFieldDisplayFooterTextBox", " ");
 			Assert.Contains("Secret Field Display Name Could not be Empty!", browser.Text);
+			string description = string.Concat(Enumerable.Repeat("The address of the router's admin page. ", 4)).Trim();
 			browser.Post("InsertButton", "SecretFieldDisplayFooterTextBox", "Password", "PasswordFooterCheckBox", "on")
-				.Post("InsertButton", "SecretFieldDisplayFooterTextBox", "Address", "IsUrlFooterCheckBox", "on")
+				.Post("InsertButton", "SecretFieldDisplayFooterTextBox", "Address", "IsUrlFooterCheckBox", "on", "FooterFieldDescriptionTextBox", description)
 				.Post("InsertButton", "SecretFieldDisplayFooterTextBox", "Notes", "IsNotesFooterCheckBox", "on", "InfiniteHistoryCheckBox", null, "HistoryLengthTextBox", "5");
 			Assert.Equal(new[] { "Password", "Address", "Notes" }, FieldNames(typeId));
 
@@ -76,7 +77,7 @@ namespace Zendedex.Tests
 			Assert.Equal(new[] { "Notes", "Admin URL" }, FieldNames(typeId));
 			DataTable fields = new SecretType().GetAllSecretFields(typeId);
 			Assert.Equal(new object[] { true, false, 5 }, new[] { fields.Rows[0]["IsNotes"], fields.Rows[0]["IsUrl"], fields.Rows[0]["HistoryLength"] });
-			Assert.Equal(new object[] { true, int.MaxValue }, new[] { fields.Rows[1]["IsUrl"], fields.Rows[1]["HistoryLength"] });
+			Assert.Equal(new object[] { true, int.MaxValue, description }, new[] { fields.Rows[1]["IsUrl"], fields.Rows[1]["HistoryLength"], fields.Rows[1]["SecretFieldDescription"] });
 			Assert.Contains("Admin URL", browser.Text);
 		}
 
@@ -104,10 +105,12 @@ namespace Zendedex.Tests
 		[Fact]
 		public void ExportedXmlImportsAsANewTemplateWithTheSameFields()
 		{
-			SecretType type = NewTemplate("Exported", "Server", "*Root Password");
+			SecretType type = NewTemplate("Exported", "Admin's Server", "*Root Password");
 			Browser browser = Administrator().Get("SecretTypes.aspx").Post("ExportButton", "SecretDropDownList", type.TypeID.ToString());
 			string xml = browser.Fields()[browser.FieldName("ExportTextBox")];
 			Assert.Contains("<Name>Root Password</Name>", xml);
+			// The copy link holds the XML in a script string, its apostrophe escaped.
+			Assert.Matches("Admin\\\\(&#39;|')s Server", browser.Html);
 
 			browser.Post("BackButton").Post("ImportButton", "ImportSecretTypeTextBox", "<SecretType>");
 			Assert.Contains("There is an error in XML document", browser.Text);

@@ -44,6 +44,11 @@ namespace Zendedex.Tests
 			return browser.Text;
 		}
 
+		private static string CloseButton(Browser browser)
+		{
+			return Regex.Match(browser.Html, "<input[^>]*CloseButton[^>]*>").Value;
+		}
+
 		[Fact]
 		public void ASecretIsSharedWithAGroupUnderTheShareRules()
 		{
@@ -81,6 +86,13 @@ namespace Zendedex.Tests
 			browser.PostBackEvent("BulkMoveToFolderDropDownList", "", "BulkMoveToFolderDropDownList", folder.ToString());
 			Assert.Contains("Finished 100% Hide Details", Progress(browser));
 			Assert.All(ids, id => Assert.Equal(folder, Secret.Load(id).FolderId));
+			// Closing returns to the page given, when it is one of this site.
+			string finished = browser.Url.PathAndQuery;
+			Assert.Contains("window.top.location=", CloseButton(browser));
+			Assert.Contains("home.aspx", CloseButton(browser));
+			browser.Get(Regex.Replace(finished, "returnpage=[^&]*", "returnpage=http%3a%2f%2felsewhere.example%2f"));
+			Assert.Contains("window.top.hidePopWin();", CloseButton(browser));
+			Assert.DoesNotContain("elsewhere", CloseButton(browser));
 
 			browser.Get("Home.aspx?term=Batch").PostBackEvent("BulkDropDownList", "", checks.Concat(new[] { "BulkDropDownList", "AddShare" }).ToArray());
 			browser.PostBackEvent("NewGroupDropDownList", "", "NewGroupDropDownList", group.Id.ToString());
@@ -92,16 +104,33 @@ namespace Zendedex.Tests
 		[Fact]
 		public void AUserWithoutPermissionNeitherOpensNorFindsTheSecret()
 		{
-			Secret secret = SecretTests.NewSecret(1, "Guarded Secret");
+			Secret secret = SecretTests.NewSecret(1, "Guarded Secret", "https://guarded.example/");
 			try
 			{
-				TestUsers.Create("stranger", "Stranger1!", false);
+				User stranger = TestUsers.Create("stranger", "Stranger1!", false);
 				TestUsers.EnableOnly("stranger");
+				SecretTests.ActAs("stranger");
+				Secret own = new Secret();
+				own.SecretTypeID = 1;
+				own.SecretName = "Stranger's Own";
+				own.Save();
 				Browser browser = Browser.LoggedIn("stranger", "Stranger1!");
 				Assert.Contains("You do not have access to this secret.", browser.Get("SecretView.aspx?secretid=" + secret.Id).Text);
 				Assert.EndsWith("/NoAccess.aspx", browser.Get("SecretShareEdit.aspx?secretid=" + secret.Id).Url.AbsolutePath);
 				Assert.Contains("You do not have access to this secret.", browser.Get("SecretShareView.aspx?secretid=" + secret.Id).Text);
 				Assert.Contains("There are no secrets.", browser.Get("Home.aspx?term=Guarded").Text);
+				// Nor through a page of his own secret that names the other one's field.
+				object item = Data.QueryRow("SELECT MIN(SecretItemId) FROM tbSecretItem WHERE SecretId = ?", secret.Id)[0];
+				Assert.EndsWith("/noaccess.aspx", browser.Get("SecretItemValueHistory.aspx?SecretId=" + own.Id + "&SecretItemId=" + item).Url.AbsolutePath.ToLower());
+				// A secret he may only view is not shared by posting the share page of his own secret to it.
+				PermissionSetBase view = SecretPermissionSet.Load(secret.Id, (int)Data.QueryRow("SELECT g.GroupId FROM tbGroup g JOIN tbUserGroup ug ON ug.GroupId = g.GroupId " +
+					"WHERE ug.UserId = ? AND g.IsPersonal = ?", stranger.Id, true)[0]);
+				view.SetPermission(SecretPermission.PermissionType.View, true);
+				view.Save();
+				string permissions = Permissions(secret.Id);
+				browser.Get("SecretShareEdit.aspx?secretid=" + own.Id).WithAction("SecretShareEdit.aspx?secretid=" + secret.Id).Post("SaveButton");
+				Assert.EndsWith("/NoAccess.aspx", browser.Url.AbsolutePath);
+				Assert.Equal(permissions, Permissions(secret.Id));
 			}
 			finally
 			{

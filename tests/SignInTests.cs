@@ -43,7 +43,7 @@ namespace Zendedex.Tests
 			Assert.Equal(DateTime.MinValue, AdministratorBrowser().GetCookie(".ZENDEDEX").Expires);
 		}
 
-		private static string LastPin(string emailAddress)
+		internal static string LastPin(string emailAddress)
 		{
 			string mail = File.ReadAllText(TestSettings.Get("TEST_MAIL_LOG", "/tmp/zendedex-mail.log"));
 			string lastMail = mail.Substring(mail.LastIndexOf("To: " + emailAddress));

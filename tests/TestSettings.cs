@@ -25,7 +25,7 @@ namespace Zendedex.Tests
 
 		public static string DatabaseName { get { return Get("TEST_DB_NAME", "zendedex_test"); } }
 		public static string DatabaseUser { get { return Get("TEST_DB_USER", "zendedex_test"); } }
-		public static string DatabasePassword { get { return Get("TEST_DB_PASSWORD", "zendedex_test"); } }
+		public static string DatabasePassword { get { return Get("TEST_DB_PASSWORD", "zendedex_test_password"); } }
 		public static string SiteDirectory { get { return Get("TEST_SITE_DIR", "../site-test"); } }
 		public static string RunDirectory { get { return Get("TEST_RUN_DIR", "../site-test.run"); } }
 

@@ -184,6 +184,15 @@ namespace Zendedex.ihawu.Web
             // Verify that no secret fields are mapped more than once
             Hashtable hash = new Hashtable();
             ArrayList rowsToUpdate = new ArrayList();
+            // Earlier mappings are cleared first; the chosen ones are set again below.
+            foreach (DataRow secretFieldRow in SecretTypeFields.Rows)
+            {
+                if (secretFieldRow["PasswordTypeFieldId"] != DBNull.Value)
+                {
+                    secretFieldRow["PasswordTypeFieldId"] = DBNull.Value;
+                    rowsToUpdate.Add(secretFieldRow);
+                }
+            }
             for (int i = 0; i < PasswordTypeFieldsRepeater.Items.Count; i++)
             {
                 RepeaterItem item = PasswordTypeFieldsRepeater.Items[i];

@@ -100,17 +100,16 @@ namespace Zendedex.ihawu.Web {
         }
 
         private bool ValidateTextBoxes() {
-            // With syncing off the interval boxes are not checked, yet SaveButton_Click still
-            // converts whatever they hold.
+            // With syncing off the interval boxes are not checked, and SaveButton_Click keeps the
+            // stored interval.
             if (!this.AllowSynchronizationCheckBox.Checked) {
                 return true;
             }
             String Days = CheckForBlankSpace(this.SynchronizationDaysTextBox.Text);
             String Hours = CheckForBlankSpace(this.SynchronizationHoursTextBox.Text);
             String Minutes = CheckForBlankSpace(this.SynchronizationMinutesTextBox.Text);
-            // The boxes are compared as text after blanks become "0", so an entry such as "00"
-            // does not count as an empty interval.
-            if (Days.Equals("0") && Hours.Equals("0") && Minutes.Equals("0")) {
+            // Blanks become "0", and an entry of zeros such as "00" counts as zero too.
+            if (Days.TrimStart('0').Length == 0 && Hours.TrimStart('0').Length == 0 && Minutes.TrimStart('0').Length == 0) {
                 this.SynchronizationDaysValidator.Fail(GetResourceProvider().GetMessage("EmptyInterval"));
                 return false;
             }
@@ -150,7 +149,8 @@ namespace Zendedex.ihawu.Web {
                 DayHoursMinutes DayHourMinutes = new DayHoursMinutes();
                 int DHMInMinutes = DayHourMinutes.ConvertToMinutes(IntDays, IntHours, IntMinutes);
 
-                Configuration.Instance.ActiveDirectorySynchronizationInterval = DHMInMinutes;
+                if (this.AllowSynchronizationCheckBox.Checked)
+                    Configuration.Instance.ActiveDirectorySynchronizationInterval = DHMInMinutes;
 
                 // Configuration is stored before the monitor reloads, so the monitor reads the new
                 // interval.

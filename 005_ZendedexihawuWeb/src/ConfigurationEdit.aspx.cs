@@ -328,7 +328,7 @@ namespace Zendedex.ihawu.Web
 
         /// <summary>
         /// Returns the timeout in minutes, or -1 after showing a message when the box is empty or
-        /// the value is 0 or less. int.Parse throws on non-numeric text.
+        /// the value is not a number above 0.
         /// </summary>
         private int ValidateTimeoutMinutes()
         {
@@ -339,8 +339,8 @@ namespace Zendedex.ihawu.Web
                 return -1;
             }
 
-            int timeoutMinutes = int.Parse(TimeoutMinutesTextBox.Text);
-            if (timeoutMinutes <= 0)
+            int timeoutMinutes;
+            if (!int.TryParse(TimeoutMinutesTextBox.Text, out timeoutMinutes) || timeoutMinutes <= 0)
             {
                 TimeoutMinutesValidator.Visible = true;
                 TimeoutMinutesValidator.Fail(GetResourceProvider().GetMessage("TimeoutMinutesErrorMessage"));

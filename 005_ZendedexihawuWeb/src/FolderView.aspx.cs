@@ -85,7 +85,7 @@ namespace Zendedex.ihawu.Web
                 System.Web.UI.WebControls.Image imgShare = (System.Web.UI.WebControls.Image)e.Item.FindControl("SharePermissionImage");
 
                 Group g = Group.Load(p.GroupId);
-                if (g.Personal == true)
+                if (g.Personal == true && g.GetMembers().Length > 0)
                 {
                     lblName.Text = g.GetMembers()[0].DisplayName;
                 }

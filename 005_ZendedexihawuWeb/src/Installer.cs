@@ -92,42 +92,42 @@ namespace Zendedex.ihawu.Web
 		{
 			this.StyleSheets["installer"]=ResolveUrl("style/installer.css");
 
+			// On a fresh install there are no users yet, so the login and permission checks
+			// apply only once installed: on every request, postbacks too once a user exists.
+			if (Upgrader.IsInstalled() && (!IsPostBack || Business.User.GetAllEnabled().Length > 0))
+			{
+				if(!Business.User.IsAuthenticated())
+				{
+					// The return URL brings the user back to the installer after logging in.
+					Response.Redirect("~/login.aspx?ReturnUrl=installer.aspx", true);
+					Response.End();
+					return;
+				}
+			
+				if(!Global.GetCurrentUser().IsAllowedToUpgrade())
+				{
+					// Caching is turned off so a stored copy of the refusal page is not served
+					// later.
+					RenderNoCachingHeaders();
+
+					HttpContext.Current.Response.Write(
+						"\r\n<html>\r\n<body bgcolor=\"#ffffff\">\r\n<font face=\"tahoma, verdana\" size=\"2\"><b>\r\n" +
+						"<font color=\"red\">For security reasons, only administrators can upgrade Secret Server." +
+						"<br/><br/>Please ask your Secret Server administrator to upgrade your installation." + 
+						"</font>\r\n<br/><br/>\r\n" +
+						"<a href=\"" + ResolveUrl("~") + "\">Back</a>\r\n" +
+						"</b></font>\r\n</body>\r\n</html>\r\n");
+
+					// Ends the response so the installer page itself is never rendered for
+					// this user.
+					HttpContext.Current.Response.End();
+
+					return;
+				}
+			}
+
 			if (!IsPostBack)
 			{
-				// On a fresh install there are no users yet, so the login and permission checks
-				// apply only once installed.
-				if (Upgrader.IsInstalled())
-				{
-					if(!Business.User.IsAuthenticated())
-					{
-						// The return URL brings the user back to the installer after logging in.
-						Response.Redirect("~/login.aspx?ReturnUrl=installer.aspx", true);
-						Response.End();
-						return;
-					}
-				
-					if(!Global.GetCurrentUser().IsAllowedToUpgrade())
-					{
-						// Caching is turned off so a stored copy of the refusal page is not served
-						// later.
-						RenderNoCachingHeaders();
-
-						HttpContext.Current.Response.Write(
-							"\r\n<html>\r\n<body bgcolor=\"#ffffff\">\r\n<font face=\"tahoma, verdana\" size=\"2\"><b>\r\n" +
-							"<font color=\"red\">For security reasons, only administrators can upgrade Secret Server." +
-							"<br/><br/>Please ask your Secret Server administrator to upgrade your installation." + 
-							"</font>\r\n<br/><br/>\r\n" +
-							"<a href=\"" + ResolveUrl("~") + "\">Back</a>\r\n" +
-							"</b></font>\r\n</body>\r\n</html>\r\n");
-
-						// Ends the response so the installer page itself is never rendered for
-						// this user.
-						HttpContext.Current.Response.End();
-
-						return;
-					}
-				}
-
 				// Binding runs only on first load; on postback the repeater rebuilds its items,
 				// and ItemCreated adds the step controls again.
 				this.InstallerRepeater.DataSource = this.InstallSteps;

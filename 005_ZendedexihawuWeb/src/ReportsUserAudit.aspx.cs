@@ -163,7 +163,7 @@ namespace Zendedex.ihawu.Web
             DataRowView o = (DataRowView)e.Item.DataItem;
 
             // The casts fail on a DBNull value, so these columns must never be null.
-            secretName.Text = (string) o["SecretName"];
+            secretName.Text = HttpUtility.HtmlEncode((string) o["SecretName"]);
             secretType.Text = (string)o["SecretType"];
             GoToAuditPage(o, tempSecretNameHyperLink);
         }

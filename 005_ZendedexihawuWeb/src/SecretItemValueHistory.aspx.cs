@@ -99,7 +99,8 @@ namespace Zendedex.ihawu.Web
         {
             get
             {
-                if (QuerySecretId == Nulls.Numeric)
+                // A field's history belongs to the field's own secret, whatever secret id is given.
+                if (QuerySecretItemId != Nulls.Numeric)
                 {
                     DataRow dataRow = SecretItemRow;
                     if (dataRow == null)

@@ -24,22 +24,22 @@ namespace Zendedex.ihawu.Web
 		private void Page_Load(object sender, System.EventArgs e)
         {
             CurrentSecret = GetSecretIDFromQueryString();
+            if (Secret.MayLoad(CurrentSecret))
+            {
+                Secret tempSecret = Secret.Load(CurrentSecret);
+
+                if( !tempSecret.MayShare() )
+                {
+                    Response.Redirect("~/NoAccess.aspx", true);                        
+                }
+            }
+            else
+            {
+                Response.Redirect("~/NoAccess.aspx", true);
+            }
+
             if( !Page.IsPostBack )
             {
-                if (Secret.MayLoad(CurrentSecret))
-                {
-                    Secret tempSecret = Secret.Load(CurrentSecret);
-
-                    if( !tempSecret.MayShare() )
-                    {
-                        Response.Redirect("~/NoAccess.aspx", true);                        
-                    }
-                }
-                else
-                {
-                    Response.Redirect("~/NoAccess.aspx", true);
-                }
-
                 BindSecretPermissions(CurrentSecret);
 
             }

@@ -257,9 +257,8 @@ namespace Zendedex.ihawu.Web
 
 				// Set the Text property of TextBox control.
 				txtDescription.ToolTip = drv["SecretFieldDescription"].ToString();
-				// The edit box is filled with at most 100 characters, so saving a longer
-				// description shortens it.
-				txtDescription.Text = Abbreviator.Abbreviate(drv["SecretFieldDescription"].ToString(), 100);
+				// The edit box holds the whole description, so saving keeps it.
+				txtDescription.Text = drv["SecretFieldDescription"].ToString();
 
 				CheckBox urlCBx = (CheckBox) e.Item.FindControl("IsUrlCheckBox");
 				CheckBox isPasswordCheck = (CheckBox) e.Item.FindControl("NewCheckBox");

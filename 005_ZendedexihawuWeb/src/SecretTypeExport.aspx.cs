@@ -44,9 +44,9 @@ namespace Zendedex.ihawu.Web
         /// </summary>
         private void CopyToClipboard()
         {
-            // The XML is embedded in a single-quoted JavaScript literal, so it must hold no line
-            // breaks; the handler returns false so the anchor does not navigate.
-            copyToClipBoardLink.Attributes.Add("onClick", "copyToClipboardNoMinimize(convertToXmlFromEncoded('" + GetXmlForCopyToClipboard() + "'));alert('Copied to clipboard.'); return false;");
+            // The XML is embedded, escaped, in a single-quoted JavaScript literal, so it must hold no
+            // line breaks; the handler returns false so the anchor does not navigate.
+            copyToClipBoardLink.Attributes.Add("onClick", "copyToClipboardNoMinimize(convertToXmlFromEncoded('" + Escaper.EscapeForJavaScriptUse(GetXmlForCopyToClipboard()) + "'));alert('Copied to clipboard.'); return false;");
             this.copyToClipBoardLink.Visible = true;
         }
 

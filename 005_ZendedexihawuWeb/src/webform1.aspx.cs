@@ -39,7 +39,7 @@ namespace Zendedex.ihawu.Web
             string identifier = Request.QueryString["identifier"];
             string returnUrl = Request.QueryString["returnpage"];
             bool showDetails = GetShowDetails();
-            DetailsHyperLink.NavigateUrl = string.Format("~/progress.aspx?identifier={0}&returnpage={1}&details={2}", identifier, returnUrl, !showDetails);
+            DetailsHyperLink.NavigateUrl = string.Format("~/progress.aspx?identifier={0}&returnpage={1}&details={2}", HttpUtility.UrlEncode(identifier), HttpUtility.UrlEncode(returnUrl), !showDetails);
             DetailsTextBox.Visible = showDetails;
             DetailsHyperLink.Text = showDetails ? "Hide Details" : "Show Details";
         }
@@ -85,7 +85,10 @@ namespace Zendedex.ihawu.Web
                     this.RefreshPage.Visible = false;
                     this.CloseButton.Visible = true;
                     string onclick = "window.top.hidePopWin();";
-                    if (returnUrl != null && returnUrl.Length > 0)
+                    // Only a page of this site is returned to.
+                    Uri returnUri;
+                    if (returnUrl != null && returnUrl.Length > 0 && Uri.TryCreate(Request.Url, returnUrl, out returnUri)
+                        && returnUri.Scheme == Request.Url.Scheme && returnUri.Authority == Request.Url.Authority)
                     {
                         onclick = "window.top.location='" + HttpUtility.JavaScriptStringEncode(returnUrl) + "';";
                     }

@@ -81,9 +81,6 @@ namespace Zendedex.ihawu.Web.installerusercontrols {
 					string downloadUpdateFileName = @"upgrade.zip";
 					string downloadUpdatePath = Upgrader.GetUpgrade(downloadUpdateFileName);
 
-					// Success
-					Success = true;
-
 					// Unzip
 					string unzipDirectory = Path.Combine(TemporaryPath.Get(), "unzip");
 					// Old unpack output is deleted first so files from an earlier update cannot
@@ -94,6 +91,9 @@ namespace Zendedex.ihawu.Web.installerusercontrols {
 					Directory.CreateDirectory(unzipDirectory);
 
 					Upgrader.Unzip(downloadUpdatePath, unzipDirectory);
+
+					// Success, once the files are unpacked
+					Success = true;
 
 					StatusLiteral.Text = "Update has been downloaded and unpackaged!";
 

@@ -103,17 +103,23 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 
         private void SaveEncryptionConfiguration()
         {
-            // Saving may need a different account's file rights. Logout is skipped if Save throws.
-            if (InstallProgress.ImpersonationRequired)
+            // Saving may need a different account's file rights. The finally block always logs
+            // out, even when Save throws.
+            try
             {
-                Upgrader.LogonAsUser(InstallProgress.ImpersonationUserName, InstallProgress.ImpersonationPassword);
+                if (InstallProgress.ImpersonationRequired)
+                {
+                    Upgrader.LogonAsUser(InstallProgress.ImpersonationUserName, InstallProgress.ImpersonationPassword);
+                }
+               
+                EncryptionConfiguration.Save();
             }
-           
-            EncryptionConfiguration.Save();
-
-            if (InstallProgress.ImpersonationRequired)
+            finally
             {
-                Upgrader.Logout();
+                if (InstallProgress.ImpersonationRequired)
+                {
+                    Upgrader.Logout();
+                }
             }
         }
 

@@ -5,7 +5,8 @@ using System.Web.UI.WebControls;
 namespace Zendedex.ihawu.Web.installerusercontrols
 {
 	/// <summary>
-	/// Keeps the installer wizard's progress in the page's ViewState; renders nothing.
+	/// Keeps the installer wizard's progress in the page's ViewState, and the impersonation password in
+	/// the session, off the browser; renders nothing.
 	/// </summary>
 	public class InstallProgressCache : Label
 	{
@@ -20,7 +21,7 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 		public bool UpgradedApplication { get { return GetFlag("UpgradedApplication"); } set { ViewState["UpgradedApplication"] = value; } }
 		public bool UpgradedDatabase { get { return GetFlag("UpgradedDatabase"); } set { ViewState["UpgradedDatabase"] = value; } }
 		public string ImpersonationUserName { get { return (string)ViewState["ImpersonationUserName"]; } set { ViewState["ImpersonationUserName"] = value; } }
-		public string ImpersonationPassword { get { return (string)ViewState["ImpersonationPassword"]; } set { ViewState["ImpersonationPassword"] = value; } }
+		public string ImpersonationPassword { get { return (string)Page.Session["ImpersonationPassword"]; } set { Page.Session["ImpersonationPassword"] = value; } }
 		public string RuntimeUsername { get { return (string)ViewState["RuntimeUsername"]; } set { ViewState["RuntimeUsername"] = value; } }
 
 		protected override void Render(HtmlTextWriter writer)

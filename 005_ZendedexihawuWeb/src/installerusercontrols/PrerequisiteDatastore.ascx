@@ -7,7 +7,7 @@
 	<asp:RadioButton id="SqlServerAuthenticationRadioButton" runat="server" GroupName="Authentication" AutoPostBack="true" Checked="true" Text="SQL authentication" />
 	<asp:Panel id="SqlServerAuthenticationPanel" runat="server">
 		User name <fc:TextBox id="SqlUserNameTextBox" runat="server" /><br />
-		Password <cc:PasswordTextBox id="SqlPasswordTextBox" runat="server" />
+		Password <cc:PasswordTextBox id="SqlPasswordTextBox" runat="server" TextMode="Password" />
 	</asp:Panel>
 	<p>Database access: <asp:Literal id="SqlAccessLiteral" runat="server" /><asp:Literal id="SqlAccessLiteral2" runat="server" /> <asp:Literal id="SqlAccessUserLiteral" runat="server" /><asp:Literal id="NameContainerPrefix" runat="server" /></p>
 	<asp:Panel id="GetSqlPermissionsPanel" runat="server" Visible="false" />

@@ -75,12 +75,13 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 		{
 			get
 			{
-				return Convert.ToString(ViewState["SqlPassword"]);
+				// Kept on the server: view state travels to the browser.
+				return Convert.ToString(Session["SqlPassword"]);
 			}
 			
 			set
 			{
-				ViewState["SqlPassword"] = value;
+				Session["SqlPassword"] = value;
 			}
 		}
 		

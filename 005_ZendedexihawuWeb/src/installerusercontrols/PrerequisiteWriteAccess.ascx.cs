@@ -31,10 +31,11 @@ namespace Zendedex.ihawu.Web.installerusercontrols
             set { ViewState["NTUserName"] = value; }
         }
 
+        /// <summary>Kept on the server: view state travels to the browser.</summary>
         public string NTPassword
         {
-            get { return Convert.ToString(ViewState["NTPassword"]); }
-            set { ViewState["NTPassword"] = value; }
+            get { return Convert.ToString(Session["NTPassword"]); }
+            set { Session["NTPassword"] = value; }
         }
 
         public string SqlLocation
@@ -142,13 +143,16 @@ namespace Zendedex.ihawu.Web.installerusercontrols
                     Upgrader.LogonAsUser(username, password);
                 }
                 CheckUserDiskAccess();
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
                 if (UseCustomCredentials())
                 {
                     Upgrader.Logout();
                 }
-            }
-            catch (Exception)
-            {
             }
             if (Success)
             {

@@ -145,7 +145,7 @@ namespace Zendedex.ihawu.Web.secretusercontrols
 
                 Group group = Group.Load((int)dataRow["GroupID"]);
                 
-                if (group.Personal)
+                if (group.Personal && group.GetMembers().Length > 0)
                 {
                     groupNameLabel.Text = group.GetMembers()[0].DisplayName;
                 }
@@ -205,6 +205,7 @@ namespace Zendedex.ihawu.Web.secretusercontrols
                     {
                         PermissionSet.Rows.Remove(dataRows[0]);
                     }
+                    continue;
                 }
 
                 DataRow[] rows = PermissionSet.Select("GroupID = " + groupID);

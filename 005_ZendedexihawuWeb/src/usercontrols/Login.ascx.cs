@@ -279,10 +279,10 @@ namespace Zendedex.ihawu.Web.usercontrols {
 		}
 
 		private void PinLoginButton_Click(object sender, System.EventArgs e) {
-			// The user is reloaded from the username and organisation code textboxes, which must
-			// still hold their values from the first step. Only the local lookup is used here,
-			// with no domain.
-			User user = User.Load(UserNameTextBox.Text, OrganizationCodeTextBox.Text);
+			// The user is reloaded from the username, organisation code and domain boxes, which must
+			// still hold their values from the first step; without domains the login is local, -1.
+			int domainId = DomainDropDownList.Items.Count > 0 ? Convert.ToInt32(DomainDropDownList.SelectedValue) : -1;
+			User user = (User)GetUser(UserNameTextBox.Text, OrganizationCodeTextBox.Text, domainId);
 			if (user.VerifyPinCode(PinCodeTextBox.Text)) {
 				AuthenticateUser(user, RememberMeCheckBox.Checked);
 			} else {
