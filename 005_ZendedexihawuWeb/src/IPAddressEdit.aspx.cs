@@ -133,7 +133,7 @@ namespace Zendedex.ihawu.Web
             if (IPAddressNameTextBox.Text.Trim() == "")
             {
                 IPAddressNameTextBoxValidator.ErrorMessage = GetResourceProvider().GetMessage("IPAddressNameEmptyErrorMessage");
-                IPAddressNameExistsValidator.IsValid = false;
+                IPAddressNameTextBoxValidator.IsValid = false;
                 return false;
             }
 

@@ -155,7 +155,7 @@ namespace Zendedex.ihawu.Web
             //you should think of the current fullpath in terms of how you would resolve a link with a path having no virtual representations
             //for instance "/SecretServer/index.aspx" statically from the site root in the .aspx source should be the same as "index.aspx" dynamically for the same file
             //our content and resource items are stored in the same reference format they would appear as being resolved if nested branches to that root were used
-            string pagePath = relativePath.Substring(relativePath.IndexOf(fullPath) + fullPath.Length);
+            string pagePath = relativePath.Substring(relativePath.IndexOf(fullPath, StringComparison.OrdinalIgnoreCase) + fullPath.Length);
             
             return pagePath.Trim(new char[] { '/' });
         }

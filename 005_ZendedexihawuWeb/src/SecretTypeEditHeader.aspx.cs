@@ -179,9 +179,9 @@ namespace Zendedex.ihawu.Web
 
             if (ExpirationDaysTextBox.Visible)
             {
-                // This allows positive integers only, so "0", "007", "-1" and blanks are refused.
-                // Very long digit strings still pass here and would overflow in int.Parse below.
-                if (!Regex.IsMatch(ExpirationDaysTextBox.Text, "^[1-9]+[0-9]*$"))
+                // This allows positive integers of up to nine digits only, so "0", "007", "-1",
+                // blanks and numbers that would overflow in int.Parse below are refused.
+                if (!Regex.IsMatch(ExpirationDaysTextBox.Text, "^[1-9][0-9]{0,8}$"))
                 {
                     ExpirationDaysBusinessValidator.Fail("Please enter a valid number for Expiration Days greater than 0.");
                     return;
@@ -191,7 +191,7 @@ namespace Zendedex.ihawu.Web
             if (SecretNameHistoryCountTextBox.Visible)
             {
 
-                if (!Regex.IsMatch(SecretNameHistoryCountTextBox.Text, "^[1-9]+[0-9]*$"))
+                if (!Regex.IsMatch(SecretNameHistoryCountTextBox.Text, "^[1-9][0-9]{0,8}$"))
                 {
                     SecretNameHistoryBusinessValidator.Fail("Please enter a valid number for Secret Name History greater than 0.");
                     return;

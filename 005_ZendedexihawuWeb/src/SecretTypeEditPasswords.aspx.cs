@@ -130,7 +130,8 @@ namespace Zendedex.ihawu.Web
                 return;
             }
 
-            int val = Convert.ToInt32(GeneratePasswordLengthTextBox.Text);
+            int val;
+            int.TryParse(GeneratePasswordLengthTextBox.Text, out val); // a number too long for an int leaves 0, refused below
             int maxPasswordLength = Data.GetEncryptedMaxLength();
 
             if (val > maxPasswordLength || val < 1)

@@ -250,9 +250,9 @@ addOnLoad(function() { var textbox = document.getElementById(""SecretNameTextBox
 			{
 				BindAutoChangeCheckBox(secret);
 				SecretViewDialog.Caption = secret.SecretName;
-				// Narrows the visibility set in Page_Load; a type that keeps no name history hides
-				// the link even in edit mode.
-				ViewSecretNameHistoryLink.Visible &= (CurrentSecretType.SecretNameHistoryLength > 0); //this applies a hard filter
+				// Sets the visibility of Page_Load again with this request's edit mode; a type that
+				// keeps no name history hides the link even in edit mode.
+				ViewSecretNameHistoryLink.Visible = (EditMode || (!Page.IsPostBack && !NewMode)) && (CurrentSecretType.SecretNameHistoryLength > 0); //this applies a hard filter
 
 				AutoChangeCheckBox.Checked = secret.AutoChangeOnExpiration;
 				AutoChangeCheckBox.ReadOnly = !EditMode;

@@ -286,7 +286,7 @@ namespace Zendedex.ihawu.Web
 					return;
 				}
 				// User names only have to be unique within the same organization and domain.
-				if (Zendedex.ihawu.Business.User.Exists(UserNameTextBox.Text, Global.GetCurrentUser().OrganizationId, int.Parse(DomainDropDownList.SelectedValue)))
+				if (Zendedex.ihawu.Business.User.Exists(UserNameTextBox.Text.Trim(), Global.GetCurrentUser().OrganizationId, int.Parse(DomainDropDownList.SelectedValue)))
 				{
 					BusinessValidator1.Fail(GetResourceProvider().GetMessage("UserNameInUse"));
 					return;

@@ -21,7 +21,7 @@ namespace Zendedex.ihawu.Web
 		/// Static, so the cache is shared by every request and lives for the application's
 		/// lifetime; a domain loaded once is never reloaded.
 		/// </summary>
-		private static Hashtable _domainCache = new Hashtable();
+		private static Hashtable _domainCache = Hashtable.Synchronized(new Hashtable());
 		/// <summary>
 		/// Returns null for Nulls.Numeric, which the grid shows as a local account; other ids are
 		/// loaded once and then served from the shared cache.

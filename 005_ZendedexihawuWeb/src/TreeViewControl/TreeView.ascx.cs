@@ -212,6 +212,7 @@ namespace Zendedex.ihawu.Web.TreeViewControl
 			if (node.ChildNodes.Find(_selectedNodeId, true) != null)
 			{
 				SelectNodeAndUpdateAttributes(node);
+				OnSelectedNodeChanged(EventArgs.Empty);
 			}
 	
 		}

@@ -203,6 +203,8 @@ namespace Zendedex.ihawu.Web.secretusercontrols
 					if(EmptyPermissionsRows.Length > 0)
 					{
 						this.PermissionSet.Rows.Remove(EmptyPermissionsRows[0]);
+						// The group can be chosen again.
+						this.UnusedGroups.ImportRow(Group.ConvertToDataTable(new Group[] { Group.Load(groupId) }).Rows[0]);
 					}
 					continue;
 				}
@@ -280,6 +282,8 @@ namespace Zendedex.ihawu.Web.secretusercontrols
 
 				PermissionSet.Clear();
 				SecretPermissionEditDataGrid.DataBind();
+				UnusedGroups = Group.ConvertToDataTable(Group.GetAllIncludingPersonal());
+				BindNewPermissionDropDown();
 				Cancel(this, EventArgs.Empty);
 			}
 		}
