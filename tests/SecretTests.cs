@@ -73,6 +73,7 @@ namespace Zendedex.Tests
 			Assert.Equal(12, password.Length);
 			browser.Post("SaveEditButton");
 			Assert.Contains("Secret Name Bank Folder None URL https://bank.example/?a=1&b=2 Copy History Username alice", browser.Text);
+			Assert.Contains("href=\"https://bank.example/?a=1&amp;b=2\" target=\"_blank\"", browser.Html);
 			Assert.Contains("EvalPwd('" + HttpUtility.JavaScriptStringEncode(password) + "','SecretItemDisplay_SecretItemsRepeater_ctl02_PasswordStrength1_iWeak'", browser.Html);
 			Assert.Contains("id=\"SecretItemDisplay_SecretItemsRepeater_ctl02_PasswordStrength1_iWeak\"", browser.Html);
 			browser.Get("SecretView.aspx?secrettypeid=1").Post("SaveEditButton", "SecretNameTextBox", "Bank Two", Value(1), "bob");
