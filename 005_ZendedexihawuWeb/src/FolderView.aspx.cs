@@ -85,9 +85,9 @@ namespace Zendedex.ihawu.Web
                 System.Web.UI.WebControls.Image imgShare = (System.Web.UI.WebControls.Image)e.Item.FindControl("SharePermissionImage");
 
                 Group g = Group.Load(p.GroupId);
-                if (g.Personal == true && g.GetMembers().Length > 0)
+                if (g.Personal == true)
                 {
-                    lblName.Text = g.GetMembers()[0].DisplayName;
+                    lblName.Text = g.KnownAs;
                 }
                 else
                 {

@@ -86,9 +86,7 @@ namespace Zendedex.ihawu.Web
                     this.CloseButton.Visible = true;
                     string onclick = "window.top.hidePopWin();";
                     // Only a page of this site is returned to.
-                    Uri returnUri;
-                    if (returnUrl != null && returnUrl.Length > 0 && Uri.TryCreate(Request.Url, returnUrl, out returnUri)
-                        && returnUri.Scheme == Request.Url.Scheme && returnUri.Authority == Request.Url.Authority)
+                    if (returnUrl != null && returnUrl.Length > 0 && usercontrols.Login.IsLocalUrl(returnUrl))
                     {
                         onclick = "window.top.location='" + HttpUtility.JavaScriptStringEncode(returnUrl) + "';";
                     }

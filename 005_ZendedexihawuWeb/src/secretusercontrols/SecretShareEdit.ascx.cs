@@ -145,9 +145,9 @@ namespace Zendedex.ihawu.Web.secretusercontrols
 
                 Group group = Group.Load((int)dataRow["GroupID"]);
                 
-                if (group.Personal && group.GetMembers().Length > 0)
+                if (group.Personal)
                 {
-                    groupNameLabel.Text = group.GetMembers()[0].DisplayName;
+                    groupNameLabel.Text = group.KnownAs;
                 }
                 else
                 {

@@ -116,11 +116,11 @@ namespace Zendedex.ihawu.Web.usercontrols {
 		}
 
 		/// <summary>
-		/// Accepts only relative URLs so ReturnUrl cannot send a signed-in user off-site. Control
+		/// Accepts only relative URLs so a return address cannot send the user off-site. Control
 		/// characters fail at once; "//host" and "/\host" fail because browsers treat them as
 		/// protocol-relative.
 		/// </summary>
-		private static bool IsLocalUrl(string url) {
+		internal static bool IsLocalUrl(string url) {
 			foreach (char c in url) {
 				if (char.IsControl(c)) {
 					return false;
