@@ -46,7 +46,7 @@ create_database() {
 # Copies the web root (without sources) to $SITE_DIR and adds a lower-case link for every name with capitals.
 prepare_site() {
 	mkdir -p "$SITE_DIR"
-	(cd "$ROOT/005_ZendedexihawuWeb/src" && tar --exclude='*.cs' --exclude='./obj' -cf - .) | (cd "$SITE_DIR" && tar -xf -)
+	(cd "$ROOT/Zendedex.ihawu.Web/src" && tar --exclude='*.cs' --exclude='./obj' -cf - .) | (cd "$SITE_DIR" && tar -xf -)
 	find "$SITE_DIR" -depth -name '*[A-Z]*' ! -type l ! -path '*/Database/*' | while read -r path; do
 		local lower
 		lower="$(dirname "$path")/$(basename "$path" | tr 'A-Z' 'a-z')"
