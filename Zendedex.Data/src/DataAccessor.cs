@@ -497,7 +497,7 @@ namespace Zendedex.Data
 					conInfo.ProviderAssembly= GetConfigurationValue("ProviderAssembly");
 					conInfo.ProviderType	= GetConfigurationValue("ProviderType");
 					conInfo.Database		= parseDatabaseString(GetConfigurationValue("DatabaseType"));
-					conInfo.UseNamedParameters = GetConfigurationValue("UseNamedParameters").ToString().ToLower().Equals("true");
+					conInfo.UseNamedParameters = GetConfigurationValue("UseNamedParameters").ToLower().Equals("true");
 					string timeOut			= GetConfigurationValue("CommandTimeOut", false);
 					conInfo.CommandTimeOut	= (timeOut != null ? int.Parse(timeOut) : _DEFAULT_COMMANDTIMEOUT);
 
@@ -589,7 +589,7 @@ namespace Zendedex.Data
 			{
 				string curString = text.Substring(i, 1);
 
-				if(text.Substring(i, 1) == "'")
+				if(curString == "'")
 					insideQuotes = (insideQuotes ? false : true);
 
 				if(!insideQuotes && curString == "?")
