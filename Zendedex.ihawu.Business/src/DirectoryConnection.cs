@@ -103,9 +103,9 @@ namespace Zendedex.ihawu.Business
 				Reader result = new Reader(operation);
 				int code = ToInteger(result.Next(out tag));
 				result.Next(out tag);
-				string message2 = Encoding.UTF8.GetString(result.Next(out tag));
+				string diagnosticMessage = Encoding.UTF8.GetString(result.Next(out tag));
 				if (code != 0)
-					throw new DirectoryException("The directory refused the request (" + code + "): " + message2);
+					throw new DirectoryException("The directory refused the request (" + code + "): " + diagnosticMessage);
 				return;
 			}
 		}
