@@ -191,7 +191,7 @@ function window_onerror(message,url,lineNumber) {
 			if(_viewStateUseFileSystem)
 			{
 				// Get the identifier from the form
-				string identifier = (string)Request.Form[_viewStateHiddenFieldName];
+				string identifier = Request.Form[_viewStateHiddenFieldName];
 
 				// Load the viewstate from it
 				string fileName = GetViewStateFileName(identifier);

@@ -246,7 +246,7 @@ namespace Zendedex.Foundation.WebControls
 			int count = controls.Count;
 			for (int index = 0; index < count; index++)
 			{
-				System.Web.UI.Control control = (System.Web.UI.Control) controls[index];
+				System.Web.UI.Control control = controls[index];
 				if (control is System.Web.UI.WebControls.LinkButton)
 				{
 					if (control.ID == null || control.ID.Length == 0)
