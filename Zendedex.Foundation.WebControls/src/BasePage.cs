@@ -89,8 +89,7 @@ function window_onerror(message,url,lineNumber) {
 				string url = Request.QueryString["onerror_url"];
 				string lineNumber = Request.QueryString["onerror_lineNumber"];
 
-				ClientScriptException csex = new ClientScriptException(message,url,lineNumber);
-				throw csex;
+				throw new ClientScriptException(message,url,lineNumber);
 			}
 		}
 
@@ -257,8 +256,7 @@ function window_onerror(message,url,lineNumber) {
 					<a[^>]*>\s*([^<]*)\s*</a>
 				";
 			Regex regex = new Regex(regexPattern,RegexOptions.IgnorePatternWhitespace|RegexOptions.IgnoreCase|RegexOptions.Multiline);
-			string newHtml = regex.Replace(html,"$1");
-			return newHtml;
+			return regex.Replace(html,"$1");
 		}
 
 		private void MakeControlsPrinterFriendly(ControlCollection controls)
