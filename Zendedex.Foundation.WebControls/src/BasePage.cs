@@ -199,7 +199,7 @@ function window_onerror(message,url,lineNumber) {
 				if(!File.Exists(fileName))
 					throw new Exception("ViewState for identifier \"" + identifier + "\" is missing.");
 				LosFormatter los = new LosFormatter();
-				string viewState = "";
+				string viewState;
 				using (StreamReader sr = File.OpenText(fileName))
 				{
 					viewState = sr.ReadToEnd();

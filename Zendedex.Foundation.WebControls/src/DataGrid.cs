@@ -277,7 +277,7 @@ namespace Zendedex.Foundation.WebControls
 
 			if (DataSource is System.Collections.IList || DataSource is IListSource)
 			{
-				System.Collections.IList itemList = null;
+				System.Collections.IList itemList;
 
 				if (DataSource is System.Collections.IList)
 					itemList = (System.Collections.IList) DataSource;

@@ -104,7 +104,7 @@ namespace Zendedex.Foundation.WebControls
 					return (bool)_helpCache[key];
 				}
 
-				string helpResults = null;
+				string helpResults;
 
 				try
 				{

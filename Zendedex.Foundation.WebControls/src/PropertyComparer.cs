@@ -67,7 +67,7 @@ namespace Zendedex.Foundation.WebControls
 
 			// strucuture to hold our collection of PropertyInfo
 			// objects
-			MemberInfo[] memberInfos = null;
+			MemberInfo[] memberInfos;
 			
 
 			// create the prototype function to be passed 
