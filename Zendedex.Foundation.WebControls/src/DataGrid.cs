@@ -436,9 +436,9 @@ namespace Zendedex.Foundation.WebControls
 			}
 
 			// Sorting the same column again toggles the direction. A new column starts ascending.
-			bool isAscending = (sortField == e.SortExpression && sortDirection != null);
+			bool isSameColumn = (sortField == e.SortExpression && sortDirection != null);
 
-			if (isAscending)
+			if (isSameColumn)
 			{
 				sortDirection = (sortDirection == "a") ? "d" : "a";
 			}
