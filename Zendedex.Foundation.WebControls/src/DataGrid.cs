@@ -549,12 +549,12 @@ namespace Zendedex.Foundation.WebControls
 					   RegexOptions.IgnorePatternWhitespace);
 			System.Text.RegularExpressions.MatchCollection mc = regex.Matches(html);
 			int count = mc.Count;
-			string[] rows = new string [count];
+			string[] cells = new string [count];
 			for (int index = 0; index < count; index++)
 			{
-				rows[index] = mc[index].Groups[1].Value;
+				cells[index] = mc[index].Groups[1].Value;
 			}
-			return rows;
+			return cells;
 		}
 
 		private string ConvertHtmlToCSV(string html)
