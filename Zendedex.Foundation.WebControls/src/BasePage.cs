@@ -89,8 +89,7 @@ function window_onerror(message,url,lineNumber) {
 				string url = Request.QueryString["onerror_url"];
 				string lineNumber = Request.QueryString["onerror_lineNumber"];
 
-				ClientScriptException csex = new ClientScriptException(message,url,lineNumber);
-				throw csex;
+				throw new ClientScriptException(message,url,lineNumber);
 			}
 		}
 
@@ -191,7 +190,7 @@ function window_onerror(message,url,lineNumber) {
 			if(_viewStateUseFileSystem)
 			{
 				// Get the identifier from the form
-				string identifier = (string)Request.Form[_viewStateHiddenFieldName];
+				string identifier = Request.Form[_viewStateHiddenFieldName];
 
 				// Load the viewstate from it
 				string fileName = GetViewStateFileName(identifier);
@@ -200,7 +199,7 @@ function window_onerror(message,url,lineNumber) {
 				if(!File.Exists(fileName))
 					throw new Exception("ViewState for identifier \"" + identifier + "\" is missing.");
 				LosFormatter los = new LosFormatter();
-				string viewState = "";
+				string viewState;
 				using (StreamReader sr = File.OpenText(fileName))
 				{
 					viewState = sr.ReadToEnd();
@@ -257,8 +256,7 @@ function window_onerror(message,url,lineNumber) {
 					<a[^>]*>\s*([^<]*)\s*</a>
 				";
 			Regex regex = new Regex(regexPattern,RegexOptions.IgnorePatternWhitespace|RegexOptions.IgnoreCase|RegexOptions.Multiline);
-			string newHtml = regex.Replace(html,"$1");
-			return newHtml;
+			return regex.Replace(html,"$1");
 		}
 
 		private void MakeControlsPrinterFriendly(ControlCollection controls)

@@ -246,7 +246,7 @@ namespace Zendedex.Foundation.WebControls
 			int count = controls.Count;
 			for (int index = 0; index < count; index++)
 			{
-				System.Web.UI.Control control = (System.Web.UI.Control) controls[index];
+				System.Web.UI.Control control = controls[index];
 				if (control is System.Web.UI.WebControls.LinkButton)
 				{
 					if (control.ID == null || control.ID.Length == 0)
@@ -277,7 +277,7 @@ namespace Zendedex.Foundation.WebControls
 
 			if (DataSource is System.Collections.IList || DataSource is IListSource)
 			{
-				System.Collections.IList itemList = null;
+				System.Collections.IList itemList;
 
 				if (DataSource is System.Collections.IList)
 					itemList = (System.Collections.IList) DataSource;
@@ -436,9 +436,9 @@ namespace Zendedex.Foundation.WebControls
 			}
 
 			// Sorting the same column again toggles the direction. A new column starts ascending.
-			bool isAscending = (sortField == e.SortExpression && sortDirection != null);
+			bool isSameColumn = (sortField == e.SortExpression && sortDirection != null);
 
-			if (isAscending)
+			if (isSameColumn)
 			{
 				sortDirection = (sortDirection == "a") ? "d" : "a";
 			}
@@ -549,12 +549,12 @@ namespace Zendedex.Foundation.WebControls
 					   RegexOptions.IgnorePatternWhitespace);
 			System.Text.RegularExpressions.MatchCollection mc = regex.Matches(html);
 			int count = mc.Count;
-			string[] rows = new string [count];
+			string[] cells = new string [count];
 			for (int index = 0; index < count; index++)
 			{
-				rows[index] = mc[index].Groups[1].Value;
+				cells[index] = mc[index].Groups[1].Value;
 			}
-			return rows;
+			return cells;
 		}
 
 		private string ConvertHtmlToCSV(string html)
