@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Importer.Interfaces.Parsers;
 using Importer.Media;
 using Importer.Parsers;
 using System;
