@@ -81,11 +81,11 @@ namespace Importer.Pages
 
             PleaseWaitWindow waitPlease = new PleaseWaitWindow();
             IList<string> result = null;
-            bool shouldValidate = IgnoreValidation.IsChecked.GetValueOrDefault();
+            bool ignoreValidation = IgnoreValidation.IsChecked.GetValueOrDefault();
             Action action = () =>
                         {
                             waitPlease.Show();
-                            result = fileParser.VerifyFileContents(shouldValidate);
+                            result = fileParser.VerifyFileContents(ignoreValidation);
                         };
 
             // The check runs through the UI dispatcher while the wait window is shown, and the
