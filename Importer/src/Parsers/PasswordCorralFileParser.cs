@@ -216,14 +216,14 @@ namespace Importer.Parsers
 
         protected override void processSecretTypes()
         {
-            var keepPass = new SecretType();
+            var secretType = new SecretType();
             // Each secret refers to this template by PasswordCorralTemplate, so the two names must
             // stay the same.
-            keepPass.Name = PasswordCorralTemplate;
-            keepPass.Active = true;
-            keepPass.Fields = new SecretFieldHolder();
+            secretType.Name = PasswordCorralTemplate;
+            secretType.Active = true;
+            secretType.Fields = new SecretFieldHolder();
 
-            keepPass.Fields.Fields = new[]
+            secretType.Fields.Fields = new[]
                                          {
                                              new SecretField { DisplayName = "Username", Name = "Username", Description = "The username of the account.", MustEncrypt = true, GeneratePasswordLength = 10, IsIndexable = true },
                                              new SecretField { DisplayName = "Password", Name = "Password", Description = "The password of the account.", IsPassword = true, MustEncrypt = true, GeneratePasswordLength = 10 },
@@ -234,7 +234,7 @@ namespace Importer.Parsers
                                              new SecretField { DisplayName = "Notes", Name = "Notes", Description = "Any additional notes.", IsNotes = true, MustEncrypt = true, GeneratePasswordLength = 10 },
 
                                          };
-            SecretTypes.Add(keepPass);
+            SecretTypes.Add(secretType);
         }
 
         #endregion methods
