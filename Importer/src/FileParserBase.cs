@@ -73,7 +73,6 @@ namespace Importer
         public virtual ImportFile GetImportFile()
         {
             ImportFile importFile = new ImportFile();
-            importFile = new ImportFile();
             importFile.SecretTemplates.SecretTemplates = SecretTypes;
             importFile.Secrets.Secrets = Secrets;
             // One folder per distinct path, because Folders is keyed by the full path.

@@ -61,7 +61,7 @@ namespace Importer.Parsers
                 secret.SecretTemplateName = PasswordSafeSecretTemplate;
                 secret.SecretItems.SecretItems = getSecretItems();
                 secret.SecretName = GetStringValue(_current, "title");
-                ImportFolder newFolder = null;
+                ImportFolder newFolder;
                 if (_useGroupAsFolders)
                 {
                     var groupName = GetStringValue(_current, "group");
@@ -124,7 +124,7 @@ namespace Importer.Parsers
             // The created date comes from the "ctime" element's "date" and "time" children if
             // present, else from "ctimex", else it stays empty.
             var creationTimeElem = _current.Element("ctime");
-            string expiresDateString = "", createdDateString = "";
+            string expiresDateString, createdDateString = "";
 
             if (creationTimeElem != null)
                 createdDateString = XmlDateTimeToString(GetStringValue(creationTimeElem, "date") + " " + GetStringValue(creationTimeElem, "time"));
