@@ -62,8 +62,7 @@ namespace Importer
         /// <returns></returns>
         public virtual string GetAsXml()
         {
-            var importFile = GetImportFile();
-            return ImportFile.ToXml(importFile);
+            return ImportFile.ToXml(GetImportFile());
         }
 
         /// <summary>

@@ -85,16 +85,13 @@ namespace Importer.Pages
         {
             // A new file page is built each time, so its choices start empty on every forward
             // step.
-            FileSelect fileSelect = new FileSelect(Importer);
-
-            NavigationService.Navigate(fileSelect);
+            NavigationService.Navigate(new FileSelect(Importer));
         }
 
         private void ReadInstructionsButton_Click(object sender, RoutedEventArgs e)
         {
-            ExportInstructionText exportInstructionText = new ExportInstructionText(Importer);
             // Modal, so this page waits until the instructions window is closed.
-            exportInstructionText.ShowDialog();
+            new ExportInstructionText(Importer).ShowDialog();
         }
 
         private void HelpButton_OnClick(object sender, RoutedEventArgs args)

@@ -22,13 +22,9 @@ namespace Importer.Pages
             InitializeComponent();
             Title = string.Format("{0} Export Instructions", importerType.SimpleImporterName);
             paragraph.Inlines.Add(new Run(string.Format("Exporting Data out of {0} is a simple process. For a demonstration video, see step two of the import wizard.", importerType.SimpleImporterName)));
-            string[] instructions = importerType.getInstructions();
-
-            foreach (string instruction in instructions)
+            foreach (string instruction in importerType.getInstructions())
             {
-                var p = new Paragraph(new Run(instruction));
-                var l = new ListItem(p);
-                instructionList.ListItems.Add(l);
+                instructionList.ListItems.Add(new ListItem(new Paragraph(new Run(instruction))));
             }
             // Replaces the title set above, so the window shows the full name with its version.
             Title = string.Format("{0} Export Instructions", importerType.ImporterName);

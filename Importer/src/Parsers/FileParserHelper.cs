@@ -11,8 +11,7 @@ namespace Importer.Parsers
     {
         public static XDocument getXMLDocumentFromFile(string file)
         {
-            XDocument xmlFile = loadWithoutExternalEntities(file);
-            return xmlFile;
+            return loadWithoutExternalEntities(file);
         }
 
         /// <summary>
@@ -35,8 +34,7 @@ namespace Importer.Parsers
                     var schemaSet = new XmlSchemaSet();
 
                     schemaSet.Add(xmlSchema);
-                    XDocument test = loadWithoutExternalEntities(file);
-                    test.Validate(schemaSet, handler);
+                    loadWithoutExternalEntities(file).Validate(schemaSet, handler);
                     return errors;
                 }
             }

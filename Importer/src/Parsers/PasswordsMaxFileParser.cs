@@ -466,11 +466,9 @@ namespace Importer.Parsers
                 time *= (long)(Math.Pow(10, 5));
                 // The DateTime constructor throws ArgumentOutOfRangeException when the total ticks
                 // fall outside DateTime's range.
-                var datetime = new DateTime(value);
-                var endDate = datetime.AddTicks(time);
                 // ToString() formats with the current culture, so the stored text depends on the
                 // machine's regional settings.
-                return endDate.ToString();
+                return new DateTime(value).AddTicks(time).ToString();
             }
 
             return new DateTime(value).ToString();
