@@ -62,8 +62,7 @@ namespace Importer
         /// <returns></returns>
         public virtual string GetAsXml()
         {
-            var importFile = GetImportFile();
-            return ImportFile.ToXml(importFile);
+            return ImportFile.ToXml(GetImportFile());
         }
 
         /// <summary>
@@ -73,7 +72,6 @@ namespace Importer
         public virtual ImportFile GetImportFile()
         {
             ImportFile importFile = new ImportFile();
-            importFile = new ImportFile();
             importFile.SecretTemplates.SecretTemplates = SecretTypes;
             importFile.Secrets.Secrets = Secrets;
             // One folder per distinct path, because Folders is keyed by the full path.
