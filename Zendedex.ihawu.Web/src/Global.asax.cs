@@ -270,8 +270,7 @@ namespace Zendedex.ihawu.Web
 
         private static bool IsInstallerPage()
         {
-            bool result = (HttpContext.Current.Request.Url.AbsoluteUri.ToString().ToLower().IndexOf("installer.aspx") != -1);
-            return result;
+            return (HttpContext.Current.Request.Url.AbsoluteUri.ToString().ToLower().IndexOf("installer.aspx") != -1);
         }
 
         protected void Application_EndRequest(Object sender, EventArgs e)
@@ -339,8 +338,7 @@ namespace Zendedex.ihawu.Web
             // exceptions, such as WAF exceptions (thrown by GetBaseException()) if
             // the user does not have permissions to the .NET Framework directories. Nesting 
             // the call to unwrap twice.
-            Exception lastError = Server.GetLastError().GetBaseException().GetBaseException();		
-            return lastError;
+            return Server.GetLastError().GetBaseException().GetBaseException();
         }
 
         protected void Application_Error(Object sender, EventArgs e)
