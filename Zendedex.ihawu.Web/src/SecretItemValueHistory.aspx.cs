@@ -105,7 +105,7 @@ namespace Zendedex.ihawu.Web
                     DataRow dataRow = SecretItemRow;
                     if (dataRow == null)
                         return Nulls.Numeric;
-                    object secretId = (object) dataRow["SecretId"];
+                    object secretId = dataRow["SecretId"];
                     if (secretId == null || secretId == DBNull.Value)
                         return Nulls.Numeric;
                     return Convert.ToInt32(secretId);

@@ -299,7 +299,7 @@ namespace Zendedex.ihawu.Web
 			// Hide SecretTypeDataGrid Footer
 			SecretBinderDataGrid.ShowFooter = false;
 			// Specify which item to be in edit mode
-			SecretBinderDataGrid.EditItemIndex = (int) e.Item.ItemIndex;				
+			SecretBinderDataGrid.EditItemIndex = e.Item.ItemIndex;				
 			// Rebind the databound data
 			BindSecretType();
 		}
