@@ -116,8 +116,7 @@ namespace Zendedex.ihawu.Web
             // Moving a folder under one of its own children would form a cycle in the tree.
             if (MoveToSpecifiedFolderRadioButton.Checked)
             {
-                bool result = Folder.Load(FoldersTreeView.SelectedFolderId).IsChild(FolderId);
-                if (result)
+                if (Folder.Load(FoldersTreeView.SelectedFolderId).IsChild(FolderId))
                 {
                     SelectFolderValidator.Fail(GetResourceProvider().GetMessage("SelectNonChildFolderErrorMessage"));
                     return;
