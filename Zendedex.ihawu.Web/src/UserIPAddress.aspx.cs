@@ -31,11 +31,6 @@ namespace Zendedex.ihawu.Web
 			{
                 BindRestrictions();
 			}
-			else
-			{
-                rangeIdsToCheckBoxes = new System.Collections.Hashtable();
-                restrictedRangesForUser = Data.Provider.UserIPAddressGetAllByUserId(GetUserId());
-			}
 		}
 
 	    /// <summary>
