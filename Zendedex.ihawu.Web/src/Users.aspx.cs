@@ -95,9 +95,9 @@ namespace Zendedex.ihawu.Web
 		private void InitializeComponent()
 		{
 			this.Load += new System.EventHandler(this.Page_Load);
-            this.UserListDataGrid.ItemDataBound += new System.Web.UI.WebControls.DataGridItemEventHandler(this.GroupListDataGrid_ItemDataBound);
-			this.UserListDataGrid.BindData += new System.EventHandler(this.GroupListDataGrid_BindData);
-			this.CreateNewUserButton.Click += new EventHandler(this.CreateNewGroupButton_Click);
+            this.UserListDataGrid.ItemDataBound += new System.Web.UI.WebControls.DataGridItemEventHandler(this.UserListDataGrid_ItemDataBound);
+			this.UserListDataGrid.BindData += new System.EventHandler(this.UserListDataGrid_BindData);
+			this.CreateNewUserButton.Click += new EventHandler(this.CreateNewUserButton_Click);
 			this.AdminButton.Click += new System.EventHandler(this.AdminButton_Click);
             this.ShowInactiveUsersCheckBox.CheckedChanged += new EventHandler(ShowInactiveUsersCheckBox_CheckedChanged);
         }
@@ -107,7 +107,7 @@ namespace Zendedex.ihawu.Web
 		/// <summary>
 		/// Fills one user row; header and footer items carry no DataItem and are skipped.
 		/// </summary>
-		private void GroupListDataGrid_ItemDataBound(object sender, System.Web.UI.WebControls.DataGridItemEventArgs e)
+		private void UserListDataGrid_ItemDataBound(object sender, System.Web.UI.WebControls.DataGridItemEventArgs e)
 		{
 			if (!(e.Item.DataItem == null))
 			{
@@ -144,12 +144,12 @@ namespace Zendedex.ihawu.Web
 			}
 		}
 
-		private void GroupListDataGrid_BindData(object sender, System.EventArgs e)
+		private void UserListDataGrid_BindData(object sender, System.EventArgs e)
 		{
             BindUsersGrid();
 		}
 
-		private void CreateNewGroupButton_Click(object sender, System.EventArgs e)
+		private void CreateNewUserButton_Click(object sender, System.EventArgs e)
 		{
 			Response.Redirect("UserEdit.aspx");
 		}
