@@ -238,8 +238,8 @@ namespace Zendedex.ihawu.Web
                 // The checkbox is named for "minutes", but when it is checked the stored
                 // remember-me lifetime is 0. Only when it is unchecked are the day, hour and
                 // minute boxes read and converted.
-                var isZero = !AllowRememberMeMinutesCheckBox.Checked;
-                if (isZero)
+                var isNotZero = !AllowRememberMeMinutesCheckBox.Checked;
+                if (isNotZero)
                 {
                     // These validators return true when the text is invalid. Each failure stops
                     // the save before anything is stored.
