@@ -235,8 +235,8 @@ namespace Zendedex.ihawu.Web
         /// </summary>
         private DataTable ParseTextArea(Importer importer)
         {
-            string preParsingHtmlEncodedText = HttpUtility.HtmlDecode(ImportTextArea.Value);
-            return importer.Parse(preParsingHtmlEncodedText, SecretImportType);
+            string preParsingHtmlDecodedText = HttpUtility.HtmlDecode(ImportTextArea.Value);
+            return importer.Parse(preParsingHtmlDecodedText, SecretImportType);
         }
 
         private void ThirdPanelContinueButton_Click(object sender, System.EventArgs e)
