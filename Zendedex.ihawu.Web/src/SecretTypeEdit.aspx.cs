@@ -93,13 +93,13 @@ namespace Zendedex.ihawu.Web
 
 			SecretType secretType = new SecretType();
 			DataTable affectedSecrets = secretType.GetTotalAffectedSecrets(secretTypeId);
-			int nordAffectedSecrets = affectedSecrets.Rows.Count;
+			int numberOfAffectedSecrets = affectedSecrets.Rows.Count;
 
 			// Set SecretType Name Field in Edit SecretType Dialog and Menu Path
 			SecretType type = SecretType.Get(secretTypeId);
 			MessageLabel.Text = type.Name;
 
-			SecretMessageLabel.Text = string.Format(base.GetResourceProvider().GetMessage("SecretTypeCount"), nordAffectedSecrets, type.Name);
+			SecretMessageLabel.Text = string.Format(base.GetResourceProvider().GetMessage("SecretTypeCount"), numberOfAffectedSecrets, type.Name);
 		}
 		
 		private int GetSecretTypeId()
