@@ -31,7 +31,7 @@ namespace Zendedex.ihawu.Web
 			var userLcid = Global.GetCurrentUser().UserLcid;
 
 			// -1 means the user follows the browser's language rather than a fixed culture.
-			if (userLcid == -1)
+			if (userLcid == Nulls.Numeric)
 			{
 				UserLanguageLabel.Text = GetResourceProvider().GetMessage("BrowserLanguage");
 			}

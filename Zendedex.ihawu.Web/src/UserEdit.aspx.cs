@@ -313,10 +313,10 @@ namespace Zendedex.ihawu.Web
 				}
 				else
 				{
-					user.DomainId = -1;
+					user.DomainId = Nulls.Numeric;
 				}
 
-				user.UserLcid = -1;
+				user.UserLcid = Nulls.Numeric;
 
 				user.Save();
 				// Uses the new user's Id, which is only known after Save.
