@@ -105,7 +105,7 @@ namespace Zendedex.ihawu.Web
 
 				// The box is locked only when it is already checked, so a forced setting cannot be
 				// turned off from this page.
-				if ((preference.Id == 1) && ((Enabled.Checked) && (Configuration.Instance.ForcePasswordMasking)))
+				if ((preference.Id == Business.UserManagement.UserPreferences.MaskFieldsMarkedAsPasswords) && ((Enabled.Checked) && (Configuration.Instance.ForcePasswordMasking)))
 				{
 					Enabled.Enabled = false;
 					Literal forceMaskTextLiteral = new Literal();
