@@ -414,7 +414,7 @@ namespace Zendedex.ihawu.Web.TreeViewControl
 			TableRow parentTableRow = (TableRow)linkButtonTableCell.Parent;
 			
 
-			TableCell imageButtonCell = (TableCell) parentTableRow.Cells[parentTableRow.Cells.Count-2];
+			TableCell imageButtonCell = parentTableRow.Cells[parentTableRow.Cells.Count-2];
 			
 			
 			ImageButton folderImageButton =  (ImageButton)imageButtonCell.Controls[0];

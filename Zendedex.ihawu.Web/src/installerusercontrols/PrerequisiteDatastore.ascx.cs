@@ -142,10 +142,10 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 				DatabaseConfiguration.SqlServerLocation = SqlLocation;
 				DatabaseConfiguration.SqlServerUsername = SqlUsername;
 				DatabaseConfiguration.SqlServerPassword = SqlPassword;
-				DatabaseConfiguration.SqlServerAuthentication = ((System.Web.UI.WebControls.CheckBox)(SqlServerAuthenticationRadioButton)).Checked;
+				DatabaseConfiguration.SqlServerAuthentication = SqlServerAuthenticationRadioButton.Checked;
 
 				string connectionString = null;
-				if(((System.Web.UI.WebControls.CheckBox)(SqlServerAuthenticationRadioButton)).Checked)
+				if(SqlServerAuthenticationRadioButton.Checked)
 					connectionString = Upgrader.GetSqlServerConnectionString(SqlLocation, SqlDatabase, SqlUsername, SqlPassword);
 				else
 					connectionString = Upgrader.GetSqlServerConnectionString(SqlLocation, SqlDatabase);
@@ -169,12 +169,12 @@ namespace Zendedex.ihawu.Web.installerusercontrols
                 {
                     if (DatabaseConfiguration.SqlServerAuthentication)
                     {
-                        ((System.Web.UI.WebControls.CheckBox)(SqlServerAuthenticationRadioButton)).Checked = true;
+                        SqlServerAuthenticationRadioButton.Checked = true;
                         this.SqlServerAuthenticationPanel.Visible = true;
                     }
                     else
                     {
-                        ((System.Web.UI.WebControls.CheckBox)(WindowsAuthenticationRadioButton)).Checked = true;
+                        WindowsAuthenticationRadioButton.Checked = true;
                         this.SqlServerAuthenticationPanel.Visible = false;
                     }
                     this.SqlDatabaseTextBox.Text = DatabaseConfiguration.SqlServerDatabase;
@@ -208,7 +208,7 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 
 		private void Prerequisites_PreRender(object sender, EventArgs e)
 		{
-			this.SqlServerAuthenticationPanel.Visible = ((System.Web.UI.WebControls.CheckBox)(SqlServerAuthenticationRadioButton)).Checked;
+			this.SqlServerAuthenticationPanel.Visible = SqlServerAuthenticationRadioButton.Checked;
 		}
 
 		private bool CheckDatabaseAccess()
@@ -231,7 +231,7 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 			string sqlServerUserName = this.SqlUserNameTextBox.Text;
 			string sqlServerPassword = this.SqlPasswordTextBox.Text;
 
-			if(((System.Web.UI.WebControls.CheckBox)(SqlServerAuthenticationRadioButton)).Checked)
+			if(SqlServerAuthenticationRadioButton.Checked)
 			{
                 
 				if (Upgrader.HasSqlServerCreateTablePermissions(sqlServerLocation, sqlServerDatabase, sqlServerUserName, sqlServerPassword))

@@ -205,7 +205,7 @@ namespace Zendedex.ihawu.Web.usercontrols
 				
 				// The link sits in the first cell, the same column that Page_Load hides when bulk
 				// operations are not supported.
-				Zendedex.Foundation.WebControls.HyperLink link = (Zendedex.Foundation.WebControls.HyperLink)((TableRow)e.Item).Cells[0].FindControl("SecretHyperLink");
+				Zendedex.Foundation.WebControls.HyperLink link = (Zendedex.Foundation.WebControls.HyperLink)e.Item.Cells[0].FindControl("SecretHyperLink");
 				link.NavigateUrl =  @"~/SecretView.aspx?secretid=" + secret.Id;
 			}
 		}
@@ -316,7 +316,7 @@ namespace Zendedex.ihawu.Web.usercontrols
 
 					// The task is handed to the runner and to the progress display so both follow
 					// the same work.
-					Task task = ServiceLocator.TaskManager.NewTask() as Task;
+					Task task = ServiceLocator.TaskManager.NewTask();
 
 					BulkOperatorMoveToFolderRunner BulkMoveToFolderRunner = new BulkOperatorMoveToFolderRunner();
 					BulkMoveToFolderRunner.Task = task;
