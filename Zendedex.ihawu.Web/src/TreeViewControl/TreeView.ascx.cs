@@ -222,9 +222,7 @@ namespace Zendedex.ihawu.Web.TreeViewControl
 		{
 
 			TableRow row = ((Table)this.FindControl((string)node.Tag)).Rows[0];
-			TableCell cell = row.Cells[row.Cells.Count-1];
-			
-			return (cell);
+			return row.Cells[row.Cells.Count-1];
 		}
 
 		private ImageButton GetNodeImageButton(TreeViewNode node)

@@ -11,8 +11,7 @@ namespace Zendedex.ihawu.Web.webservices
 
         public AuthenticateResult()
         {
-            string[] noerrors = new string[0];
-            Errors = noerrors;
+            Errors = new string[0];
             Token = "";
         }
 

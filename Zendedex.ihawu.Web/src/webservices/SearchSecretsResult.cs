@@ -8,8 +8,7 @@ namespace Zendedex.ihawu.Web.webservices {
         public SearchSecretsResult() {
             // Errors starts empty rather than null so callers can read its length without a null
             // check.
-            string[] emptyErrors = new string[0];
-            this.Errors = emptyErrors;
+            this.Errors = new string[0];
         }
     }
 }
