@@ -10,7 +10,7 @@ namespace Zendedex.ihawu.Web.installerusercontrols
 {
     public abstract class InstallStepUserControl : UserControlBase, IInstallStep
     {
-        private string _sessionKey_Success = "DownloadUpdates_Success";
+        private string _sessionKey_Success;
         protected bool showTitle = true;
 
         public InstallStepUserControl()
