@@ -55,7 +55,7 @@ namespace Zendedex.ihawu.Web.usercontrols
             {
                 if (currentFolderRow["ParentFolderId"] == DBNull.Value)
                 {
-                    BindRootFolder(folderTable, currentFolderRow);
+                    BindFolder(folderTable, currentFolderRow);
                 }
             }
 
@@ -93,7 +93,7 @@ namespace Zendedex.ihawu.Web.usercontrols
             return folderTable.Select (string.Format("ParentFolderId = {0}", (int)folderRow["FolderId"]));
         }
         
-        private void BindRootFolder(DataTable folderTable,DataRow currentFolderRow)
+        private void BindFolder(DataTable folderTable,DataRow currentFolderRow)
         {
             //Add current node to tree
             TreeViewNode treeViewNode = new TreeViewNode((string)currentFolderRow["FolderName"]);
@@ -118,7 +118,7 @@ namespace Zendedex.ihawu.Web.usercontrols
             DataRow[] childFolders = GetChildFolders(folderTable, currentFolderRow);
             foreach (DataRow childFolderRow in childFolders)
             {
-                BindRootFolder(folderTable, childFolderRow);
+                BindFolder(folderTable, childFolderRow);
             }
         }
 
