@@ -94,9 +94,9 @@ namespace Zendedex.ihawu.Web.TreeViewControl
         /// Children passed here get this node as parent. The text-only constructor starts with an
         /// empty child list.
         /// </summary>
-        public TreeViewNode(string name, TreeViewNode[] children)
+        public TreeViewNode(string text, TreeViewNode[] children)
         {
-            _text = name;
+            _text = text;
             _childNodes = new TreeViewNodeCollection(children, this);
             foreach (TreeViewNode child in children)
                 child._parent = this;
