@@ -102,7 +102,7 @@ namespace Zendedex.ihawu.Web.secretusercontrols {
 
 		private void AddClientScripts() {
 			// The text is JavaScript-encoded because it is placed inside a quoted script literal.
-			string functionCall = HttpUtility.JavaScriptStringEncode(GetTextToEvaluate());
+			string encodedText = HttpUtility.JavaScriptStringEncode(GetTextToEvaluate());
 
 			// Only textboxes are re-evaluated as the user types; other controls are evaluated
 			// once, on load.
@@ -116,7 +116,7 @@ namespace Zendedex.ihawu.Web.secretusercontrols {
 				Control.Attributes.Add("onkeyup", attributeFunction);
 			}
 
-			string script = "EvalPwd('" + functionCall + "','" + ClientID + "_iWeak','" + ClientID + "_iMedium','" + ClientID + "_iStrong')";
+			string script = "EvalPwd('" + encodedText + "','" + ClientID + "_iWeak','" + ClientID + "_iMedium','" + ClientID + "_iStrong')";
 			((BasePage)this.Page).ClientScriptBlocks[ClientID + "_passwordstrength"] = string.Format(@"
 addOnLoad(function() {{ {0}; }});
 ", script);
