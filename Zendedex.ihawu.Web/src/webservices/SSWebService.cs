@@ -102,15 +102,15 @@ namespace Zendedex.ihawu.Web.webservices
 				return result;
 			}
             
-            ArrayList secretNames = Searcher.Search(searchTerm, SearcherActive.NotUsed, -1,-1);
+            ArrayList secrets = Searcher.Search(searchTerm, SearcherActive.NotUsed, -1,-1);
 
-            int secretCount = secretNames.Count;
+            int secretCount = secrets.Count;
 
             result.SecretSummaries = new SecretSummary[secretCount];
 
             for (int i = 0; i < secretCount; i++)
             {
-                Zendedex.ihawu.Business.Secret tempSecret = (Zendedex.ihawu.Business.Secret) secretNames[i];
+                Zendedex.ihawu.Business.Secret tempSecret = (Zendedex.ihawu.Business.Secret) secrets[i];
 
                 SecretSummary tempSecretSummary = new SecretSummary();
                 tempSecretSummary.SecretName = tempSecret.SecretName;
