@@ -23,13 +23,13 @@ namespace Zendedex.ihawu.Web.usercontrols
 			// attribute is kept in step with the control's ID so both stay consistent.
 			if (Control == null)
 			{
-				var control = Attributes["ControlToPopulate"];
+				var controlId = Attributes["ControlToPopulate"];
 
-				if (control != null && control.Trim() != "")
+				if (controlId != null && controlId.Trim() != "")
 				{
 					// Looked up in the parent's naming container only, so the target must be a
 					// sibling; the cast throws if that control is not a TextBox.
-					Control = (TextBox) Parent.FindControl(control);
+					Control = (TextBox) Parent.FindControl(controlId);
 				}
 			}
 			else
