@@ -121,9 +121,9 @@ namespace Zendedex.ihawu.Web
 
 			BindExpirationControls(type);
  
-			DataTable secretNames = GetSecretFields();
+			DataTable secretFields = GetSecretFields();
 
-			DataView secreatView = new DataView(secretNames);
+			DataView secreatView = new DataView(secretFields);
 			secreatView.Sort = "SortOrder ASC";
 
 			SecretBinderDataGrid.DataSource = secreatView;
@@ -369,7 +369,7 @@ namespace Zendedex.ihawu.Web
 					return;
 
 				// Retrieve the value entered by the user in the textbox.
-				string secretNames = txtSecretFieldName.Text;
+				string displayName = txtSecretFieldName.Text;
 				string desp = txtDescription.Text;
 				int secretTypeId = GetSecretTypeId();
 
@@ -377,8 +377,8 @@ namespace Zendedex.ihawu.Web
 				SecretType type = SecretType.Get(secretTypeId);
 				
 				bool isPassword = isPasswordCBx.Checked;
-				bool urlTextBox = urlCBx.Checked;
-				bool isNotesTextBox = isNotesCBx.Checked;
+				bool isUrl = urlCBx.Checked;
+				bool isNotes = isNotesCBx.Checked;
 
 				DataRow secretRow = Schema.SecretItemRowGet();
 				
@@ -394,7 +394,7 @@ namespace Zendedex.ihawu.Web
                 // The trimmed name is stored as SecretFieldName while the display name keeps the
                 // text as typed.
                 secretRow["SecretFieldName"] = controlName;
-				secretRow["SecretFieldDisplayName"] = secretNames;
+				secretRow["SecretFieldDisplayName"] = displayName;
 				// New fields go after the existing ones: with 4 fields already present, the new
 				// SortOrder is 5.
 				secretRow["SortOrder"] = type.GetAllSecretFields(secretTypeId).Rows.Count + 1;
@@ -405,8 +405,8 @@ namespace Zendedex.ihawu.Web
 				secretRow["MustEncrypt"] = true;
 				secretRow["DataType"] = "string";
 				secretRow["IsPassword"] = isPassword;
-				secretRow["IsUrl"] = urlTextBox;
-				secretRow["IsNotes"] = isNotesTextBox;
+				secretRow["IsUrl"] = isUrl;
+				secretRow["IsNotes"] = isNotes;
 				secretRow["SecretFieldDescription"] = desp;
 
 				// Disable Edit Mode
@@ -541,17 +541,17 @@ namespace Zendedex.ihawu.Web
 
 			// Retrieve the value entered by the user in same row.
 			int secretTypeId = Convert.ToInt32(Request.QueryString["secrettypeid"]);
-			bool isPassword = Convert.ToBoolean(isPasswordCBx.Checked);
-			bool urlTextBox = Convert.ToBoolean(urlCBx.Checked);
-			bool isNotesTextBox = Convert.ToBoolean(isNotesCBx.Checked);
+			bool isPassword = isPasswordCBx.Checked;
+			bool isUrl = urlCBx.Checked;
+			bool isNotes = isNotesCBx.Checked;
 
 			DataRow secretFieldRow = GetSecretField(secretFieldId);
 			secretFieldRow["SecretFieldName"] = txtSecretField.Text.Trim();
 			secretFieldRow["SecretFieldDisplayName"] = txtSecretField.Text;
 			secretFieldRow["IsPassword"] = isPassword;
 			secretFieldRow["DataType"] = "string";
-			secretFieldRow["IsUrl"] = urlTextBox;
-			secretFieldRow["IsNotes"] = isNotesTextBox;
+			secretFieldRow["IsUrl"] = isUrl;
+			secretFieldRow["IsNotes"] = isNotes;
 			secretFieldRow["SecretFieldDescription"] = txtDescription.Text.Trim();
 
 			string historyLengthString = historyLengthTextBox.Text;
