@@ -61,9 +61,9 @@ namespace Zendedex.ihawu.Web {
         }
 
         private void BindSyncronizationIntervalValues() {
-            DayHoursMinutes ahm = new DayHoursMinutes();
+            DayHoursMinutes dayHoursMinutes = new DayHoursMinutes();
             int[] DHMValues;
-            DHMValues = ahm.ConvertFromMinutes(Configuration.Instance.ActiveDirectorySynchronizationInterval);
+            DHMValues = dayHoursMinutes.ConvertFromMinutes(Configuration.Instance.ActiveDirectorySynchronizationInterval);
             this.SynchronizationDaysTextBox.Text = DHMValues[0].ToString();
             this.SynchronizationHoursTextBox.Text = DHMValues[1].ToString();
             this.SynchronizationMinutesTextBox.Text = DHMValues[2].ToString();

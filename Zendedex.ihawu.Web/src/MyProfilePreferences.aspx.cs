@@ -55,18 +55,18 @@ namespace Zendedex.ihawu.Web
 			// Header, footer and separator items have no data item, so they are skipped.
 			if (e.Item.DataItem != null)
 			{
-				var yesNoImageLabel = (Image) e.Item.FindControl("Enabled");
+				var yesNoImage = (Image) e.Item.FindControl("Enabled");
 				var itemTextLabel = (Label) e.Item.FindControl("ItemText");
 				var pref = (Preference) e.Item.DataItem;
 
 				// Shows a tick when the current user has this preference, an empty box otherwise.
 				if (Global.GetCurrentUser().HasPreference(pref.Id))
 				{
-					yesNoImageLabel.ImageUrl = "~/images/tick.gif";
+					yesNoImage.ImageUrl = "~/images/tick.gif";
 				}
 				else
 				{
-					yesNoImageLabel.ImageUrl = "~/images/empty_box.gif";
+					yesNoImage.ImageUrl = "~/images/empty_box.gif";
 				}
 
 				itemTextLabel.Text = GetResourceProvider().GetMessage(pref.PreferenceCode);

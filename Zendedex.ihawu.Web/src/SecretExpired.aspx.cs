@@ -60,15 +60,15 @@ namespace Zendedex.ihawu.Web
         {
             if (e.Item.DataItem != null)
             {
-                ExpiredSecretItem dataRow = (ExpiredSecretItem)e.Item.DataItem;
+                ExpiredSecretItem expiredSecret = (ExpiredSecretItem)e.Item.DataItem;
                 Zendedex.Foundation.WebControls.HyperLink secretNameHyperlink = (Zendedex.Foundation.WebControls.HyperLink)e.Item.FindControl("SecretNameHyperlink");
                 Zendedex.Foundation.WebControls.Label secretTypeLabel = (Zendedex.Foundation.WebControls.Label)e.Item.FindControl("SecretTypeLabel");
                 Zendedex.Foundation.WebControls.Label expiredLabel = (Zendedex.Foundation.WebControls.Label)e.Item.FindControl("ExpiredLabel");
 
-                secretNameHyperlink.Text = HttpUtility.HtmlEncode(dataRow.SecretName);
-                secretNameHyperlink.NavigateUrl = "SecretView.aspx?secretid=" + dataRow.SecretId.ToString();
-                secretTypeLabel.Text = dataRow.SecretTypeName;
-                expiredLabel.Text = dataRow.ExpirationDate.ToString();
+                secretNameHyperlink.Text = HttpUtility.HtmlEncode(expiredSecret.SecretName);
+                secretNameHyperlink.NavigateUrl = "SecretView.aspx?secretid=" + expiredSecret.SecretId.ToString();
+                secretTypeLabel.Text = expiredSecret.SecretTypeName;
+                expiredLabel.Text = expiredSecret.ExpirationDate.ToString();
             }
         }
  
