@@ -209,8 +209,7 @@ namespace Zendedex.ihawu.Web.usercontrols {
 			}
 
 			string userName = UserNameTextBox.Text;
-			// Despite the name, this is the raw textbox value handed to the authenticator.
-			string encryptedPassword = PasswordTextBox.Text;
+			string password = PasswordTextBox.Text;
 			bool rememberMe = RememberMeCheckBox.Checked;
 			string organizationCode = OrganizationCodeTextBox.Text;
 			// Without the dropdown (no active domains or directory sign-in off) the login is
@@ -223,8 +222,8 @@ namespace Zendedex.ihawu.Web.usercontrols {
 			}
 
 			var authenticationStatus = local ?
-				authenticator.Authenticate(userName, encryptedPassword, organizationCode) :
-				authenticator.Authenticate(userName, encryptedPassword, domainId);
+				authenticator.Authenticate(userName, password, organizationCode) :
+				authenticator.Authenticate(userName, password, domainId);
 
 			if (authenticationStatus.Authenticated) {
 				SessionKey.SetDomainNameCookie(domainName);
