@@ -54,7 +54,7 @@ namespace Zendedex.ihawu.Web.webservices
 		public GetSecretResult GetSecret(string token, int secretId)
 		{
 			GetSecretResult result = new GetSecretResult();
-			string errorMessage = IsValidToken(token);
+			string errorMessage = ValidateToken(token);
 
 			if (errorMessage != null)
 			{
@@ -93,7 +93,7 @@ namespace Zendedex.ihawu.Web.webservices
 		public SearchSecretsResult SearchSecrets(string token, string searchTerm)
 		{
 			SearchSecretsResult result = new SearchSecretsResult();
-			string errorMessage = IsValidToken(token);
+			string errorMessage = ValidateToken(token);
 
 			if (errorMessage != null)
 			{

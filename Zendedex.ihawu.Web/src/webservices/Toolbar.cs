@@ -18,7 +18,7 @@ namespace Zendedex.ihawu.Web.webservices
             ServiceLocator.SetRequestAuthentication(new WebServiceAuthenticationProvider());
         }
 
-        protected string IsValidToken(string encryptedToken)
+        protected string ValidateToken(string encryptedToken)
         {
             try
             {
@@ -129,7 +129,7 @@ namespace Zendedex.ihawu.Web.webservices
         {
             GetWebPasswordResult result = new GetWebPasswordResult();
 
-            string errorMessage = base.IsValidToken(token);
+            string errorMessage = base.ValidateToken(token);
 
             if (errorMessage != null)
             {
