@@ -270,7 +270,7 @@ namespace Zendedex.ihawu.Web
 
         private static bool IsInstallerPage()
         {
-            return (HttpContext.Current.Request.Url.AbsoluteUri.ToString().ToLower().IndexOf("installer.aspx") != -1);
+            return (HttpContext.Current.Request.Url.AbsoluteUri.ToLower().IndexOf("installer.aspx") != -1);
         }
 
         protected void Application_EndRequest(Object sender, EventArgs e)

@@ -122,7 +122,7 @@ namespace Zendedex.ihawu.Web.usercontrols
 			{
 				bool isNewerInstallerAvailable = IsUpdateAvailable();
 				// The link is hidden on the installer page itself, which is where it points.
-				if (isNewerInstallerAvailable && Request.Url.AbsoluteUri.ToString().ToLower().IndexOf("installer.aspx") == -1)
+				if (isNewerInstallerAvailable && Request.Url.AbsoluteUri.ToLower().IndexOf("installer.aspx") == -1)
 				{
 					string latestVersion = GetLatestVersion();
 					// A null version means the lookup failed, so no link is shown.
